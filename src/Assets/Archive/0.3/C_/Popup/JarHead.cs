@@ -1,0 +1,112 @@
+using UnityEngine;
+using System.Collections;
+
+public class JarHead : MonoBehaviour {
+	bool isMouseDown = false,isDone=false;
+
+	bool isWave1Done = false,isWave2Done = false, isWave3Done = false;
+
+
+	float defaultMaxRounds,currentMax;
+
+	Transform presureMeter;
+	ParticleSystem waterParticle;
+	
+	
+	void Start() {
+		defaultMaxRounds = currentMax = transform.GetComponent<CycleIt>().rounds*360-transform.GetComponent<CycleIt>().remainFromRight;
+		presureMeter=transform.parent.parent.FindChild ("PresureMeter/Aghrabe");
+		waterParticle=transform.parent.parent.FindChild ("WaterParticle").GetComponent<ParticleSystem>();
+	}	
+	void Update() {
+		if (isMouseDown) {
+			presureMeter.eulerAngles=new Vector3(0,0,transform.GetComponent<CycleIt>().RemainRounds/currentMax*320+39);
+
+
+			waterParticle.emissionRate=((1-(transform.GetComponent<CycleIt>().RemainRounds/currentMax))*(300))+0.400f;
+
+			waterParticle.transform.localScale=new Vector3(1,1,((1-(transform.GetComponent<CycleIt>().RemainRounds/currentMax))*(30f)));
+
+
+			if(!isWave1Done){
+				if(presureMeter.eulerAngles.z<315){
+					if(presureMeter.eulerAngles.z>305){
+						
+						isWave1Done=true;
+						float double1=transform.GetComponent<CycleIt>().RemainRounds;
+						
+						transform.GetComponent<CycleIt>().RemainRounds=transform.GetComponent<CycleIt>().RemainRounds+720;
+						
+						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/double1;
+					}
+				}
+			}
+			
+			if(!isWave2Done){
+				if(presureMeter.eulerAngles.z<225){
+					if(presureMeter.eulerAngles.z>215){
+						isWave2Done=true;
+						float double2=transform.GetComponent<CycleIt>().RemainRounds;
+						
+						transform.GetComponent<CycleIt>().RemainRounds=transform.GetComponent<CycleIt>().RemainRounds+1440;
+						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/double2;
+					}
+				}
+			}
+			
+			if(!isWave3Done){
+				if(presureMeter.eulerAngles.z<135){
+					if(presureMeter.eulerAngles.z>125){
+						isWave3Done=true;
+						float double3=transform.GetComponent<CycleIt>().RemainRounds;
+						
+						transform.GetComponent<CycleIt>().RemainRounds=transform.GetComponent<CycleIt>().RemainRounds+1800;
+						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/double3;
+					}
+				}
+			}
+		}
+	}
+
+	IEnumerator CheckDone() {
+		isDone = true;
+		transform.GetComponent<CycleIt> ().SendMessage ("OnMouseUp");
+		yield return new WaitForSeconds (1);
+		transform.parent.parent.SendMessage ("PopUpDone");
+	}
+
+	void OnMouseUp() {
+		if (!isDone) {
+			isMouseDown = false;
+			isWave1Done = false;
+			isWave2Done = false;
+			isWave3Done = false;
+
+			iTween.RotateAdd (gameObject, new Vector3(0,0,-(transform.GetComponent<CycleIt>().rounds*360-transform.GetComponent<CycleIt>().remainFromRight-transform.GetComponent<CycleIt>().RemainRounds)),/*time*/2);
+
+			if (presureMeter.rotation.eulerAngles.z < 359.9f && presureMeter.rotation.eulerAngles.z > 0.1f) {
+				iTween.RotateAdd (presureMeter.gameObject, -presureMeter.rotation.eulerAngles + 360 * Vector3.forward, /*time*/2);
+			}
+
+			iTween.ValueTo (gameObject, iTween.Hash ("time", 2, "onupdate", "EmitterUpdate", "from", waterParticle.emissionRate, "to", 0.400f));
+			iTween.ScaleTo (waterParticle.gameObject, new Vector3 (1, 1, 1), /*time*/2);
+
+			transform.GetComponent<CycleIt> ().RemainRounds = currentMax = defaultMaxRounds;
+
+		}
+	}
+	
+	void EmitterUpdate(float value){
+		waterParticle.emissionRate = value;
+	}
+
+	void OnMouseDown() {
+		iTween.Stop (gameObject);
+		iTween.Stop (presureMeter.gameObject);
+		iTween.Stop (waterParticle.gameObject);
+
+		transform.GetComponent<CycleIt>().Restart2Default();
+		isMouseDown = true;
+
+	}
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+using System.Collections;
+
+public class PaperRotatePopup : MonoBehaviour {
+	Vector2 firstMousePositionInWorld,secendMousePositionInWorld = Vector2.zero;
+	bool isMouseDown=false;
+
+	void Update() {
+		if (isMouseDown) {
+			if (Input.touchCount > 0) {
+				secendMousePositionInWorld = Camera.main.ScreenToWorldPoint(Input.touches[0].position); 
+			}
+			else secendMousePositionInWorld = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+
+			if (secendMousePositionInWorld.x > firstMousePositionInWorld.x) {
+				transform.parent.SendMessage("PlaySound", "Rotate");
+				iTween.RotateAdd (gameObject, new Vector3(0,-180.1758f,0),/*time*/.5f);
+				isMouseDown=false;
+			}
+			if (secendMousePositionInWorld.x < firstMousePositionInWorld.x) {
+				transform.parent.SendMessage("PlaySound", "Rotate");
+				iTween.RotateAdd (gameObject, new Vector3(0,180.1758f,0),/*time*/.5f);
+				isMouseDown = false;
+			}
+		}
+	}
+
+	void OnMouseDown() {
+		isMouseDown = true;
+		if (Input.touchCount > 0) {
+			firstMousePositionInWorld = Camera.main.ScreenToWorldPoint(Input.touches[0].position); 
+		}
+		else firstMousePositionInWorld = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+	}
+
+	void OnMouseUp() {
+		isMouseDown = false;
+	}
+
+	IEnumerator PopupEnds() {
+		yield return new WaitForSeconds (2);
+		transform.parent.SendMessage ("PopUpDone");
+	}
+
+}

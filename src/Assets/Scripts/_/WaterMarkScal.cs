@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class WaterMarkScal : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        Vector3 edge = Camera.main.ViewportToWorldPoint(new Vector3(0, 0.0f, -10));
+        Vector3 edge2 = Camera.main.ViewportToWorldPoint(new Vector3(1, 1f, -10));
+        Vector3 rect = edge2 - edge;
+        float divider1 = rect.x / 30f;
+        float divider2 = rect.y / 15f;
+        renderer.transform.localScale = new Vector3(divider1, divider2, 1);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

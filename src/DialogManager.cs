@@ -1,0 +1,697 @@
+using System;
+using System.Collections.Generic;
+using SimpleJSON;
+using UnityEngine;
+
+internal class DialogManager : MonoBehaviourSingleton<DialogManager>
+{
+	private const string D_Start = "DialogStart";
+
+	private const string D_End = "DialogEnd";
+
+	private string charName = string.Empty;
+
+	private string nextCharName = string.Empty;
+
+	private Dictionary<int, DialogInfo> infoList = new Dictionary<int, DialogInfo>();
+
+	private DialogData curDialogData;
+
+	private DialogData ansDialogData;
+
+	private DialogInfo playerInfo;
+
+	private float showTextFrame;
+
+	private Dictionary<int, DialogData> dialogList = new Dictionary<int, DialogData>();
+
+	private Dictionary<int, Dictionary<int, DialogData>> multiDialogList = new Dictionary<int, Dictionary<int, DialogData>>();
+
+	private Dictionary<int, Transform> characters = new Dictionary<int, Transform>();
+
+	private GameObject MainTree;
+
+	private DialogTreeButton button1;
+
+	private DialogTreeButton button2;
+
+	private DialogTreeButton button3;
+
+	private DialogTreeButton button4;
+
+	private GUIText text1;
+
+	private GUIText text2;
+
+	private GUIText text3;
+
+	private GUIText text4;
+
+	private GUIOutlinedText dialogText;
+
+	private GUIStyle guiStyle;
+
+	private bool isShowDialogText;
+
+	private GameObject labels;
+
+	private Color labelColor;
+
+	private Font font;
+
+	private GameObject skipButton;
+
+	private bool isTreeDialogCreate;
+
+	private bool treeEnabled;
+
+	private bool circleDown;
+
+	private bool showTree;
+
+	private float showTreeFrame;
+
+	private bool rtl;
+
+	private DialogData firstDialogData;
+
+	private string curLanguageKey = "0";
+
+	private AudioSource audiosource;
+
+	private bool finished;
+
+	private Action onFinished;
+
+	private int firstChildSelect = -1;
+
+	private bool endOfTree = true;
+
+	public void Initialize()
+	{
+		MonoBehaviourSingleton<MonolougeSystem>.Instance.Initialize();
+		if (string.IsNullOrEmpty(ResourcesManager.LoadText("Dialogs/" + Application.loadedLevelName)))
+		{
+			base.enabled = false;
+			return;
+		}
+		string text = string.Empty;
+		JSONClass jSONClass = null;
+		JSONArray jSONArray = null;
+		curLanguageKey = "0";
+		rtl = true;
+		labelColor = new Color(1f, 1f, 1f, 1f);
+		font = ResourcesManager.LoadFont("B Yekan_p30download.com");
+		guiStyle = new GUIStyle();
+		guiStyle.font = font;
+		if (DialogData.LanguageNameList.Count == 0)
+		{
+			text = ResourcesManager.LoadText("Dialogs/LanguageInfos");
+			string[] array = text.Split('|');
+			JSONArray jSONArray2 = JSON.Parse(array[0]) as JSONArray;
+			for (int i = 0; i < jSONArray2.Count; i++)
+			{
+				DialogData.LanguageNameList.Add(jSONArray2[i]);
+			}
+			jSONArray2 = (JSON.Parse(array[1]) as JSONArray);
+			for (int j = 0; j < jSONArray2.Count; j++)
+			{
+				DialogData.LanguageIdList.Add(jSONArray2[j]);
+			}
+		}
+		if (infoList.Count == 0)
+		{
+			text = ResourcesManager.LoadText("Dialogs/CharInfos");
+			jSONArray = (JSON.Parse(text) as JSONArray);
+			for (int k = 0; k < jSONArray.Count; k++)
+			{
+				DialogInfo dialogInfo = new DialogInfo(jSONArray[k]);
+				infoList.Add(dialogInfo.ID, dialogInfo);
+			}
+		}
+		List<DialogInfo> list = new List<DialogInfo>(infoList.Values);
+		for (int l = 0; l < infoList.Count; l++)
+		{
+			Transform characterTransform = Identity.GetObject<Transform>(list[l].Name, true);
+			if (characterTransform != null)
+			{
+				characters.Add(list[l].ID, characterTransform);
+			}
+		}
+		dialogList.Clear();
+		text = ResourcesManager.LoadText("Dialogs/" + Application.loadedLevelName);
+		JSONArray dialogKeys = JSON.Parse(text.Split('|')[1]).AsArray;
+		text = text.Split('|')[0];
+		jSONClass = JSON.Parse(text).AsObject;
+		multiDialogList.Clear();
+		for (int n = 0; n < dialogKeys.Count; n++)
+		{
+			jSONArray = jSONClass[dialogKeys[n]].AsArray;
+			dialogList = new Dictionary<int, DialogData>();
+			for (int num = 0; num < jSONArray.Count; num++)
+			{
+				DialogData dialogData = new DialogData(jSONArray[num]);
+				dialogData["0"].Value = FixNonWidthOptionalBreak(dialogData["0"].Value);
+				dialogData["0"].Value = NBidi.NBidi.LogicalToVisual(dialogData["0"].Value);
+				dialogData["Key"].Value = FixNonWidthOptionalBreak(dialogData["Key"].Value);
+				dialogData["Key"].Value = NBidi.NBidi.LogicalToVisual(dialogData["Key"].Value);
+				dialogList.Add(dialogData.ID, dialogData);
+			}
+			multiDialogList.Add(dialogKeys[n].AsInt, dialogList);
+		}
+		jSONClass = null;
+		jSONArray = null;
+		GameObject gameObject = new GameObject("DialogText");
+		dialogText = gameObject.AddComponent<GUIOutlinedText>();
+		dialogText.pixelOffset = Vector2.zero;
+		GameObject gameObject2 = new GameObject("DialogAudio");
+		audiosource = gameObject2.AddComponent<AudioSource>();
+		audiosource.clip = null;
+		audiosource.loop = false;
+		audiosource.enabled = false;
+		if (!isTreeDialogCreate)
+		{
+			playerInfo = infoList[1];
+			MainTree = new GameObject("DialogTree");
+			SpriteRenderer spriteRenderer = MainTree.AddComponent<SpriteRenderer>();
+			spriteRenderer.sprite = ResourcesManager.LoadSprite("DialogSystem/dialog_tree");
+			Sprite[] array2 = ResourcesManager.LoadMultiSprite("DialogSystem/dialog_lights");
+			GameObject gameObject3 = new GameObject("Block1");
+			gameObject3.transform.parent = MainTree.transform;
+			DialogTreeButton dialogTreeButton = gameObject3.AddComponent<DialogTreeButton>();
+			gameObject3.transform.position = new Vector3(4.604f, 3.384f, 0f);
+			dialogTreeButton.Collider = gameObject3.AddComponent<BoxCollider>();
+			dialogTreeButton.Collider.size = new Vector3(5.3f, 1f, 1f);
+			dialogTreeButton.InputUp = BlockInputUp;
+			button1 = dialogTreeButton;
+			GameObject gameObject4 = new GameObject("Light1");
+			gameObject4.transform.parent = MainTree.transform;
+			gameObject4.transform.position = new Vector3(8.23f, 3.659f, 0f);
+			spriteRenderer = gameObject4.AddComponent<SpriteRenderer>();
+			spriteRenderer.sprite = array2[0];
+			spriteRenderer.color = new Color(1f, 1f, 1f, 0f);
+			dialogTreeButton.LightSprite = spriteRenderer;
+			labels = new GameObject("Labels");
+			labels.transform.position = Vector3.zero;
+			GameObject gameObject5 = new GameObject("Text1");
+			gameObject5.transform.parent = labels.transform;
+			gameObject5.transform.position = Vector3.zero;
+			text1 = gameObject5.AddComponent<GUIText>();
+			text1.anchor = TextAnchor.MiddleCenter;
+			text1.alignment = TextAlignment.Center;
+			SetLabelScreenPosition(gameObject3.transform.position, text1);
+			GameObject gameObject6 = new GameObject("Block2");
+			gameObject6.transform.parent = MainTree.transform;
+			DialogTreeButton dialogTreeButton2 = gameObject6.AddComponent<DialogTreeButton>();
+			gameObject6.transform.position = new Vector3(4.759f, 1.134f, 0f);
+			dialogTreeButton2.Collider = gameObject6.AddComponent<BoxCollider>();
+			dialogTreeButton2.Collider.size = new Vector3(5.3f, 1f, 1f);
+			dialogTreeButton2.InputUp = BlockInputUp;
+			button2 = dialogTreeButton2;
+			GameObject gameObject7 = new GameObject("Light2");
+			gameObject7.transform.parent = MainTree.transform;
+			gameObject7.transform.position = new Vector3(8.212f, 0.732f, 0f);
+			spriteRenderer = gameObject7.AddComponent<SpriteRenderer>();
+			spriteRenderer.sprite = array2[1];
+			spriteRenderer.color = new Color(1f, 1f, 1f, 0f);
+			dialogTreeButton2.LightSprite = spriteRenderer;
+			GameObject gameObject8 = new GameObject("Text2");
+			gameObject8.transform.parent = labels.transform;
+			gameObject8.transform.position = Vector3.zero;
+			text2 = gameObject8.AddComponent<GUIText>();
+			text2.anchor = TextAnchor.MiddleCenter;
+			text2.alignment = TextAlignment.Center;
+			SetLabelScreenPosition(gameObject6.transform.position, text2);
+			GameObject gameObject9 = new GameObject("Block3");
+			gameObject9.transform.parent = MainTree.transform;
+			DialogTreeButton dialogTreeButton3 = gameObject9.AddComponent<DialogTreeButton>();
+			gameObject9.transform.position = new Vector3(4.673f, -0.876f, 0f);
+			dialogTreeButton3.Collider = gameObject9.AddComponent<BoxCollider>();
+			dialogTreeButton3.Collider.size = new Vector3(5.9f, 1.3f, 1f);
+			dialogTreeButton3.InputUp = BlockInputUp;
+			button3 = dialogTreeButton3;
+			GameObject gameObject10 = new GameObject("Light3");
+			gameObject10.transform.parent = MainTree.transform;
+			gameObject10.transform.position = new Vector3(7.976f, -0.935f, 0f);
+			spriteRenderer = gameObject10.AddComponent<SpriteRenderer>();
+			spriteRenderer.sprite = array2[2];
+			spriteRenderer.color = new Color(1f, 1f, 1f, 0f);
+			dialogTreeButton3.LightSprite = spriteRenderer;
+			GameObject gameObject11 = new GameObject("Text3");
+			gameObject11.transform.parent = labels.transform;
+			gameObject11.transform.position = Vector3.zero;
+			text3 = gameObject11.AddComponent<GUIText>();
+			text3.anchor = TextAnchor.MiddleCenter;
+			text3.alignment = TextAlignment.Center;
+			SetLabelScreenPosition(gameObject9.transform.position, text3);
+			GameObject gameObject12 = new GameObject("Block4");
+			gameObject12.transform.parent = MainTree.transform;
+			DialogTreeButton dialogTreeButton4 = gameObject12.AddComponent<DialogTreeButton>();
+			gameObject12.transform.position = new Vector3(4.553f, -3.281f, 0f);
+			dialogTreeButton4.Collider = gameObject12.AddComponent<BoxCollider>();
+			dialogTreeButton4.Collider.size = new Vector3(5.7f, 1.3f, 1f);
+			dialogTreeButton4.InputUp = BlockInputUp;
+			button4 = dialogTreeButton4;
+			GameObject gameObject13 = new GameObject("Light4");
+			gameObject13.transform.parent = MainTree.transform;
+			gameObject13.transform.position = new Vector3(8.001f, -3.595f, 0f);
+			spriteRenderer = gameObject13.AddComponent<SpriteRenderer>();
+			spriteRenderer.sprite = array2[3];
+			spriteRenderer.color = new Color(1f, 1f, 1f, 0f);
+			dialogTreeButton4.LightSprite = spriteRenderer;
+			GameObject gameObject14 = new GameObject("Text4");
+			gameObject14.transform.parent = labels.transform;
+			gameObject14.transform.position = Vector3.zero;
+			text4 = gameObject14.AddComponent<GUIText>();
+			text4.anchor = TextAnchor.MiddleCenter;
+			text4.alignment = TextAlignment.Center;
+			SetLabelScreenPosition(gameObject12.transform.position, text4);
+			GameObject gameObject15 = new GameObject("Close");
+			spriteRenderer = gameObject15.AddComponent<SpriteRenderer>();
+			spriteRenderer.sprite = ResourcesManager.LoadSprite("DialogSystem/dialog_close");
+			gameObject15.transform.parent = MainTree.transform;
+			DialogTreeButton dialogTreeButton5 = gameObject15.AddComponent<DialogTreeButton>();
+			gameObject15.transform.position = new Vector3(3.67f, -4.77f, 0f);
+			dialogTreeButton5.Collider = gameObject15.AddComponent<BoxCollider>();
+			dialogTreeButton5.Collider.size = new Vector3(5.99f, 1.54f, 1f);
+			dialogTreeButton5.Collider.center = new Vector3(0.87f, -1.18f, 0f);
+			dialogTreeButton5.InputUp = CloseDialog;
+			text4.font = (text3.font = (text2.font = (text1.font = font)));
+			text4.color = (text3.color = (text2.color = (text1.color = labelColor)));
+			MainTree.transform.position = new Vector3(0f, 0f, 0f);
+			MainTree.transform.localScale = new Vector3(2f, 2f, 1f);
+			ShowHideTree(false, true);
+			MainTree.SetActive(false);
+			labels.SetActive(false);
+			isTreeDialogCreate = true;
+		}
+		skipButton = new GameObject("SkipButton");
+		SpriteRenderer spriteRenderer3 = skipButton.AddComponent<SpriteRenderer>();
+		spriteRenderer3.sprite = ResourcesManager.LoadSprite("Comic/skip_button");
+		skipButton.AddComponent<BoxCollider>();
+		skipButton.transform.localScale = new Vector3(4f, 4f, 1f);
+		skipButton.gameObject.SetActive(false);
+		skipButton.transform.parent = MonoBehaviourInstance<CameraController>.Instance.transform;
+		Messenger.AddListener("GamePaused", delegate
+		{
+			if (dialogText != null)
+			{
+				isShowDialogText = dialogText.enabled;
+				dialogText.enabled = false;
+				audiosource.Pause();
+			}
+		});
+		Messenger.AddListener("GamePlayed", delegate
+		{
+			if (dialogText != null)
+			{
+				dialogText.enabled = isShowDialogText;
+				if (isShowDialogText)
+				{
+					audiosource.Play();
+				}
+			}
+		});
+	}
+
+	private void SetLabelScreenPosition(Vector3 BlockPositon, GUIText Text)
+	{
+		Vector3 vector = CameraController.Camera.WorldToScreenPoint(BlockPositon);
+		Text.pixelOffset = new Vector2(vector.x, vector.y);
+	}
+
+	private void SetDialogText(DialogData DD, DialogInfo DI)
+	{
+		if (!dialogText.enabled)
+		{
+			dialogText.enabled = true;
+		}
+		GUIOutlinedText gUIOutlinedText = dialogText;
+		gUIOutlinedText.anchor = TextAnchor.MiddleCenter;
+		gUIOutlinedText.fontSize = DD.FontSize * Screen.width / 1280;
+		gUIOutlinedText.fontStyle = FontStyle.Normal;
+		if (DD.FontBold)
+		{
+			gUIOutlinedText.fontStyle = FontStyle.Bold;
+		}
+		Color color = DI.Color;
+		color.a = 1f;
+		gUIOutlinedText.color = color;
+		gUIOutlinedText.text = DD[curLanguageKey].Value;
+		guiStyle.fontSize = gUIOutlinedText.fontSize;
+		guiStyle.fontStyle = gUIOutlinedText.fontStyle;
+		float z = 17f;
+		if (DI.Name == "Mamali")
+		{
+			z = 27f;
+		}
+		Vector3 position = CameraController.Camera.WorldToViewportPoint(characters[DI.ID].position + new Vector3(0f, z, 0f));
+		Vector3 position2 = CameraController.Camera.WorldToScreenPoint(characters[DI.ID].position + new Vector3(0f, z, 0f));
+		Vector2 vector = guiStyle.CalcSize(new GUIContent(gUIOutlinedText.text));
+		if (position2.x - vector.x / 2f < 0f)
+		{
+			position2.x = vector.x / 2f + 10f;
+			position = CameraController.Camera.ScreenToViewportPoint(position2);
+		}
+		else if (position2.x + vector.x / 2f > (float)Screen.width)
+		{
+			position2.x = (float)Screen.width - vector.x / 2f - 10f;
+			position = CameraController.Camera.ScreenToViewportPoint(position2);
+		}
+		dialogText.transform.position = position;
+	}
+
+	private void ShowDialogText()
+	{
+		if (ansDialogData == null)
+		{
+			if (curDialogData.InfoID > -1)
+			{
+				DialogInfo dialogInfo = infoList[curDialogData.InfoID];
+				SetDialogText(curDialogData, dialogInfo);
+				charName = dialogInfo.Name;
+				MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + "DialogStart", SendMessageOptions.DontRequireReceiver);
+			}
+			if (curDialogData.Answer > -1)
+			{
+				ansDialogData = dialogList[curDialogData.Answer];
+				showTextFrame = curDialogData.TimeLine;
+				if (curDialogData.AudioTime > -1f)
+				{
+					audiosource.time = curDialogData.AudioTime;
+					audiosource.Play();
+				}
+				DialogInfo dialogInfo2 = infoList[ansDialogData.InfoID];
+				nextCharName = dialogInfo2.Name;
+			}
+			else
+			{
+				ansDialogData = null;
+				nextCharName = "Player";
+				ShowDialogTree();
+			}
+		}
+		else
+		{
+			DialogInfo dialogInfo3 = infoList[ansDialogData.InfoID];
+			SetDialogText(ansDialogData, dialogInfo3);
+			charName = dialogInfo3.Name;
+			MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + "DialogStart", SendMessageOptions.DontRequireReceiver);
+			if (ansDialogData.Answer > -1)
+			{
+				showTextFrame = ansDialogData.TimeLine;
+				if (ansDialogData.AudioTime > -1f)
+				{
+					audiosource.time = ansDialogData.AudioTime;
+					audiosource.Play();
+				}
+				ansDialogData = dialogList[ansDialogData.Answer];
+				DialogInfo dialogInfo4 = infoList[ansDialogData.InfoID];
+				nextCharName = dialogInfo4.Name;
+			}
+			else
+			{
+				nextCharName = "Player";
+				ShowDialogTree();
+			}
+		}
+	}
+
+	public void ShowDialogTree()
+	{
+		if (ansDialogData != null)
+		{
+			finished = true;
+			showTextFrame = ansDialogData.TimeLine;
+			if (ansDialogData.AudioTime > -1f)
+			{
+				audiosource.time = ansDialogData.AudioTime;
+				audiosource.Play();
+			}
+			ansDialogData = null;
+		}
+		else if (curDialogData.ChildCount <= 0)
+		{
+			finished = true;
+			showTextFrame = curDialogData.TimeLine;
+			if (curDialogData.AudioTime > -1f)
+			{
+				audiosource.time = curDialogData.AudioTime;
+				audiosource.Play();
+			}
+		}
+		else
+		{
+			audiosource.Stop();
+			if (!MainTree.activeInHierarchy)
+			{
+				ShowHideTree(true, true);
+			}
+			dialogText.enabled = false;
+			if (curDialogData.ChildCount >= 1)
+			{
+				if (dialogList[curDialogData[0]]["Key"] != string.Empty)
+				{
+					text1.text = dialogList[curDialogData[0]]["Key"];
+				}
+				else
+				{
+					text1.text = dialogList[curDialogData[0]][curLanguageKey];
+				}
+				button1.DialogID = dialogList[curDialogData[0]].ID;
+			}
+			if (curDialogData.ChildCount >= 2)
+			{
+				if (dialogList[curDialogData[1]]["Key"] != string.Empty)
+				{
+					text2.text = dialogList[curDialogData[1]]["Key"];
+				}
+				else
+				{
+					text2.text = dialogList[curDialogData[1]][curLanguageKey];
+				}
+				button2.DialogID = dialogList[curDialogData[1]].ID;
+			}
+			if (curDialogData.ChildCount >= 3)
+			{
+				if (dialogList[curDialogData[2]]["Key"] != string.Empty)
+				{
+					text3.text = dialogList[curDialogData[2]]["Key"];
+				}
+				else
+				{
+					text3.text = dialogList[curDialogData[2]][curLanguageKey];
+				}
+				button3.DialogID = dialogList[curDialogData[2]].ID;
+			}
+			if (curDialogData.ChildCount >= 4)
+			{
+				if (dialogList[curDialogData[3]]["Key"] != string.Empty)
+				{
+					text4.text = dialogList[curDialogData[3]]["Key"];
+				}
+				else
+				{
+					text4.text = dialogList[curDialogData[3]][curLanguageKey];
+				}
+				button4.DialogID = dialogList[curDialogData[3]].ID;
+			}
+		}
+	}
+
+	private void ShowHideTree(bool Show, bool InfluenceDoalogText = true)
+	{
+		Vector3 position = CameraController.Camera.ScreenToWorldPoint(new Vector3(50f, Screen.height / 2, 0f));
+		position.z = CameraController.Camera.transform.position.z + 2f;
+		MainTree.transform.position = position;
+		MainTree.SetActive(Show);
+		labels.SetActive(Show);
+		if (InfluenceDoalogText && dialogText != null)
+		{
+			dialogText.enabled = Show;
+		}
+		showTree = Show;
+	}
+
+	private void BlockInputUp(DialogTreeButton Sender)
+	{
+		if (Sender.DialogID >= 0)
+		{
+			if (firstChildSelect == -1)
+			{
+				for (int i = 0; i < firstDialogData.ChildCount; i++)
+				{
+					if (firstDialogData[i] == Sender.DialogID)
+					{
+						firstChildSelect = i;
+						break;
+					}
+				}
+			}
+			curDialogData = dialogList[Sender.DialogID];
+			button4.DialogID = (button3.DialogID = (button2.DialogID = (button1.DialogID = -1)));
+			text4.text = (text3.text = (text2.text = (text1.text = string.Empty)));
+			Messenger.Broadcast("EnterDialogTree", false);
+			ShowDialogText();
+			ShowHideTree(false, false);
+			dialogText.enabled = true;
+		}
+	}
+
+	private void CloseDialog(DialogTreeButton Sender)
+	{
+		ShowHideTree(false, true);
+		skipButton.gameObject.SetActive(false);
+		InputManager.SetAllowAll(true);
+		endOfTree = true;
+		MonoBehaviourSingleton<MonolougeSystem>.Instance.IsLock = false;
+		MonoBehaviourInstance<HintSystem>.Instance.IsLock = false;
+		audiosource.Stop();
+		audiosource.enabled = false;
+		if (onFinished != null)
+		{
+			onFinished();
+		}
+	}
+
+	public void Play(int Key, Transform Target, bool ChangeTargetDirection = true, Action OnFinished = null)
+	{
+		int num = (int)Mathf.Sign(Target.position.x - GameController.Player.transform.position.x);
+		GameController.Player.Movement.Direction = num;
+		if (ChangeTargetDirection)
+		{
+			Target.GetComponent<AnimationController>().Direction = -num;
+		}
+		Play(Key, OnFinished);
+	}
+
+	public void Play(int DialogKey, Action OnFinished = null)
+	{
+		InputManager.SetAllowAll(false);
+		finished = false;
+		onFinished = OnFinished;
+		endOfTree = false;
+		dialogText.font = font;
+		dialogList = multiDialogList[DialogKey];
+		MonoBehaviourSingleton<MonolougeSystem>.Instance.Stop();
+		MonoBehaviourSingleton<MonolougeSystem>.Instance.IsLock = true;
+		MonoBehaviourInstance<HintSystem>.Instance.IsLock = true;
+		if (MonoBehaviourSingleton<SoundSystem>.Instance.PlayDialogAllow)
+		{
+			audiosource.enabled = true;
+			audiosource.clip = ResourcesManager.LoadAudio("Dialogs/" + Application.loadedLevelName + DialogKey);
+		}
+		float x = (float)(1220 * Screen.width) / 1280f;
+		Vector3 position = new Vector2(x, (float)(70 * Screen.height) / 768f);
+		skipButton.transform.position = CameraController.Camera.ScreenToWorldPoint(position);
+		position = skipButton.transform.position;
+		position.z = MonoBehaviourInstance<CameraController>.Instance.transform.position.z + 0.5f;
+		skipButton.transform.position = position;
+		skipButton.gameObject.SetActive(true);
+		curDialogData = dialogList[0];
+		if (curDialogData.ChildCount <= 0)
+		{
+			return;
+		}
+		DialogData dialogData = dialogList[curDialogData[0]];
+		DialogInfo dialogInfo = infoList[dialogData.InfoID];
+		if (!dialogInfo.IsPlayer)
+		{
+			firstDialogData = dialogData;
+			curDialogData = dialogData;
+			ShowDialogText();
+		}
+		else if (curDialogData.ChildCount < 2)
+		{
+			curDialogData = dialogData;
+			firstDialogData = curDialogData;
+			ShowDialogText();
+		}
+		else
+		{
+			firstDialogData = curDialogData;
+			ShowDialogTree();
+		}
+	}
+
+	private void Update()
+	{
+		if (endOfTree)
+		{
+			return;
+		}
+		if (showTree)
+		{
+			SetLabelScreenPosition(button1.transform.position, text1);
+			SetLabelScreenPosition(button2.transform.position, text2);
+			SetLabelScreenPosition(button3.transform.position, text3);
+			SetLabelScreenPosition(button4.transform.position, text4);
+		}
+		if (showTextFrame >= 0f)
+		{
+			bool flag = false;
+			if (InputManager.IsThereTouchUp && MonoBehaviourSingleton<InputRay>.Instance.Transform == skipButton.transform)
+			{
+				flag = true;
+			}
+			showTextFrame -= Time.deltaTime;
+			if (flag || showTextFrame <= 0f)
+			{
+				showTextFrame = -1f;
+				MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + "DialogEnd", nextCharName, SendMessageOptions.DontRequireReceiver);
+				if (finished)
+				{
+					if (firstDialogData != null && firstDialogData.ChildCount > 0)
+					{
+						JSONNode nodeChild = firstDialogData.GetNodeChild(firstChildSelect);
+						firstChildSelect = -1;
+						firstDialogData.RemoveChild(nodeChild);
+						firstDialogData[curLanguageKey].Value = string.Empty;
+						curDialogData = firstDialogData;
+						finished = false;
+						Messenger.Broadcast("EndOfDialogTree", false);
+						ShowDialogText();
+						if (firstDialogData.ChildCount > 0)
+						{
+							ShowHideTree(true, false);
+						}
+						skipButton.gameObject.SetActive(true);
+					}
+					else
+					{
+						ShowHideTree(false, true);
+						InputManager.SetAllowAll(true);
+						endOfTree = true;
+						MonoBehaviourSingleton<MonolougeSystem>.Instance.IsLock = false;
+						MonoBehaviourInstance<HintSystem>.Instance.IsLock = false;
+						audiosource.Stop();
+						audiosource.enabled = false;
+						skipButton.gameObject.SetActive(false);
+						if (onFinished != null)
+						{
+							onFinished();
+						}
+					}
+				}
+				else
+				{
+					ShowDialogText();
+				}
+			}
+		}
+	}
+
+	public static string FixNonWidthOptionalBreak(string Text)
+	{
+		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder(Text);
+		for (int i = 0; i < stringBuilder.Length; i++)
+		{
+			if (stringBuilder[i] == '\u200C')
+			{
+				stringBuilder.Remove(i, 1);
+				stringBuilder.Insert(i, '\u009d');
+			}
+		}
+		return stringBuilder.ToString();
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class AnimationDef : MonoBehaviourBase {
+	public string[] animationNames = new string[0];	
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+class PushNotification:MonoBehaviourSingleton<PushNotification>  {
+}

@@ -1,0 +1,92 @@
+using UnityEngine;
+
+class GameSaveSystem:SaveSystem
+{
+	// Constants...
+	private const string Data_Key = "SaveSystemGameDataPart1";
+	private const string TutorialDone_Key = "TutorialDone";
+	private const string Key_Prefix = "Key";
+	private const string CombineItemID_Prefix = "CombineItemID";
+	private const string CombinePopup_Prefix = "CombinePopup";
+	private const string HintCode_Key = "HintCode";
+	
+	private static GameSaveSystem instance;
+	
+	public static GameSaveSystem Instance
+	{
+		get
+		{
+			if(instance == null)instance = new GameSaveSystem();
+			return instance;
+		}
+	}
+	
+	public bool TutorialDone
+	{
+		get{ return GetBool(TutorialDone_Key); }
+		set{ SetBool(TutorialDone_Key, value); }
+	}
+	
+	protected override string GetDataKeyName()
+	{
+		return Data_Key;
+	}
+	
+	public void LoadSceneState()
+	{
+		Inventory.Instance.AutoOpen = false;
+		
+		int c = 0;
+		while(HasKey(Key_Prefix + c))
+		{
+			Inventory.Instance.AddItem(GetString(Key_Prefix + c), GetString(CombineItemID_Prefix + c),GetString(CombinePopup_Prefix + c),string.Empty);
+			c++;
+		}
+		
+		Inventory.Instance.AutoOpen = true;
+	}
+	
+	public void SaveSceneState()
+	{
+		if(Inventory.Instance != null)
+		{
+			ResetInventoryState();
+			InventoryItem[] list = Inventory.Instance.Items;
+			for (int i = 0; i < list.Length; i++)
+			{
+				InventoryItem k = list[i];
+				SetString(Key_Prefix + i, k.key);
+				SetString(CombineItemID_Prefix + i, k.combinableItemKey);
+				SetString(CombinePopup_Prefix + i, k.combinePopupName);
+			}
+			
+			SetString(HintCode_Key + Application.loadedLevelName, HintSystem.Instance.CurrentCode);
+		}
+		
+		Save();
+	}
+	
+	private void ResetInventoryState()
+	{
+		int c = 0;
+		while(HasKey(Key_Prefix + c))
+		{
+			DeleteKey(Key_Prefix + c);
+			DeleteKey(CombineItemID_Prefix + c);
+			DeleteKey(CombinePopup_Prefix + c);
+			c++;
+		}
+	}
+	
+	public void ResetSceneState()
+	{
+		bool bSound = SoundSystem.Instance.PlayDialogAllow;
+		bool bDialog = SoundSystem.Instance.PlaySoundAllow;
+		
+		items.Clear();
+		
+		SoundSystem.Instance.PlayDialogAllow = bSound;
+		SoundSystem.Instance.PlaySoundAllow = bDialog;
+		Save();
+	}
+}
