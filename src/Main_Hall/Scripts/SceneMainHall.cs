@@ -292,7 +292,7 @@ class SceneMainHall : SceneScript
 	
 	void BoothEnterComplete()
 	{
-		Identity.GetObject<InventoryItem>("Computer").OnGrab();
+		Identity.GetObject<InventoryItem>("Computer").OnGrab(null);
 		GameController.Player.PlayClip("Type");
 		DelayedCall(0.2f, ()=>{
 			GameController.Player.Idle(true);

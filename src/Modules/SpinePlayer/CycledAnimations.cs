@@ -50,7 +50,7 @@ class CycledAnimations {
 		SetCycle("Idle", true);
 	}
 
-	public AnimationCallbackPromise SetCycle(string cycleId, bool loop, string setId = null) {
+	public AnimationCallbackPromise SetCycle(string cycleId, bool loop = false, string setId = null) {
 		AnimationSetData set = PrepareSet (setId, cycleId);
 
 		set.gameObject.GetComponent<SkeletonAnimation> ().state.SetAnimation (0,

@@ -1,5 +1,3 @@
-using com.ootii.Cameras;
-using Holoville.HOTween;
 using Spine;
 using UnityEngine;
 

@@ -9,15 +9,15 @@ class FSMDoorGaurd : FSM {
 
 		Commands.Add_Timer (Timer_Name);
 
-		State Default = new Default (Commands);
-		State Idle = new Idle (Commands);
-		State ReleaseFly = new ReleaseFly (Commands);
-		State ReleaseChameleon = new ReleaseChameleon (Commands);
-		State Attack1 = new Attack1 (Commands);
-		State GetFly = new GetFly (Commands);
-		State FlyInInventory = new FlyInInventory (Commands);
-		State RecoveryFly = new RecoveryFly (Commands);
-		State End = new End (Commands);
+		Default Default = new Default (Commands);
+		Idle Idle = new Idle (Commands);
+		ReleaseFly ReleaseFly = new ReleaseFly (Commands);
+		ReleaseChameleon ReleaseChameleon = new ReleaseChameleon (Commands);
+		Attack1 Attack1 = new Attack1 (Commands);
+		GetFly GetFly = new GetFly (Commands);
+		FlyInInventory FlyInInventory = new FlyInInventory (Commands);
+		RecoveryFly RecoveryFly = new RecoveryFly (Commands);
+		End End = new End (Commands);
 
 
 		Default.AddTransition (
