@@ -21,7 +21,7 @@ public static class StartScenes
         UnityHost.RegisterScene(Constants.Scene_Main_Menu, BuildMainMenu);
         UnityHost.RegisterScene(Constants.Scene_Loading, () => new GameObject("SceneLoader").AddComponent<SceneLoader>());
         UnityHost.RegisterScene(Constants.Scene_Credits, BuildCredits);
-        UnityHost.SetDefaultScene(Name => { MainCamera(); new GameObject("GameController").AddComponent<GameController>(); });
+        LevelScene.Register();
     }
 
     public static GameObject MainCamera()
@@ -58,9 +58,11 @@ public static class StartScenes
         MainCamera();
         new GameObject("SplashScreen").AddComponent<SplashScreen>();
         GameObject logo = Named("LogoManager", Vector3.zero);
-        logo.AddComponent<SpriteRenderer>().enabled = false;
+        SpriteRenderer logoRenderer = logo.AddComponent<SpriteRenderer>();
+        logoRenderer.enabled = false;
         LogoManager logoManager = logo.AddComponent<LogoManager>();
         logoManager.sprites = Blanks("Splash/Logo", 3);
+        logoRenderer.sprite = logoManager.sprites[0];
         logoManager.FrameTime = 2;
         logoManager.enabled = false;
         Named("FirstTimeText", new Vector3(0.5f, 0.5f, 0)).AddComponent<GUIText>();

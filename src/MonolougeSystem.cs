@@ -122,8 +122,8 @@ internal class MonolougeSystem : MonoBehaviourSingleton<MonolougeSystem>
 		{
 			return;
 		}
-		showTime -= Time.deltaTime;
-		if (showTime <= 0f)
+		showTime = Mathf.Max(0f, showTime - Time.deltaTime);
+		if (showTime == 0f)
 		{
 			Stop();
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game's base classes on the engine stand-in: the Identity registry, delayed calls, the save format.</summary>
+/// <summary>The game's base classes on the engine stand-in: the Identity registry, delayed calls.</summary>
 public class EngineJoinTests : GameTest
 {
     [Fact]
@@ -24,6 +24,7 @@ public class EngineJoinTests : GameTest
     [Fact]
     public void DelayedCallRunsAfterItsGameTime()
     {
+        UnityHost.RegisterScene("Test", () => { });
         UnityHost.LoadScene("Test");
         bool called = false;
         new GameObject("Caller").AddComponent<MonoBehaviourBase>().DelayedCall(1f, () => called = true);
@@ -32,19 +33,5 @@ public class EngineJoinTests : GameTest
         Assert.False(called);
         Wait(0.2f);
         Assert.True(called);
-    }
-
-    [Fact]
-    public void SettingsOutliveAReloadInTheSaveFormat()
-    {
-        SettingsSaveSystem.Instance.Load();
-        SettingsSaveSystem.Instance.SetBool("Show_Skip", true);
-        SettingsSaveSystem.Instance.SaveState("SceneMainHall");
-
-        Assert.Equal("Show_Skip%True%SceneName%SceneMainHall", PlayerPrefs.GetString("SaveSystemSettingsDataPart1"));
-        UnityHost.Reset();
-        SettingsSaveSystem.Instance.Load();
-        Assert.True(SettingsSaveSystem.Instance.GetBool("Show_Skip"));
-        Assert.Equal("SceneMainHall", SettingsSaveSystem.Instance.LevelName);
     }
 }

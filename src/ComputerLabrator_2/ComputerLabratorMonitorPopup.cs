@@ -16,7 +16,7 @@ public class ComputerLabratorMonitorPopup : MonoBehaviour {
 		}
 		if (key == "delete"){
 			if (curser > -1){
-				text = text.Replace(transform.FindChild(curser.ToString()).GetComponent<tk2dSprite>().CurrentSprite.name , string.Empty);
+				text = text.Remove(text.Length - transform.FindChild(curser.ToString()).GetComponent<tk2dSprite>().CurrentSprite.name.Length);
 				transform.FindChild(curser.ToString()).GetComponent<tk2dSprite>().SetSprite("line");
 				curser--;
 			}
@@ -35,6 +35,8 @@ public class ComputerLabratorMonitorPopup : MonoBehaviour {
 			}
 		}
 	}
+	
+	void ResetState () { StartCoroutine(ResetText()); }
 	
 	IEnumerator Correct () {
 		transform.parent.FindChild("Lock").GetComponent<tk2dSprite>().SetSprite("Lock2");

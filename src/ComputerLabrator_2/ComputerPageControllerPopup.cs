@@ -11,6 +11,8 @@ public class ComputerPageControllerPopup : MonoBehaviour {
 		back = transform.FindChild("Back").GetComponent<tk2dSprite>();
 	}
 	
+	void ResetState () { if (currentPage == null) StartCoroutine(BootUp()); }
+	
 	IEnumerator BootUp () {
 		yield return new WaitForSeconds(2f);
 		back.SetSprite("Boot 2");

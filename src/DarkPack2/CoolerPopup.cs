@@ -20,6 +20,7 @@ public class CoolerPopup : MonoBehaviour {
 		}else{
 			transform.GetComponent<FadeTween>().FadeIn(1); 
 			transform.GetComponent<CycleIt>().SendMessage("OnMouseUp");
+			transform.parent = transform.parent.parent;
 			Destroy(gameObject,1);
 		}
 	}

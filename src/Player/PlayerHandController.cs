@@ -32,8 +32,8 @@ internal class PlayerHandController : MonoBehaviourBase
     {
         set
         {
-            leftHand.ArmMagnitude = value*transform.localScale.x;
-            rightHand.ArmMagnitude = value * transform.localScale.x;
+            leftHand.ArmMagnitude = value;
+            rightHand.ArmMagnitude = value;
         }
     }
 
@@ -157,7 +157,7 @@ internal class PlayerHandController : MonoBehaviourBase
         leftHand.SetState(Hand.State.Deactive);
         leftHand.SetState(Hand.State.Deactive);
         activeHand = null;
-        return !(fsm.CurrentState == "idle" || fsm.CurrentState == "locked" || fsm.CurrentState != "NoNo");
+        return !(fsm.CurrentState == "idle" || fsm.CurrentState == "locked" || fsm.CurrentState == "NoNo");
     }
 
     #region Classes/Structs/Enums

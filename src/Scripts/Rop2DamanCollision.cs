@@ -15,8 +15,7 @@ public class Rop2DamanCollision : MonoBehaviour {
 			{
 				transform.parent.position = new Vector3(col.transform.position.x,col.transform.position.y,col.transform.position.z+.1f);
 				yield return new WaitForSeconds(1);
-				MonoBehaviourInstance<Inventory>.Instance.SelectedItem	= col.GetComponent<InventoryItem>();
-				MonoBehaviourInstance<Inventory>.Instance.SelectedItem = transform.GetComponent<InventoryItem>();
+				PopUp.CheckCombine(col.transform, transform, MonoBehaviourInstance<Inventory>.Instance.CrapBecauseOfThoseBitches);
 				transform.parent.parent.parent.SendMessage("PopUpDone");
 			}
 			else

@@ -40,7 +40,7 @@ internal class PlayerFSM
             _currentState.DispatchExiting(Force);
             _currentState = to;
             DispatchTransitionCallbacks(from, _currentState);
-            _currentState.DispatchEntering(Force);
+            to.DispatchEntering(Force);
             TransactionEnd();
             return true;
         }

@@ -7,7 +7,7 @@
 //   UnityHost.LoadScene("Name");                    // = Application.LoadLevel, done at once
 //   UnityHost.Step(1f / 30f);  UnityHost.Run(2f);   // one frame / frames for that much game time
 //   UnityHost.QuitRequested (Application.Quit), PlayerPrefsPath, ResourcesRoot, Reset() between tests.
-// Step: time, InputFrame, OnEngineFrame, FixedUpdate + PhysicsFrame, MouseEvents, Start, Update, coroutines,
+// Step: time, InputFrame, OnEngineFrame, Start, FixedUpdate + PhysicsFrame, MouseEvents, Start, Update, coroutines,
 // Invoke timers, LateUpdate, then destroys, pending level load and async loads. Scene builders and Instantiate defer
 // Awake/OnEnable until the whole scene / clone exists.
 using System;
@@ -301,20 +301,27 @@ namespace UnityEngine
                     if (!C.Destroyed && (!(C is Behaviour) || ((Behaviour)C).IsEnabled))
                         try { C.OnEngineFrame(); } catch (Exception X) { Debug.LogException(X); }
             }
+            StartScripts();
             ForScripts("FixedUpdate");
             PhysicsFrame();
             MouseEvents();
+            StartScripts();
+            ForScripts("Update");
+            Coroutine.Frame();
+            Invocation.Frame();
+            ForScripts("LateUpdate");
+            EndOfFrame();
+        }
+
+        // As Unity, a new script starts before its first FixedUpdate, physics message or Update.
+        static void StartScripts()
+        {
             foreach (MonoBehaviour S in Scripts.ToArray())
                 if (!S.Destroyed && S.Awoken && !S.Started && S.IsEnabled && S.gameObject.activeInHierarchy)
                 {
                     S.Started = true;
                     Call(S, "Start");
                 }
-            ForScripts("Update");
-            Coroutine.Frame();
-            Invocation.Frame();
-            ForScripts("LateUpdate");
-            EndOfFrame();
         }
 
         static void EndOfFrame()

@@ -42,7 +42,7 @@ class DragAndDropInInventory : MonoBehaviourBase {
 	//_____________________________________
 
 
-	private void Start() {
+	private void Awake() {
 		tweener = Tweener.Create(gameObject);
 		defaultLocalPosition = transform.localPosition;
         defaultZ = transform.position.z;
@@ -54,6 +54,7 @@ class DragAndDropInInventory : MonoBehaviourBase {
 
 	private void OnDisable() {
 		shouldCombine = false;
+		triggerEnter = false;
 	}
 
 	private void Update() {
@@ -171,11 +172,10 @@ class DragAndDropInInventory : MonoBehaviourBase {
 			return;
 		}
 
-		triggerEnter = true;
-
 		if (!Collider.CompareTag("InventoryItem")) {
 			return;
 		}
+		triggerEnter = true;
 		
 		InventoryItem newItem = Collider.GetComponent<InventoryItem>();
 		

@@ -167,6 +167,7 @@ class Inventory : MonoBehaviourInstance<Inventory> {
 		newItem.key = Key;
 		newItem.combinableItemKey = CombinableItemKey;
 		newItem.combinePopupName = PopupCombine;
+		if (!string.IsNullOrEmpty(PopupCombine)) ResourcesManager.LoadPopupPrefab(PopupCombine);
 		newItem.monologeCode = MonologeCode;
 		
         newItem.GetComponent<Collider>().enabled = true;

@@ -110,6 +110,8 @@ class SceneMainHall : SceneScript
 		Inventory.Instance.DeleteItem("GreenReport");
 		Inventory.Instance.DeleteItem("OpenedPaper");
 		Inventory.Instance.DeleteItem("CoordinatesPaper");
+		GameSaveSystem.Instance.SetInt(NightTime_Key, (int)DayNightSwitch.SceneTime.Night);
+		GameSaveSystem.Instance.SaveSceneState();
 		
 		SoundSystem.Instance.Pause(true, true, true);
 		ComicPlayer.Instance.Play("EndOfMainHall", false, null, delegate ()
@@ -172,6 +174,7 @@ class SceneMainHall : SceneScript
 
 	void EnterElevatorHandler()
 	{
+		GameSaveSystem.Instance.SetBool("FromMainHall", true);
 		SceneLoader.LoadLevel("SceneElevator");
 	}
 	

@@ -60,13 +60,12 @@ public class PopUp : MonoBehaviour
 	{
 		Vector3 from = transform.position;
 		Transform cam = Camera.main.transform;
-		Vector3 to = new Vector3(cam.position.x, cam.position.y, from.z);
 		for (float t = 0; t < Show_Time; t += Time.deltaTime)
 		{
-			transform.position = Vector3.Lerp(from, to, t / Show_Time);
+			transform.position = Vector3.Lerp(from, new Vector3(cam.position.x, cam.position.y, from.z), t / Show_Time); // The camera may still be settling
 			yield return null;
 		}
-		transform.position = to;
+		transform.position = new Vector3(cam.position.x, cam.position.y, from.z);
 		popUpState = PopupState.Unfinised;
 	}
 

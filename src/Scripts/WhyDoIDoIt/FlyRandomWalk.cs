@@ -24,7 +24,6 @@ public class FlyRandomWalk : MonoBehaviour
 
     private IEnumerator Start()
     {
-        ResetState();
 
         Transform calibrate = transform.parent.FindChild("Calibrate");
         Vector3 lastCalPos = calibrate.position;
@@ -32,6 +31,7 @@ public class FlyRandomWalk : MonoBehaviour
         {
             yield return new WaitForSeconds(0.5f);
         }
+        ResetState();
         
         path = transform.GetComponent<iTweenPath>();
         path1 = transform.parent.FindChild("path1").GetComponent<iTweenPath>();

@@ -1943,7 +1943,7 @@ public class Tutorial : MonoBehaviour {
         DisableDrage(false);
         Transparent_layer.enabled = false;
         Hand.active = false;
-        StopCoroutine("MoveObject");
+        StopAllCoroutines();
         BakhtakCount += 2;
         SpeakerCount += 2;
         SpeakerVoice();
@@ -1989,7 +1989,7 @@ public class Tutorial : MonoBehaviour {
         InvokeRepeating("ChangeSpeakerSprite", SumTime, IterativeTimeForAnimation);
         Invoke("SpeakerVoice", SumTime);
         WaitForSwipe = false;
-        StopCoroutine("MoveObject");
+        StopAllCoroutines();
         DisableDrage(false);
         DisableMovement(false);
         Hand2.active = false;
@@ -2037,7 +2037,7 @@ public class Tutorial : MonoBehaviour {
         Hand_Object_Tut[2].position = CabinetBackUPS;
 
         WaitForSuit = false;
-        StopCoroutine("MoveObject");
+        StopAllCoroutines();
         DisableDrage(false);
         DisableMovement(false);
         Hand3.active = false;
@@ -2186,7 +2186,7 @@ public class Tutorial : MonoBehaviour {
     public void CapsulPickUP() {
         
         DEfoultMouth();
-        StopCoroutine("MoveObject");
+        StopAllCoroutines();
         WaitForCapsul = false;
         WaitForGUNPURe = true;
 
@@ -2204,7 +2204,7 @@ public class Tutorial : MonoBehaviour {
         DEfoultMouth();
         WaitForCapsul = false;
         WaitForGUNPURe = false;
-        StopCoroutine("MoveObject");
+        StopAllCoroutines();
         Hand4GUN.active = false;
         Transparent_layer4.SetActive(false);
 

@@ -319,7 +319,7 @@ internal class SceneParking : SceneScript
 
 	private void EmptyJarInteract()
 	{
-		MonoBehaviourInstance<Inventory>.Instance.AddItem("EmptyEnergyJar", "InvEmtyJar", string.Empty, string.Empty);
+		MonoBehaviourInstance<Inventory>.Instance.AddItem("EmptyEnergyJar", string.Empty, string.Empty, "InvEmtyJar");
 		this._emptyJar.gameObject.SetActive(false);
 		this._getEmptyJar = true;
 		GameSaveSystem.Instance.SetBool("GetEmptyJar", this._getEmptyJar);

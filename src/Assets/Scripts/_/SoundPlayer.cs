@@ -22,6 +22,7 @@ internal class SoundPlayer : SoundPlayerBase
         set
         {
             var c = clip = ResourcesManager.LoadAudio("SFX/" + value);
+            if (!MonoBehaviourSingleton<SoundSystem>.Instance.PlaySoundAllow) return;
 
             source.clip = c;
             if (delay != 0 && loop)

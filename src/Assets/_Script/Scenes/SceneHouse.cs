@@ -227,6 +227,7 @@ internal class SceneHouse : SceneScript
     
     private void DoBakhtaking()
     {
+        Messenger.RemoveListener("PlayerStopped", DoBakhtaking);
         Identity.GetObject("PlankSprit", true).SetActive(true);
         
         MonoBehaviourSingleton<MonolougeSystem>.Instance.Show("Act1BradPit", false, () => ComicPlayer.Instance.Play("AttackToMamali", false, null, ()=>

@@ -218,14 +218,14 @@ internal class SceneCage : SceneScript
 		component.IsCombinePopup = true;
 	}
 
-	private void ParStickCombinPopUp()
+	private void ParStickCombinPopUpComplete()
 	{
 		MonoBehaviourInstance<Inventory>.Instance.DeleteItem("Stick");
 	}
 
 	public override void Initialize()
 	{
-		state = (State)GameSaveSystem.Instance.GetInt("CageDone");
+		state = (State)GameSaveSystem.Instance.GetInt("CageDone", 0);
 		GameController.Player.Movement.CurrentWaypointName = "0";
 		if (state == State.FromAir)
 		{

@@ -13,7 +13,7 @@ internal class SceneCrawlSpace : SceneScript
 
 	private void ToElevatorHandler()
 	{
-		GameSaveSystem.Instance.SetBool("FromElevator", !fromElevator);
+		GameSaveSystem.Instance.SetBool("FromElevator", true);
 		LoadLevel("SceneElevator");
 	}
 
@@ -53,7 +53,7 @@ internal class SceneCrawlSpace : SceneScript
 		});
 	}
 
-	private void EyeToBinCombinePopupComplet()
+	private void Eye2BinCombinPopUpComplete()
 	{
 		MonoBehaviourInstance<HintSystem>.Instance.RemoveHint("59");
 	}

@@ -19,6 +19,8 @@ public class WackaMolePopup : MonoBehaviour {
 		StartCoroutine( WackMole() );
 	}
 	
+	void ResetState() { isPausedByWave = isPausedByHit = false; Start(); }
+	
 	IEnumerator WackMole(){
 		while( true ) {
 			while( isPausedByWave || isPausedByHit ) {

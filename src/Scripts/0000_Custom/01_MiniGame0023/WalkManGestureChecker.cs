@@ -33,6 +33,8 @@ public class WalkManGestureChecker : MonoBehaviour {
 		StartCoroutine( SendGestures() );
 	}
 	
+	void ResetState() { StartCoroutine( SendGestures() ); }
+	
 	IEnumerator SendGestures() {
 		int rnd = Random.Range( 0, hands.childCount );
 		while( !isPause ) {
@@ -40,6 +42,7 @@ public class WalkManGestureChecker : MonoBehaviour {
 			
 			while( hands.GetChild( rnd ).GetComponent<iTween>() != null ) {
 				rnd = Random.Range( 0, hands.childCount );
+				yield return null;
 			}
 			
 			hands.GetChild( rnd ).localPosition = defaultHandPosition;

@@ -8,6 +8,7 @@ class GameSaveSystem:SaveSystem
 	private const string Key_Prefix = "Key";
 	private const string CombineItemID_Prefix = "CombineItemID";
 	private const string CombinePopup_Prefix = "CombinePopup";
+	private const string MonologeCode_Prefix = "MonologeCode";
 	private const string HintCode_Key = "HintCode";
 	
 	private static GameSaveSystem instance;
@@ -39,7 +40,7 @@ class GameSaveSystem:SaveSystem
 		int c = 0;
 		while(HasKey(Key_Prefix + c))
 		{
-			Inventory.Instance.AddItem(GetString(Key_Prefix + c), GetString(CombineItemID_Prefix + c),GetString(CombinePopup_Prefix + c),string.Empty);
+			Inventory.Instance.AddItem(GetString(Key_Prefix + c), GetString(CombineItemID_Prefix + c),GetString(CombinePopup_Prefix + c),GetString(MonologeCode_Prefix + c));
 			c++;
 		}
 		
@@ -58,6 +59,7 @@ class GameSaveSystem:SaveSystem
 				SetString(Key_Prefix + i, k.key);
 				SetString(CombineItemID_Prefix + i, k.combinableItemKey);
 				SetString(CombinePopup_Prefix + i, k.combinePopupName);
+				SetString(MonologeCode_Prefix + i, k.monologeCode);
 			}
 			
 			SetString(HintCode_Key + Application.loadedLevelName, HintSystem.Instance.CurrentCode);
@@ -74,6 +76,7 @@ class GameSaveSystem:SaveSystem
 			DeleteKey(Key_Prefix + c);
 			DeleteKey(CombineItemID_Prefix + c);
 			DeleteKey(CombinePopup_Prefix + c);
+			DeleteKey(MonologeCode_Prefix + c);
 			c++;
 		}
 	}

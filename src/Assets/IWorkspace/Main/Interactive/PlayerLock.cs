@@ -18,7 +18,7 @@ class PlayerLock
         }
         else
         {
-            blocker = GameController.Player.Movement.CurrentWaypoint.Blocker;
+            blocker = GameController.Player.Movement.CurrentWaypoint.gameObject.AddComponent<WaypointBlocker>();
         }
 
         _initialBlockValue = (blocker.ToLeft ? LEFT : 0) | (blocker.ToRight ? RIGHT : 0);

@@ -167,7 +167,6 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
             if (codeList.Count == 0)
             {
                 isIconActive = false;
-                tweener.ScaleTo(iconBarTransform, 0.5f, new Vector3(1, 0, 1));
             }
 
             iconGlass = new GameObject("IconGlass");

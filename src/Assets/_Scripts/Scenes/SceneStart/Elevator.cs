@@ -37,6 +37,13 @@ class Elevator : MonoBehaviourBase
 		get{ return currentState == ElevatorState.Down; }
 	}
 	
+	void Start()
+	{
+		_smallWheel = Identity.GetObject<Transform>("SmallWheel");
+		_bigWheel = Identity.GetObject<Transform>("BigWheel");
+		_ropes = Identity.GetObject("Ropes").GetComponentsInChildren<tk2dSpriteAnimator>();
+	}
+
 	void Update()
 	{
 		if (currentState == ElevatorState.Up || currentState == ElevatorState.Down)

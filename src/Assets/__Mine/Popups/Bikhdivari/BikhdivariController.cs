@@ -50,6 +50,14 @@ public class BikhdivariController : MonoBehaviour
 		SetRound(round);
 	}
 
+	void ResetState ()
+	{
+		coinRed.rigidbody.isKinematic = coinBlue.rigidbody.isKinematic = true;
+		coinRed.localPosition = coinStartPosition;
+		coinBlue.gameObject.SetActive (false);
+		isAghrabe = true;
+	}
+
 	void Update () 
 	{
 		if (isAghrabe)

@@ -14,6 +14,8 @@ public class BoardScanerScanPopup : MonoBehaviour
 		StartCoroutine (BoardRotate ());
 	}
 
+	void ResetState () { StartCoroutine (BoardRotate ()); }
+
 	IEnumerator BoardRotate()
 	{
 		while (true) 

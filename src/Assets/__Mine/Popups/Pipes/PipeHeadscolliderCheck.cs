@@ -27,6 +27,8 @@ public class PipeHeadscolliderCheck : MonoBehaviour
 
 	}
 
+	void ResetState () { if( transform.parent.name == "11") StartCoroutine( CheckDone()); }
+
 	IEnumerator CheckDone()
 	{
 		yield return new WaitForSeconds(.5f);

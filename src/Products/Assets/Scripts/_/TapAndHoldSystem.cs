@@ -41,7 +41,7 @@ internal class TapAndHoldSystem : MonoBehaviourInstance<TapAndHoldSystem>
 		Messenger.AddListener("PopupFail", OnClosePopup);
 	}
 
-	private void OnDestory()
+	private void OnDestroy()
 	{
 		Messenger.RemoveListener("PopupActivated", OnShowPopup);
 		Messenger.RemoveListener("PopupDone", OnClosePopup);
@@ -85,7 +85,7 @@ internal class TapAndHoldSystem : MonoBehaviourInstance<TapAndHoldSystem>
 		}
 		else if (!down && wasDown)
 		{
-			touchTime = Time.time;
+			holdDown = wasDown = false;
 
 			DelayedCall(2f, () =>
 							  {

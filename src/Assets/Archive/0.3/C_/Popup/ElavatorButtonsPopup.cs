@@ -36,6 +36,8 @@ public class ElavatorButtonsPopup : MonoBehaviour {
 		StartCoroutine(WaveController());
 	}
 
+	void ResetState(){ wait4Player=false; StartCoroutine(WaveController()); }
+
 	IEnumerator WaveController(){
 
 		while (waveCount<4) {

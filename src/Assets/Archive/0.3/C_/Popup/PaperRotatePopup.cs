@@ -16,11 +16,13 @@ public class PaperRotatePopup : MonoBehaviour {
 				transform.parent.SendMessage("PlaySound", "Rotate");
 				iTween.RotateAdd (gameObject, new Vector3(0,-180.1758f,0),/*time*/.5f);
 				isMouseDown=false;
+				StartCoroutine(PopupEnds());
 			}
 			if (secendMousePositionInWorld.x < firstMousePositionInWorld.x) {
 				transform.parent.SendMessage("PlaySound", "Rotate");
 				iTween.RotateAdd (gameObject, new Vector3(0,180.1758f,0),/*time*/.5f);
 				isMouseDown = false;
+				StartCoroutine(PopupEnds());
 			}
 		}
 	}

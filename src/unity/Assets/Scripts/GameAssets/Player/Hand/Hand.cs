@@ -96,7 +96,7 @@ class Hand
 				lastHit.Out ();
 				lastHit = null;
 			}
-		} else if (lastHit == null || lastHit.Item != currentHit.Item) {
+		} else if (lastHit == null || lastHit.Target != currentHit.Target) {
 			if (lastHit != null)
 				lastHit.Out ();
 			currentHit.Over ();

@@ -6,10 +6,12 @@ class HandCollisionData
 	InventoryItem item;
 	Interactive interactive;
 	MonolougeItem monolouge;
+	public readonly GameObject Target;
 
 	public HandCollisionData (Hand Hand, GameObject Object)
 	{
 		hand = Hand;
+		Target = Object;
 		item = Object.GetComponent<InventoryItem> ();
 		interactive = Object.GetComponent<Interactive> ();
 		monolouge = Object.GetComponent<MonolougeItem> ();
