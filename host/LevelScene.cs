@@ -8,7 +8,7 @@ public static class LevelScene
     /// <summary>The player's clips: his own cycles (in every set), then those the scenes and waypoints play (in "Normal").</summary>
     public const string Own_Clips = "Idle Walk ToBack FromBack NoNo Talk";
     public const string Player_Clips = Own_Clips + " AirDuctJump Bakhtaking ClimbFailure ClimbSuccessful " +
-        "ConveyerIdle ConveyerIdlePants ConveyerPutOn ConveyerAscendClothed Dodge DodgeForward DrapesIdle DrapesToFloor " +
+        "ConveyerIdle ConveyerIdlePants ConveyerPutOn ConveyerAscendClothed Damage Dodge DodgeForward DrapesIdle DrapesToFloor " +
         "DrapesToFloorDropTransition DrapesToLamp DrapesToLampDropTransition Fall Fear FearIdle FloorToDrapesGrab Fly GunCharge " +
         "LampIdle LampToDrapesGrab Push Run ShowMobile ShowMobile2 StartRun Type Whistle";
     public const string Default_Waypoints = "0 1 2 3 4 5 6 7 8 9";
@@ -104,7 +104,7 @@ public static class LevelScene
         player.AddComponent<PlayerController>();
     }
 
-    // The bag (its animator beside the inventory) and four empty item slots.
+    // The bag (its animator beside the inventory) and four empty item slots, kinematic trigger bodies as a drop needs.
     static void Inventory(Transform Camera)
     {
         GameObject bag = StartScenes.Named("BagPack", new Vector3(0, -8, -2), Camera);
@@ -119,7 +119,8 @@ public static class LevelScene
             GameObject item = new GameObject("Item" + i);
             item.transform.parent = inventory.transform;
             item.transform.localPosition = new Vector3(1.5f * (i + 1), 0, 0);
-            item.AddComponent<BoxCollider>();
+            item.AddComponent<BoxCollider>().isTrigger = true;
+            item.AddComponent<Rigidbody>().isKinematic = true;
             item.AddComponent<InventoryItem>().itemFunction = InventoryItem.ItemType.InInventory;
             item.AddComponent<DragAndDropInInventory>();
             GameObject sprite = new GameObject("Sprite");

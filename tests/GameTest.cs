@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts from a fresh engine, empty settings and the start scenes of the host.</summary>
+/// <summary>Each test starts from a fresh engine, empty settings and saves, and the start scenes of the host.</summary>
 public abstract class GameTest : IDisposable
 {
     private readonly string prefsPath = Path.Combine(Path.GetTempPath(), "bakhtak-test-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -14,6 +14,8 @@ public abstract class GameTest : IDisposable
     {
         UnityHost.Reset();
         UnityHost.PlayerPrefsPath = prefsPath;
+        SettingsSaveSystem.Instance.Load();
+        GameSaveSystem.Instance.Load();
         Identity.ClearObjects();
         Messenger.Cleanup();
         StartScenes.Register();

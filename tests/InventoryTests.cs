@@ -27,17 +27,12 @@ public class InventoryTests : GameTest
         UnityHost.RegisterPrefab("Prefabs/Popups/" + Name, () => new GameObject(Name).AddComponent<PopUp>().gameObject);
     }
 
-    /// <summary>Loads the level through the loader; the slots get the kinematic trigger bodies a drop needs.</summary>
+    /// <summary>Loads the level through the loader.</summary>
     internal static void StartLevel(string Name = "InventoryTestLevel")
     {
         SceneLoader.LoadLevel(Name);
         while (Application.loadedLevelName != Name) StartScenes.Frame();
         Wait(2.2f);
-        for (int i = 0; i < 4; i++)
-        {
-            Slot(i).GetComponent<BoxCollider>().isTrigger = true;
-            Slot(i).gameObject.AddComponent<Rigidbody>().isKinematic = true;
-        }
     }
 
     internal static void Touch(Vector3 World, bool Down = true)

@@ -33,11 +33,6 @@ public class LevelTests1 : GameTest
     {
         SceneLoader.LoadLevel(Level);
         while (Application.loadedLevelName != Level) StartScenes.Frame();
-        foreach (Transform slot in Inventory.Instance.transform)
-        {
-            slot.collider.isTrigger = true;
-            slot.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-        }
         Wait(2.2f);
     }
 

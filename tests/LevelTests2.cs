@@ -17,8 +17,7 @@ public class LevelTests2 : GameTest
     }
 
     #region Scene objects
-    // The rig with the waypoints named, a quick turn back from the hand, the bag's slots with the kinematic trigger bodies a
-    // drop needs, and the level's camera size
+    // The rig with the waypoints named, a quick turn back from the hand and the level's camera size
     static void Rig(string Level, string Waypoints, float CameraSize)
     {
         LevelScene.Build(Level, Waypoints);
@@ -26,11 +25,6 @@ public class LevelTests2 : GameTest
         foreach (SkeletonAnimation clips in Identity.GetObject("Player", true).GetComponentsInChildren<SkeletonAnimation>(true))
         {
             clips.skeleton.Data.FindAnimation("FromBack").Duration = 0.15f; // the turn from the hand back is quick
-        }
-        foreach (Transform slot in Identity.GetObject("BagPack", true).transform.FindChild("Inventory"))
-        {
-            slot.GetComponent<BoxCollider>().isTrigger = true;
-            slot.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         }
     }
 
