@@ -51,24 +51,13 @@ internal class MonolougeSystem : MonoBehaviourSingleton<MonolougeSystem>
 		{
 			return;
 		}
-		Color color = Color.white;
-		JSONArray infos = JSON.Parse(ResourcesManager.LoadText("Dialogs/CharInfos")) as JSONArray;
-		for (int i = 0; infos != null && i < infos.Count; i++)
-		{
-			DialogInfo info = new DialogInfo(infos[i]);
-			if (info.IsPlayer)
-			{
-				color = info.Color;
-				color.a = 1f;
-			}
-		}
 		GameObject gameObject = new GameObject("MonolougeText");
 		gameObject.transform.parent = transform;
 		monolougeText = gameObject.AddComponent<GUIOutlinedText>();
 		monolougeText.font = ResourcesManager.LoadFont("B Yekan_p30download.com");
 		monolougeText.fontSize = Font_Size * Screen.width / 1280;
 		monolougeText.anchor = TextAnchor.MiddleCenter;
-		monolougeText.color = color;
+		monolougeText.color = Color.white;
 		monolougeText.enabled = false;
 		guiStyle = new GUIStyle();
 		guiStyle.font = monolougeText.font;

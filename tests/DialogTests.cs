@@ -17,8 +17,6 @@ public abstract class ElevatorTest : GameTest
 {
     protected ElevatorTest()
     {
-        GameSaveSystem.Instance.Load();
-        SettingsSaveSystem.Instance.Load();
         DialogRecorder.Calls.Clear();
         UnityHost.RegisterPrefab("Prefabs/Popups/ChainPopup", () => new GameObject("ChainPopup").AddComponent<PopUp>().gameObject);
         UnityHost.RegisterScene("SceneElevator", () =>

@@ -157,6 +157,17 @@ public class InventoryTests : GameTest
         Assert.True(popup.IsCombinePopup);
         Assert.True(Bag.HasItem("DirtyEye"));
 
+        // Closed unsolved, the bag forgets the dropped item: a tap on its partner only picks the partner.
+        popup.SendMessage("OnMouseUpAsButton");
+        Wait(0.3f);
+        Touch(Slot(0).position);
+        Wait(0.1f);
+        Touch(Slot(0).position, false);
+        Wait(0.6f);
+        Assert.True(Bag.HasItem("DirtyEye") && Bag.HasItem("CrapBucket"));
+        Assert.Empty(InventoryTestLevel.Calls);
+        Drag(Slot(1), Slot(0).position);
+
         // The puzzle joins its two pieces, then reports done.
         PopUp.CheckCombine(popup.transform.GetChild(0), popup.transform.GetChild(1), "InvEye");
         popup.SendMessage("PopUpDone");
@@ -213,5 +224,13 @@ public class InventoryTests : GameTest
         Assert.False(popup.IsCombinePopup);
         Assert.False(Bag.IsOpen);
         Assert.True(Bag.HasItem("Report"));
+
+        // Once it is put away the player walks again.
+        Wait(0.5f);
+        popup.SendMessage("OnMouseUpAsButton");
+        Wait(0.3f);
+        StartScenes.Key(KeyCode.D);
+        Wait(1.5f);
+        Assert.Equal("2", GameController.Player.Movement.CurrentWaypointName);
     }
 }

@@ -6,7 +6,6 @@ public class LevelTests1 : GameTest
 {
     public LevelTests1()
     {
-        GameSaveSystem.Instance.Load();
         foreach (string level in new[] { "SceneDressingRoom", "SceneMainHall", "SceneElevator", "SceneParking", "SceneCrawlSpace" })
         {
             UnityHost.RegisterScene(level, () => { });
@@ -358,9 +357,11 @@ public class LevelTests1 : GameTest
         foreach (string name in new[] { "8-1", "8-2", "17" }) waypoints.FindChild(name).gameObject.SetActive(false);
         waypoints.FindChild("0").gameObject.AddComponent<WaypointLeaveCallback>().RightMessageName = "FirstMoveCallback";
         waypoints.FindChild("17").GetComponent<Waypoint>().Enter.MessageName = "EnterElevatorHandler";
-        waypoints.FindChild("8-2").GetComponent<Waypoint>().Enter.MessageName = "AutoEnterBooth";
+        waypoints.FindChild("8-2").GetComponent<Waypoint>().Enter.LeftMessageName = "AutoEnterBooth";
+        waypoints.FindChild("8-2").GetComponent<Waypoint>().Enter.RightMessageName = "AutoExitBooth";
+        waypoints.FindChild("9").GetComponent<Waypoint>().Enter.RightMessageName = "BoothExitComplete";
         waypoints.FindChild("8-1").GetComponent<Waypoint>().Enter.MessageName = "BoothEnterComplete";
-        waypoints.FindChild("9").gameObject.AddComponent<CustomMoveAnimation>().enabled = false;
+        foreach (string name in new[] { "8-2", "9" }) waypoints.FindChild(name).gameObject.AddComponent<CustomMoveAnimation>().enabled = false;
         Put<Light>("SceneLight");
         Transform back = Put("FarBackground", 0, 0).transform;
         Put("Alarms", 0, 0);
@@ -545,6 +546,14 @@ public class LevelTests1 : GameTest
         PopupEnds("ComputerPopup");
         Assert.True(Inventory.Instance.HasItem("Report"));
         Assert.True(Removed("62"));
+
+        Walk(KeyCode.D);
+        Wait(2f);
+        Assert.Equal("9", At);
+        Assert.False(Wp("8-2").gameObject.activeSelf);
+        Walk(KeyCode.D, 3);
+        Assert.Equal("SceneElevator", Application.loadedLevelName);
+        Assert.Contains("%Report%", PlayerPrefs.GetString("SaveSystemGameDataPart1"));
     }
 
     [Fact]

@@ -9,7 +9,6 @@ public class LevelTests2 : GameTest
 {
     public LevelTests2()
     {
-        GameSaveSystem.Instance.Load();
         UnityHost.RegisterScene("SceneParking", BuildParking);
         UnityHost.RegisterScene("SceneCage", BuildCage);
         UnityHost.RegisterScene("SceneRoof", BuildRoof);
@@ -274,7 +273,7 @@ public class LevelTests2 : GameTest
         GameObject fly = Put("Fly", Wp("1", 0, 25));
         fly.AddComponent<ParkingFly>();
         Hot("FlyBody", Wp("1", 0, 25), "Fly").transform.parent = fly.transform;
-        fly.GetComponentInChildren<BoxCollider>().size = new Vector3(5, 5, 40);
+        fly.GetComponentInChildren<BoxCollider>().size = new Vector3(8, 8, 40); // Wide enough for its jitter (up to 3 each way)
         Chameleon chameleon = Anim(Put("Chameleon", Wp("0")), "Move Idle IdleDog Action ActionDog").gameObject.AddComponent<Chameleon>();
         chameleon.ValidDistance = 30;
         chameleon.speed = 20;

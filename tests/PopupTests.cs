@@ -170,6 +170,10 @@ public class PopupTests : GameTest
         OpenFromPuzzleSpot();
         ResetRecorder puzzle = popup.GetComponentInChildren<ResetRecorder>();
         Pop.Close(popup.transform);
+        Assert.True(popup.gameObject.activeSelf); // Still moving in: not playable, so not closed
+        Assert.Empty(PopupLevel.Calls);
+        Wait(0.6f);
+        Pop.Close(popup.transform);
         Assert.Equal(new[] { "Closed" }, PopupLevel.Calls);
         Assert.Equal(new[] { "PopupActivated", "PopupFail" }, broadcasts);
         Assert.Equal(0, puzzle.Resets);
@@ -186,6 +190,7 @@ public class PopupTests : GameTest
     public void CombinePopupMakesTheCombinedItemAndReportsComplete()
     {
         OpenFromPuzzleSpot();
+        Wait(0.6f);
         Pop.Close(popup.transform);
         Inventory.Instance.AddItem("Stick");
         Inventory.Instance.AddItem("Grease");

@@ -213,6 +213,12 @@ public class PuzzleTests2 : GameTest
         Drag(popup.FindChild("Items/Charger"), popup.position + new Vector3(2, 0, 0));
         Wait(1.2f);
         AssertCombined("Charger_GunCapsule", "InvChargerGun", "ChargerGunCombinPopUpComplete");
+        Inventory.Instance.Open();
+        Wait(0.6f);
+        Point(Inventory.Instance.transform.GetChild(0).position, true);
+        Wait(0.1f);
+        Point(Inventory.Instance.transform.GetChild(0).position, false);
+        Assert.Equal("A charged gun.", GameObject.Find("MonolougeText").GetComponent<GUIOutlinedText>().text);
     }
 
     [Fact]
@@ -381,19 +387,18 @@ public class PuzzleTests2 : GameTest
             mole.collider.enabled = false;
             Add(mole, "Worm", 0, 0, typeof(SkeletonAnimation));
         });
-        Reopen();
         Transform mole = popup.FindChild("Mole");
         int hits = 0;
-        for (int frame = 0; frame < 1800 && PuzzleLevel2.Heard.Count == 0; frame++)
+        for (int frame = 0; frame < 3600 && PuzzleLevel2.Heard.Count == 0; frame++)
         {
             if (mole.collider.enabled)
             {
                 Tap(mole);
-                hits++;
+                if (++hits == 9) Reopen(); // Closed before the ninth hit's done: the game starts over
             }
             StartScenes.Frame();
         }
-        Assert.Equal(9, hits);
+        Assert.Equal(18, hits);
         Assert.Equal(new[] { "TankDoorPopupDone" }, PuzzleLevel2.Heard);
     }
 

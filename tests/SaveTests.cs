@@ -4,12 +4,6 @@ using Xunit;
 /// <summary>Job 8: the saves kept in PlayerPrefs as "key%value%..." strings: scene state across levels, settings across runs.</summary>
 public class SaveTests : GameTest
 {
-    public SaveTests()
-    {
-        SettingsSaveSystem.Instance.Load();
-        GameSaveSystem.Instance.Load();
-    }
-
     [Fact]
     public void LeavingALevelSavesItsInventoryAndFlagsAndTheNextLevelPutsThemBack()
     {
@@ -39,6 +33,7 @@ public class SaveTests : GameTest
         UnityHost.LoadScene("MainMenu");
         Wait(0.1f);
         StartScenes.Tap("DialogButton");
+        Assert.Equal("PlaySound%False%PlayDialog%True", PlayerPrefs.GetString("SaveSystemSettingsDataPart1")); // At once, for a quit from the menu
         StartTests.LoadCrawlSpace();
         Assert.Equal("PlaySound%False%PlayDialog%True%SceneName%SceneCrawlSpace", PlayerPrefs.GetString("SaveSystemSettingsDataPart1"));
 

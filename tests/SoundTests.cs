@@ -4,12 +4,6 @@ using Xunit;
 /// <summary>Job 9: the sound system in a level: music on LevelStarted, SFX players, dialog audio, pause and the allow flags.</summary>
 public class SoundTests : GameTest
 {
-    public SoundTests()
-    {
-        SettingsSaveSystem.Instance.Load();
-        GameSaveSystem.Instance.Load();
-    }
-
     private static AudioSource Source(GameObject Holder, string Clip)
     {
         foreach (AudioSource source in Holder.GetComponents<AudioSource>())

@@ -4,12 +4,6 @@ using Xunit;
 /// <summary>Jobs 1-6: boot, splash, main menu, loading, pause and credits, through the host's start scenes.</summary>
 public class StartTests : GameTest
 {
-    public StartTests()
-    {
-        SettingsSaveSystem.Instance.Load();
-        GameSaveSystem.Instance.Load();
-    }
-
     /// <summary>Loads the level as the game does, on the level rig plus the one object its scene script looks up.</summary>
     internal static void LoadCrawlSpace(System.Action Extra = null)
     {

@@ -181,6 +181,7 @@ public class TutorialTests : GameTest
 
         // The dressing room's later calls: the state while the speaker talks, then when the player's turn comes.
         Step(tutorial.InDressingRoom, "-H-B", 2.5f, "-H--");
+        Assert.Equal("Idle", GameController.Player.GetComponentInChildren<SkeletonAnimation>().AnimationName); // Still idling after the speaker
         Step(tutorial.InDressingRoomAfterFistUse, "--LB", 1f, "MH--");
         Step(() => tutorial.InDressingRoomAfterCharge(2f), "---B", 3f, "MH--");
         Step(tutorial.InDressingRoomBeforeSoolidan2, "--LB", 0.5f, "MH--");

@@ -36,8 +36,6 @@ public class ComputerLabratorMonitorPopup : MonoBehaviour {
 		}
 	}
 	
-	void ResetState () { StartCoroutine(ResetText()); }
-	
 	IEnumerator Correct () {
 		transform.parent.FindChild("Lock").GetComponent<tk2dSprite>().SetSprite("Lock2");
 		yield return new WaitForSeconds(0.5f);		

@@ -8,7 +8,6 @@ typedef void (*PurchaseCallback)(int request_id, const char *order_id, int resul
 enum { STORE_ERROR_CODE_OK = 0, STORE_ERROR_NOT_RUN_FROM_RALLATRA = 4 };
 
 static int paid;
-static int test_validation_result;
 static char order_id[128];
 
 void StubSetPaid(int is_paid)
@@ -24,15 +23,6 @@ int ValidatePurchase(const char *product_id)
 
 void SetTestValidationResult(int is_test)
 {
-	test_validation_result = is_test;
-}
-
-int SendAnalyticsData(const char *product_id, int store_analytics_type, int param1, int param2)
-{
-	(void)store_analytics_type;
-	(void)param1;
-	(void)param2;
-	return ValidatePurchase(product_id);
 }
 
 /* Answers at once, on the calling thread: RallatraInterface's callback only stores the answer for its Update. */

@@ -50,11 +50,6 @@ namespace SimpleJSON
 			Add(null, Item);
 		}
 
-		public virtual JSONNode Remove(string Key)
-		{
-			return null;
-		}
-
 		public virtual JSONNode Remove(int Index)
 		{
 			return null;
@@ -116,11 +111,6 @@ namespace SimpleJSON
 		IEnumerator IEnumerable.GetEnumerator()
 		{
 			return GetEnumerator();
-		}
-
-		public static implicit operator JSONNode(string S)
-		{
-			return new JSONData(S);
 		}
 
 		public static implicit operator string(JSONNode D)
@@ -255,11 +245,6 @@ namespace SimpleJSON
 				items.Add(new KeyValuePair<string, JSONNode>(Key, Item));
 		}
 
-		public override JSONNode Remove(string Key)
-		{
-			return Remove(IndexOf(Key));
-		}
-
 		public override JSONNode Remove(int Index)
 		{
 			if (Index < 0 || Index >= items.Count)
@@ -294,11 +279,6 @@ namespace SimpleJSON
 		}
 
 		public JSONData(float Value)
-		{
-			data = Value.ToString(CultureInfo.InvariantCulture);
-		}
-
-		public JSONData(double Value)
 		{
 			data = Value.ToString(CultureInfo.InvariantCulture);
 		}

@@ -31,7 +31,6 @@ namespace UnityEngine
 
         internal virtual void OnEngineFrame() { }
 
-        public Component GetComponent(Type Kind) { return m_GameObject.GetComponent(Kind); }
         public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : Component { return m_GameObject.GetComponentsInChildren<T>(false); }
@@ -43,9 +42,6 @@ namespace UnityEngine
         public void SendMessage(string Method, SendMessageOptions Options) { m_GameObject.SendMessage(Method, Options); }
         public void SendMessage(string Method, object Value, SendMessageOptions Options) { m_GameObject.SendMessage(Method, Value, Options); }
         public void SendMessageUpwards(string Method, object Value = null, SendMessageOptions Options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessageUpwards(Method, Value, Options); }
-        public void SendMessageUpwards(string Method, SendMessageOptions Options) { m_GameObject.SendMessageUpwards(Method, null, Options); }
-        public void BroadcastMessage(string Method) { m_GameObject.BroadcastMessage(Method); }
-        public void BroadcastMessage(string Method, object Value, SendMessageOptions Options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(Method, Value, Options); }
         public void BroadcastMessage(string Method, SendMessageOptions Options) { m_GameObject.BroadcastMessage(Method, null, Options); }
 
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>>[] Methods = { new Dictionary<Type, Dictionary<string, MethodInfo>>(), new Dictionary<Type, Dictionary<string, MethodInfo>>() };

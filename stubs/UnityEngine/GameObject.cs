@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Quad }
 
     public sealed class GameObject : Object
     {
@@ -32,9 +32,6 @@ namespace UnityEngine
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
         public bool activeSelf { get { return ActiveSelf; } }
         public bool activeInHierarchy
@@ -177,7 +174,7 @@ namespace UnityEngine
         {
             GameObject G = new GameObject(Kind.ToString());
             G.AddComponent<MeshRenderer>();
-            if (Kind == PrimitiveType.Sphere) G.AddComponent<SphereCollider>(); else G.AddComponent<BoxCollider>();
+            G.AddComponent<BoxCollider>();
             return G;
         }
 
@@ -186,10 +183,7 @@ namespace UnityEngine
         public void SendMessage(string Method, SendMessageOptions Options) { Send(Method, null, false, Options, 0); }
         public void SendMessage(string Method, object Value, SendMessageOptions Options) { Send(Method, Value, true, Options, 0); }
         public void SendMessageUpwards(string Method, object Value = null, SendMessageOptions Options = SendMessageOptions.RequireReceiver) { Send(Method, Value, true, Options, -1); }
-        public void SendMessageUpwards(string Method, SendMessageOptions Options) { Send(Method, null, false, Options, -1); }
-        public void BroadcastMessage(string Method) { Send(Method, null, false, SendMessageOptions.RequireReceiver, 1); }
         public void BroadcastMessage(string Method, object Value, SendMessageOptions Options = SendMessageOptions.RequireReceiver) { Send(Method, Value, true, Options, 1); }
-        public void BroadcastMessage(string Method, SendMessageOptions Options) { Send(Method, null, false, Options, 1); }
 
         // Direction: 0 this object, -1 this and its parents, 1 this and its children.
         void Send(string Method, object Value, bool HasArg, SendMessageOptions Options, int Direction)

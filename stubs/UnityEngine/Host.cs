@@ -5,7 +5,7 @@
 //   UnityHost.SetDefaultScene(Name => ...);         // builder for any level with no registered builder
 //   UnityHost.RegisterPrefab("Path", () => go);     // Resources.Load("Path") asset, built lazily, no messages
 //   UnityHost.LoadScene("Name");                    // = Application.LoadLevel, done at once
-//   UnityHost.Step(1f / 30f);  UnityHost.Run(2f);   // one frame / frames for that much game time
+//   UnityHost.Step(1f / 30f);                       // one frame
 //   UnityHost.QuitRequested (Application.Quit), PlayerPrefsPath, ResourcesRoot, Reset() between tests.
 // Step: time, InputFrame, OnEngineFrame, Start, FixedUpdate + PhysicsFrame, MouseEvents, Start, Update, coroutines,
 // Invoke timers, LateUpdate, then destroys, pending level load and async loads. Scene builders and Instantiate defer
@@ -23,11 +23,9 @@ namespace UnityEngine
         internal static double Now;
         public static float time { get { return (float)Now; } }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
     }
 
     public static class Application
@@ -47,7 +45,7 @@ namespace UnityEngine
         public static void Quit() { UnityHost.QuitRequested = true; }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3 }
 
     public static class Debug
     {
@@ -289,10 +287,8 @@ namespace UnityEngine
         public static void Step(float DeltaTime)
         {
             Time.deltaTime = DeltaTime * Time.timeScale;
-            Time.unscaledDeltaTime = DeltaTime;
             Time.Now += Time.deltaTime;
             Time.frameCount++;
-            Time.realtimeSinceStartup += DeltaTime;
             InputFrame();
             foreach (GameObject G in GameObject.SceneObjects.ToArray())
             {
@@ -346,12 +342,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Run(float Seconds, float Fps = 30f)
-        {
-            int Frames = (int)Math.Round(Seconds * Fps);
-            for (int I = 0; I < Frames && !QuitRequested; I++) Step(1f / Fps);
-        }
-
         public static void Reset()
         {
             Deferring = 0;
@@ -371,7 +361,7 @@ namespace UnityEngine
             Prefabs.Clear();
             BuildingAsset = 0;
             Time.Now = 0;
-            Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
+            Time.deltaTime = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Application.loadedLevelName = "";

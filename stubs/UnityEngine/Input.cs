@@ -4,13 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
         public int fingerId;
-        public Vector2 position, deltaPosition;
-        public TouchPhase phase;
+        public Vector2 position;
     }
 
     public enum KeyCode
@@ -25,7 +22,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static bool Down, WasDown, WantDown;
-        internal static Vector2 Position, LastPosition, WantPosition;
+        internal static Vector2 Position, WantPosition;
         internal static HashSet<KeyCode> Keys = new HashSet<KeyCode>(), LastKeys = new HashSet<KeyCode>(), WantKeys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return new Vector3(Position.x, Position.y, 0f); } }
@@ -45,10 +42,6 @@ namespace UnityEngine
             if (Index < 0 || Index >= touchCount) throw new System.ArgumentException("Index out of bounds.");
             Touch T = new Touch();
             T.position = Position;
-            T.deltaPosition = WasDown ? Position - LastPosition : Vector2.zero;
-            if (!Down) T.phase = TouchPhase.Ended;
-            else if (!WasDown) T.phase = TouchPhase.Began;
-            else T.phase = T.deltaPosition != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary;
             return T;
         }
         public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new Touch[] { GetTouch(0) }; } }
@@ -73,7 +66,6 @@ namespace UnityEngine
         {
             Input.WasDown = Input.Down;
             Input.Down = Input.WantDown;
-            Input.LastPosition = Input.Position;
             Input.Position = Input.WantPosition;
             Input.LastKeys = Input.Keys;
             Input.Keys = new HashSet<KeyCode>(Input.WantKeys);
@@ -82,7 +74,7 @@ namespace UnityEngine
         static partial void ResetInput()
         {
             Input.Down = Input.WasDown = Input.WantDown = false;
-            Input.Position = Input.LastPosition = Input.WantPosition = Vector2.zero;
+            Input.Position = Input.WantPosition = Vector2.zero;
             Input.Keys.Clear();
             Input.LastKeys.Clear();
             Input.WantKeys.Clear();

@@ -9,13 +9,10 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float X, float Y) { x = X; y = Y; }
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
-        public static Vector2 up { get { return new Vector2(0f, 1f); } }
         public static Vector2 right { get { return new Vector2(1f, 0f); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return MathF.Sqrt(x * x + y * y); } }
         public Vector2 normalized { get { float M = magnitude; return M > 1E-05f ? this / M : zero; } }
-        public void Normalize() { this = normalized; }
         public static float Dot(Vector2 A, Vector2 B) { return A.x * B.x + A.y * B.y; }
         public static float Distance(Vector2 A, Vector2 B) { return (A - B).magnitude; }
         public static float Angle(Vector2 From, Vector2 To) { return MathF.Acos(Mathf.Clamp(Dot(From.normalized, To.normalized), -1f, 1f)) * Mathf.Rad2Deg; }
@@ -24,7 +21,6 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 A, Vector2 B) { return new Vector2(A.x - B.x, A.y - B.y); }
         public static Vector2 operator -(Vector2 A) { return new Vector2(-A.x, -A.y); }
         public static Vector2 operator *(Vector2 A, float D) { return new Vector2(A.x * D, A.y * D); }
-        public static Vector2 operator *(float D, Vector2 A) { return new Vector2(A.x * D, A.y * D); }
         public static Vector2 operator /(Vector2 A, float D) { return new Vector2(A.x / D, A.y / D); }
         public static bool operator ==(Vector2 A, Vector2 B) { return (A - B).sqrMagnitude < 9.99999944E-11f; }
         public static bool operator !=(Vector2 A, Vector2 B) { return !(A == B); }
@@ -40,44 +36,21 @@ namespace UnityEngine
         public float x, y, z;
         public Vector3(float X, float Y, float Z) { x = X; y = Y; z = Z; }
         public Vector3(float X, float Y) { x = X; y = Y; z = 0f; }
-        public float this[int Index]
-        {
-            get
-            {
-                if (Index == 0) return x;
-                if (Index == 1) return y;
-                if (Index == 2) return z;
-                throw new IndexOutOfRangeException("Invalid Vector3 index!");
-            }
-            set { if (Index == 0) x = value; else if (Index == 1) y = value; else if (Index == 2) z = value; else throw new IndexOutOfRangeException("Invalid Vector3 index!"); }
-        }
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
         public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return MathF.Sqrt(x * x + y * y + z * z); } }
         public Vector3 normalized { get { float M = magnitude; return M > 1E-05f ? this / M : zero; } }
-        public void Normalize() { this = normalized; }
-        public void Scale(Vector3 S) { x *= S.x; y *= S.y; z *= S.z; }
         public static Vector3 Scale(Vector3 A, Vector3 B) { return new Vector3(A.x * B.x, A.y * B.y, A.z * B.z); }
         public static float Dot(Vector3 A, Vector3 B) { return A.x * B.x + A.y * B.y + A.z * B.z; }
         public static Vector3 Cross(Vector3 A, Vector3 B) { return new Vector3(A.y * B.z - A.z * B.y, A.z * B.x - A.x * B.z, A.x * B.y - A.y * B.x); }
         public static float Distance(Vector3 A, Vector3 B) { return (A - B).magnitude; }
         public static float Angle(Vector3 From, Vector3 To) { return MathF.Acos(Mathf.Clamp(Dot(From.normalized, To.normalized), -1f, 1f)) * Mathf.Rad2Deg; }
         public static Vector3 Lerp(Vector3 A, Vector3 B, float T) { T = Mathf.Clamp01(T); return new Vector3(A.x + (B.x - A.x) * T, A.y + (B.y - A.y) * T, A.z + (B.z - A.z) * T); }
-        public static Vector3 ClampMagnitude(Vector3 V, float Max) { return V.sqrMagnitude > Max * Max ? V.normalized * Max : V; }
-        public static Vector3 MoveTowards(Vector3 Current, Vector3 Target, float MaxDelta)
-        {
-            Vector3 D = Target - Current;
-            float M = D.magnitude;
-            if (M <= MaxDelta || M == 0f) return Target;
-            return Current + D / M * MaxDelta;
-        }
         // Rotates the direction from A toward B by T of the angle between them, lerping the length.
         public static Vector3 Slerp(Vector3 A, Vector3 B, float T)
         {
@@ -167,30 +140,10 @@ namespace UnityEngine
         }
         public static Quaternion Inverse(Quaternion Q) { return new Quaternion(-Q.x, -Q.y, -Q.z, Q.w); }
         public static float Dot(Quaternion A, Quaternion B) { return A.x * B.x + A.y * B.y + A.z * B.z + A.w * B.w; }
-        public static float Angle(Quaternion A, Quaternion B)
-        {
-            float D = Mathf.Min(Mathf.Abs(Dot(A, B)), 1f);
-            return D > 0.999999f ? 0f : MathF.Acos(D) * 2f * Mathf.Rad2Deg;
-        }
         static Quaternion Normalize(Quaternion Q)
         {
             float M = MathF.Sqrt(Dot(Q, Q));
             return M < 1E-06f ? identity : new Quaternion(Q.x / M, Q.y / M, Q.z / M, Q.w / M);
-        }
-        public static Quaternion Lerp(Quaternion A, Quaternion B, float T)
-        {
-            T = Mathf.Clamp01(T);
-            float S = Dot(A, B) < 0f ? -1f : 1f;
-            return Normalize(new Quaternion(A.x + (S * B.x - A.x) * T, A.y + (S * B.y - A.y) * T, A.z + (S * B.z - A.z) * T, A.w + (S * B.w - A.w) * T));
-        }
-        public static Quaternion Slerp(Quaternion A, Quaternion B, float T)
-        {
-            T = Mathf.Clamp01(T);
-            float D = Dot(A, B), S = 1f;
-            if (D < 0f) { D = -D; S = -1f; }
-            if (D > 0.9995f) return Lerp(A, B, T);
-            float Th = MathF.Acos(D), Sn = MathF.Sin(Th), Wa = MathF.Sin((1f - T) * Th) / Sn, Wb = S * MathF.Sin(T * Th) / Sn;
-            return new Quaternion(A.x * Wa + B.x * Wb, A.y * Wa + B.y * Wb, A.z * Wa + B.z * Wb, A.w * Wa + B.w * Wb);
         }
         public static Quaternion operator *(Quaternion A, Quaternion B)
         {
@@ -202,8 +155,6 @@ namespace UnityEngine
             Vector3 U = new Vector3(Q.x, Q.y, Q.z), T = 2f * Vector3.Cross(U, V);
             return V + Q.w * T + Vector3.Cross(U, T);
         }
-        public static bool operator ==(Quaternion A, Quaternion B) { return Dot(A, B) > 0.999999f; }
-        public static bool operator !=(Quaternion A, Quaternion B) { return !(A == B); }
         public override bool Equals(object Other)
         {
             if (!(Other is Quaternion)) return false;
@@ -223,26 +174,10 @@ namespace UnityEngine
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-        public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
-        public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-        public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
         public static Color Lerp(Color A, Color B, float T) { T = Mathf.Clamp01(T); return A + (B - A) * T; }
         public static Color operator +(Color A, Color B) { return new Color(A.r + B.r, A.g + B.g, A.b + B.b, A.a + B.a); }
         public static Color operator -(Color A, Color B) { return new Color(A.r - B.r, A.g - B.g, A.b - B.b, A.a - B.a); }
-        public static Color operator *(Color A, Color B) { return new Color(A.r * B.r, A.g * B.g, A.b * B.b, A.a * B.a); }
         public static Color operator *(Color A, float D) { return new Color(A.r * D, A.g * D, A.b * D, A.a * D); }
-        public static Color operator *(float D, Color A) { return A * D; }
-        public static Color operator /(Color A, float D) { return new Color(A.r / D, A.g / D, A.b / D, A.a / D); }
-        public static bool operator ==(Color A, Color B)
-        {
-            Color D = A - B;
-            return D.r * D.r + D.g * D.g + D.b * D.b + D.a * D.a < 9.99999944E-11f;
-        }
-        public static bool operator !=(Color A, Color B) { return !(A == B); }
         public override bool Equals(object Other)
         {
             if (!(Other is Color)) return false;
@@ -257,13 +192,6 @@ namespace UnityEngine
     {
         public float x, y, width, height;
         public Rect(float X, float Y, float Width, float Height) { x = X; y = Y; width = Width; height = Height; }
-        public float xMin { get { return x; } set { float Max = xMax; x = value; width = Max - x; } }
-        public float yMin { get { return y; } set { float Max = yMax; y = value; height = Max - y; } }
-        public float xMax { get { return x + width; } set { width = value - x; } }
-        public float yMax { get { return y + height; } set { height = value - y; } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } set { x = value.x - width / 2f; y = value.y - height / 2f; } }
-        public bool Contains(Vector2 P) { return P.x >= xMin && P.x < xMax && P.y >= yMin && P.y < yMax; }
-        public bool Contains(Vector3 P) { return Contains(new Vector2(P.x, P.y)); }
     }
 
     public struct Ray
@@ -272,7 +200,6 @@ namespace UnityEngine
         public Ray(Vector3 Origin, Vector3 Direction) { m_Origin = Origin; m_Direction = Direction.normalized; }
         public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
         public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-        public Vector3 GetPoint(float Distance) { return m_Origin + m_Direction * Distance; }
     }
 
     public struct Bounds
@@ -289,66 +216,21 @@ namespace UnityEngine
             SetMinMax(new Vector3(Mathf.Min(Lo.x, P.x), Mathf.Min(Lo.y, P.y), Mathf.Min(Lo.z, P.z)), new Vector3(Mathf.Max(Hi.x, P.x), Mathf.Max(Hi.y, P.y), Mathf.Max(Hi.z, P.z)));
         }
         public void Encapsulate(Bounds B) { Encapsulate(B.center - B.extents); Encapsulate(B.center + B.extents); }
-        public bool Contains(Vector3 P)
-        {
-            Vector3 Lo = min, Hi = max;
-            return P.x >= Lo.x && P.x <= Hi.x && P.y >= Lo.y && P.y <= Hi.y && P.z >= Lo.z && P.z <= Hi.z;
-        }
-        public bool Intersects(Bounds B)
-        {
-            Vector3 Lo = min, Hi = max, BLo = B.min, BHi = B.max;
-            return Lo.x <= BHi.x && Hi.x >= BLo.x && Lo.y <= BHi.y && Hi.y >= BLo.y && Lo.z <= BHi.z && Hi.z >= BLo.z;
-        }
-        public bool IntersectRay(Ray R) { float D; return IntersectRay(R, out D); }
-        // As Unity: Distance is the entry distance along the ray (negative when the origin is inside).
-        public bool IntersectRay(Ray R, out float Distance)
-        {
-            float TMin = float.NegativeInfinity, TMax = float.PositiveInfinity;
-            Vector3 O = R.origin, Dir = R.direction;
-            Distance = 0f;
-            for (int I = 0; I < 3; I++)
-            {
-                float Lo = center[I] - extents[I], Hi = center[I] + extents[I];
-                if (Mathf.Abs(Dir[I]) < 1E-06f)
-                {
-                    if (O[I] < Lo || O[I] > Hi) return false;
-                    continue;
-                }
-                float T0 = (Lo - O[I]) / Dir[I], T1 = (Hi - O[I]) / Dir[I];
-                if (T0 > T1) { float T = T0; T0 = T1; T1 = T; }
-                TMin = Mathf.Max(TMin, T0);
-                TMax = Mathf.Min(TMax, T1);
-                if (TMin > TMax || TMax < 0f) return false;
-            }
-            Distance = TMin;
-            return true;
-        }
     }
 
     public struct Plane
     {
         Vector3 m_Normal;
         float m_Distance;
-        public Plane(Vector3 Normal, float Distance) { m_Normal = Normal.normalized; m_Distance = Distance; }
         public Plane(Vector3 Normal, Vector3 Point) { m_Normal = Normal.normalized; m_Distance = -Vector3.Dot(m_Normal, Point); }
-        public Plane(Vector3 A, Vector3 B, Vector3 C) { m_Normal = Vector3.Cross(B - A, C - A).normalized; m_Distance = -Vector3.Dot(m_Normal, A); }
         public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
         public float GetDistanceToPoint(Vector3 P) { return Vector3.Dot(m_Normal, P) + m_Distance; }
-        public bool GetSide(Vector3 P) { return GetDistanceToPoint(P) > 0f; }
-        public bool Raycast(Ray R, out float Enter)
-        {
-            float V = Vector3.Dot(R.direction, m_Normal);
-            if (Mathf.Approximately(V, 0f)) { Enter = 0f; return false; }
-            Enter = (-Vector3.Dot(R.origin, m_Normal) - m_Distance) / V;
-            return Enter > 0f;
-        }
     }
 
     public static class Mathf
     {
-        public const float PI = 3.14159274f, Infinity = float.PositiveInfinity, NegativeInfinity = float.NegativeInfinity;
-        public const float Epsilon = float.Epsilon, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
+        public const float PI = 3.14159274f;
+        public const float Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
         public static float Abs(float F) { return MathF.Abs(F); }
         public static int Abs(int V) { return Math.Abs(V); }
         public static float Sign(float F) { return F >= 0f ? 1f : -1f; }
@@ -356,43 +238,17 @@ namespace UnityEngine
         public static int Clamp(int V, int Min, int Max) { return V < Min ? Min : V > Max ? Max : V; }
         public static float Clamp01(float V) { return V < 0f ? 0f : V > 1f ? 1f : V; }
         public static float Min(float A, float B) { return A < B ? A : B; }
-        public static int Min(int A, int B) { return A < B ? A : B; }
         public static float Max(float A, float B) { return A > B ? A : B; }
         public static int Max(int A, int B) { return A > B ? A : B; }
-        public static float Min(params float[] Values) { float M = Values.Length > 0 ? Values[0] : 0f; foreach (float V in Values) if (V < M) M = V; return M; }
-        public static int Min(params int[] Values) { int M = Values.Length > 0 ? Values[0] : 0; foreach (int V in Values) if (V < M) M = V; return M; }
-        public static float Max(params float[] Values) { float M = Values.Length > 0 ? Values[0] : 0f; foreach (float V in Values) if (V > M) M = V; return M; }
-        public static int Max(params int[] Values) { int M = Values.Length > 0 ? Values[0] : 0; foreach (int V in Values) if (V > M) M = V; return M; }
         public static float Lerp(float A, float B, float T) { return A + (B - A) * Clamp01(T); }
-        public static float LerpAngle(float A, float B, float T)
-        {
-            float D = Repeat(B - A, 360f);
-            if (D > 180f) D -= 360f;
-            return A + D * Clamp01(T);
-        }
-        public static float InverseLerp(float A, float B, float V) { return A != B ? Clamp01((V - A) / (B - A)) : 0f; }
-        public static float MoveTowards(float Current, float Target, float MaxDelta) { return Abs(Target - Current) <= MaxDelta ? Target : Current + Sign(Target - Current) * MaxDelta; }
         public static float Repeat(float T, float Length) { return Clamp(T - MathF.Floor(T / Length) * Length, 0f, Length); }
         public static float PingPong(float T, float Length) { T = Repeat(T, Length * 2f); return Length - Abs(T - Length); }
         public static float Sin(float F) { return MathF.Sin(F); }
         public static float Cos(float F) { return MathF.Cos(F); }
-        public static float Tan(float F) { return MathF.Tan(F); }
-        public static float Asin(float F) { return MathF.Asin(F); }
-        public static float Acos(float F) { return MathF.Acos(F); }
-        public static float Atan(float F) { return MathF.Atan(F); }
         public static float Atan2(float Y, float X) { return MathF.Atan2(Y, X); }
-        public static float Sqrt(float F) { return MathF.Sqrt(F); }
         public static float Pow(float F, float P) { return MathF.Pow(F, P); }
-        public static float Exp(float P) { return MathF.Exp(P); }
-        public static float Log(float F) { return MathF.Log(F); }
-        public static float Log(float F, float P) { return MathF.Log(F, P); }
         public static float Floor(float F) { return MathF.Floor(F); }
         public static float Ceil(float F) { return MathF.Ceiling(F); }
-        public static float Round(float F) { return MathF.Round(F); }
-        public static int FloorToInt(float F) { return (int)MathF.Floor(F); }
-        public static int CeilToInt(float F) { return (int)MathF.Ceiling(F); }
-        public static int RoundToInt(float F) { return (int)MathF.Round(F); }
-        public static bool Approximately(float A, float B) { return Abs(B - A) < Max(1E-06f * Max(Abs(A), Abs(B)), Epsilon * 8f); }
     }
 
     public static class Random

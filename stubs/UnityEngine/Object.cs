@@ -40,9 +40,7 @@ namespace UnityEngine
             if (IsNull(Obj)) return;
             UnityHost.ScheduleDestroy(Obj, Delay);
         }
-        public static void DestroyImmediate(Object Obj) { if (!IsNull(Obj)) UnityHost.DestroyNow(Obj); }
         public static void DestroyObject(Object Obj) { Destroy(Obj, 0f); }
-        public static void DestroyObject(Object Obj, float Delay) { Destroy(Obj, Delay); }
 
         public static void DontDestroyOnLoad(Object Target)
         {
@@ -94,8 +92,6 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type Required) { m_Type0 = Required; }
-        public RequireComponent(Type Required, Type Required2) { m_Type0 = Required; m_Type1 = Required2; }
-        public RequireComponent(Type Required, Type Required2, Type Required3) { m_Type0 = Required; m_Type1 = Required2; m_Type2 = Required3; }
     }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -103,7 +99,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float Min, float Max) { min = Min; max = Max; }
+        public RangeAttribute(float Min, float Max) { }
     }
 }

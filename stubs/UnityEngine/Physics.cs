@@ -41,13 +41,6 @@ namespace UnityEngine
         internal override Bounds Local { get { return new Bounds(center, size); } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override Bounds Local { get { return new Bounds(center, Vector3.one * (2 * radius)); } }
-    }
-
     // 2D colliders lie flat in XY at the object's Z; they only meet other 2D colliders.
     public class Collider2D : Behaviour, IShape
     {
@@ -63,32 +56,9 @@ namespace UnityEngine
         }
     }
 
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 center;
-        public Vector2 size = Vector2.one;
-
-        public BoxCollider2D()
-        {
-            Renderer R = gameObject == null ? null : gameObject.GetComponent<Renderer>();
-            if (R == null || R.LocalBounds.size == Vector3.zero) return;
-            center = R.LocalBounds.center;
-            size = R.LocalBounds.size;
-        }
-        internal override Bounds Local { get { return new Bounds(center, size); } }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public Vector2 center;
-        public float radius = 0.5f;
-        internal override Bounds Local { get { return new Bounds(center, Vector3.one * (2 * radius)); } }
-    }
-
     public struct RaycastHit
     {
         internal Component Shape;
-        public Vector3 point;
         public float distance;
 
         public Collider collider { get { return Shape as Collider; } }
@@ -108,21 +78,17 @@ namespace UnityEngine
         Collider m_Collider;
         internal Collision(Collider Other) { m_Collider = Other; }
         public Collider collider { get { return m_Collider; } }
-        public GameObject gameObject { get { return m_Collider.gameObject; } }
-        public Transform transform { get { return m_Collider.transform; } }
     }
 
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32
     }
 
     // Holds its rigidbody where it is until the joint is destroyed.
     [RequireComponent(typeof(Rigidbody))]
     public class FixedJoint : Component
     {
-        public Rigidbody connectedBody;
     }
 
     public class Rigidbody : Component
@@ -247,7 +213,6 @@ namespace UnityEngine
                 if ((!With2D && C is Collider2D) || !Enter(((IShape)C).bounds, R, out T) || T > Distance) continue;
                 RaycastHit H = new RaycastHit();
                 H.Shape = C;
-                H.point = R.GetPoint(T);
                 H.distance = T;
                 int I = Hits.Count;
                 while (I > 0 && Hits[I - 1].distance > T) I--;

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, UpperRight, MiddleCenter, MiddleRight }
     public enum TextAlignment { Left, Center, Right }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal, Bold }
 
     public class Renderer : Component
     {
@@ -74,8 +74,6 @@ namespace UnityEngine
     {
         Vector3[] positions = new Vector3[0];
         public bool useWorldSpace = true;
-        internal float StartWidth = 1, EndWidth = 1;
-        internal Color StartColor = Color.white, EndColor = Color.white;
 
         public void SetVertexCount(int Count)
         {
@@ -93,14 +91,10 @@ namespace UnityEngine
 
         public void SetWidth(float Start, float End)
         {
-            StartWidth = Start;
-            EndWidth = End;
         }
 
         public void SetColors(Color Start, Color End)
         {
-            StartColor = Start;
-            EndColor = End;
         }
 
         public override Bounds bounds
@@ -184,25 +178,20 @@ namespace UnityEngine
     public class Material : Object
     {
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
-        public Shader shader;
         public Texture mainTexture;
         public Vector2 mainTextureOffset = Vector2.zero;
 
         public Material(Shader Shader)
         {
-            shader = Shader;
             name = Shader == null ? "Material" : Shader.name;
         }
 
         public Material(Material Source)
         {
-            shader = Source.shader;
             name = Source.name;
             mainTexture = Source.mainTexture;
             mainTextureOffset = Source.mainTextureOffset;
             colors = new Dictionary<string, Color>(Source.colors);
-            floats = new Dictionary<string, float>(Source.floats);
         }
 
         public Color color
@@ -224,7 +213,6 @@ namespace UnityEngine
 
         public void SetFloat(string Name, float Value)
         {
-            floats[Name] = Value;
         }
     }
 

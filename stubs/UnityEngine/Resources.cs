@@ -18,8 +18,6 @@ namespace UnityEngine
             data = Data;
         }
 
-        public byte[] bytes { get { return data; } }
-
         public string text
         {
             get { return new StreamReader(new MemoryStream(data), Encoding.UTF8, true).ReadToEnd(); }
@@ -39,11 +37,6 @@ namespace UnityEngine
         public static T Load<T>(string Path) where T : Object
         {
             return Load(Path, typeof(T)) as T;
-        }
-
-        public static Object Load(string Path)
-        {
-            return Load(Path, typeof(Object));
         }
 
         // GameObject: the host's registered prefab; TextAsset: the file; no type: the file, else the prefab.
@@ -245,24 +238,7 @@ namespace UnityEngine
         }
 
         public static void SetString(string Key, string Value) { Set(Key, Value); }
-        public static void SetInt(string Key, int Value) { Set(Key, Value); }
-        public static void SetFloat(string Key, float Value) { Set(Key, Value); }
         public static string GetString(string Key, string Default = "") { return Get(Key, Default); }
-        public static int GetInt(string Key, int Default = 0) { return Get(Key, Default); }
-        public static float GetFloat(string Key, float Default = 0) { return Get(Key, Default); }
-        public static bool HasKey(string Key) { return Prefs.ContainsKey(Key); }
-
-        public static void DeleteKey(string Key)
-        {
-            Prefs.Remove(Key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
-            Save();
-        }
 
         public static void Save()
         {

@@ -66,14 +66,8 @@ namespace UnityEngine
         }
         public void Rotate(float X, float Y, float Z) { Rotate(new Vector3(X, Y, Z)); }
         public void Rotate(Vector3 Axis, float Angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(Angle, Axis); }
-        public void LookAt(Vector3 WorldPosition)
-        {
-            Vector3 D = WorldPosition - position;
-            if (D != Vector3.zero) rotation = Quaternion.LookRotation(D, Vector3.up);
-        }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-        public void SetParent(Transform Parent) { SetParent(Parent, true); }
         public void SetParent(Transform Parent, bool WorldPositionStays)
         {
             if (Parent == m_Parent) return;

@@ -72,10 +72,8 @@ public class tk2dSpriteAnimator : MonoBehaviour
     public tk2dSpriteAnimationClip DefaultClip;
     public bool playAutomatically;
     tk2dSpriteAnimationClip current;
-    bool playing;
 
     public tk2dSpriteAnimationClip CurrentClip { get { return current; } }
-    public bool Playing { get { return playing; } }
 
     void Start()
     {
@@ -88,7 +86,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
         tk2dSpriteAnimationClip Clip = current ?? DefaultClip;
         if (Clip == null) return;
         current = Clip;
-        playing = true;
     }
 
     public void Play(string ClipName)
@@ -98,11 +95,9 @@ public class tk2dSpriteAnimator : MonoBehaviour
             current = new tk2dSpriteAnimationClip();
             current.name = ClipName;
         }
-        playing = true;
     }
 
     public void Stop()
     {
-        playing = false;
     }
 }

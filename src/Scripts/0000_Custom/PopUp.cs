@@ -82,7 +82,10 @@ public class PopUp : MonoBehaviour
 	// Close: for the listeners of the broadcasts the puzzle ended unfinished
 	void OnMouseUpAsButton()
 	{
-		End(Constants.Popup_Fail, SenderMessage("PopupClosed"));
+		if (popUpState == PopupState.Unfinised)
+		{
+			End(Constants.Popup_Fail, SenderMessage("PopupClosed"));
+		}
 	}
 
 	string SenderMessage(string Name)
@@ -100,6 +103,7 @@ public class PopUp : MonoBehaviour
 		IsCombinePopup = false;
 
 		GameController.Player.PopupUnlock();
+		Inventory.Instance.ClearSelection(); // The bag's item that opened the popup is no longer picked
 		gameObject.SetActive(false);
 
 		Messenger.Broadcast(Broadcast, false);

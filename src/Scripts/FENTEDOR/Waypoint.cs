@@ -59,12 +59,13 @@ internal class Waypoint : MonoBehaviourBase
 }
 
 /// <summary>
-/// Sends MessageName (with the walking direction) to the scene, and "TargetWaypointEnter" to the interactive objects
+/// Sends MessageName (with the walking direction) and the message of the side the player arrives walking to
+/// (LeftMessageName, RightMessageName) to the scene, and "TargetWaypointEnter" to the interactive objects
 /// waiting for the player on this waypoint
 /// </summary>
 internal class WaypointEnterCallback
 {
-    public string MessageName;
+    public string MessageName, LeftMessageName, RightMessageName;
     private Transform waypoint;
 
     public WaypointEnterCallback(Transform Waypoint)
@@ -76,6 +77,10 @@ internal class WaypointEnterCallback
     {
         if (!string.IsNullOrEmpty(MessageName))
             GameController.Instance.Scene.SendMessage(MessageName, Direction, SendMessageOptions.DontRequireReceiver);
+
+        string directionMessage = Direction < 0 ? LeftMessageName : Direction > 0 ? RightMessageName : null;
+        if (!string.IsNullOrEmpty(directionMessage))
+            GameController.Instance.Scene.SendMessage(directionMessage, SendMessageOptions.DontRequireReceiver);
 
         foreach (InteractiveObject interactive in UnityEngine.Object.FindObjectsOfType<InteractiveObject>())
         {

@@ -104,10 +104,12 @@ class MainMenu : MonoBehaviour
     private void MusicSwitch(bool On)
     {
         SoundSystem.Instance.PlaySoundAllow = On;
+        SettingsSaveSystem.Instance.Save();
     }
 
     private void SFXSwitch(bool On)
     {
         SoundSystem.Instance.PlayDialogAllow = On;
+        SettingsSaveSystem.Instance.Save();
     }
 }

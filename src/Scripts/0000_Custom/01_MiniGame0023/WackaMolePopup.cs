@@ -11,15 +11,33 @@ public class WackaMolePopup : MonoBehaviour {
 	private bool isHited;
 	private bool isPausedByWave;
 	private bool isPausedByHit;
+	private GameObject wavesAtStart;
 	
 	
 	// Use this for initialization
 	void Start () {
 		wavesTransform = transform.parent.FindChild( "Waves" );
+		wavesAtStart = (GameObject)Instantiate( wavesTransform.gameObject ); // The waves a reopened game starts over with
+		wavesAtStart.SetActive( false );
 		StartCoroutine( WackMole() );
 	}
 	
-	void ResetState() { isPausedByWave = isPausedByHit = false; Start(); }
+	// A reopened game starts over: the waves as they were at the start, wave 1, no hits, the first speed
+	void ResetState() {
+		Transform waves = ((GameObject)Instantiate( wavesAtStart )).transform;
+		waves.parent = wavesTransform.parent;
+		waves.localPosition = wavesTransform.localPosition;
+		waves.localScale = wavesTransform.localScale;
+		Destroy( wavesTransform.gameObject );
+		wavesTransform = waves;
+		waves.gameObject.SetActive( true );
+		wave = 1;
+		hitCount = 0;
+		time = 1f;
+		transform.GetChild(0).GetComponent<SkeletonAnimation>().state.TimeScale = 1f;
+		isPausedByWave = isPausedByHit = false;
+		StartCoroutine( WackMole() );
+	}
 	
 	IEnumerator WackMole(){
 		while( true ) {

@@ -86,7 +86,7 @@ public abstract class SaveSystem
 		items.Remove(Key);
 	}
 	
-	protected void Save()
+	public void Save()
 	{
 		string Data = string.Empty;
 		
