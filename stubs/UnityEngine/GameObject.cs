@@ -85,8 +85,7 @@ namespace UnityEngine
         public Component AddComponent(Type Kind)
         {
             foreach (RequireComponent R in Kind.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type Need in new Type[] { R.m_Type0, R.m_Type1, R.m_Type2 })
-                    if (Need != null && GetComponent(Need) == null) AddComponent(Need);
+                if (R.m_Type0 != null && GetComponent(R.m_Type0) == null) AddComponent(R.m_Type0);
             Component C = NewComponent(Kind);
             UnityHost.ComponentAdded(C);
             return C;
