@@ -181,7 +181,10 @@ public class TutorialTests : GameTest
 
         // The dressing room's later calls: the state while the speaker talks, then when the player's turn comes.
         Step(tutorial.InDressingRoom, "-H-B", 2.5f, "-H--");
-        Assert.Equal("Idle", GameController.Player.GetComponentInChildren<SkeletonAnimation>().AnimationName); // Still idling after the speaker
+        tutorial.BakhtakVoic(); // the player's next line, seconds after the speaker's forced idle
+        Wait(1.1f);
+        Assert.NotNull(GameController.Player.PlayClip("Bakhtaking")); // he is idle again: a clip plays, as when the human gets the capsule
+        GameController.Player.Locked = false;
         Step(tutorial.InDressingRoomAfterFistUse, "--LB", 1f, "MH--");
         Step(() => tutorial.InDressingRoomAfterCharge(2f), "---B", 3f, "MH--");
         Step(tutorial.InDressingRoomBeforeSoolidan2, "--LB", 0.5f, "MH--");

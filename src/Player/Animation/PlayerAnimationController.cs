@@ -144,7 +144,7 @@ internal class PlayerAnimationController
     public void Idle(Boolean Force = false)
     {
         if (Force)
-            PlayClip(Clip_Idle, true);
+            PlayClip(Clip_Idle);
         else
             animation.QueueCycle(Clip_Idle, true);
         UpdateSlotVisibility();
