@@ -176,13 +176,18 @@ public class PlayerTests : GameTest
         }
         Assert.True(eyes.Count >= 3 && eyes.Contains("eye-3"));
 
-        int done = 0;
-        Player.PlayClip("Fly", true).Complete(() => done++);
+        int done = 0, looped = 0;
+        Player.PlayClip("Fly", true).Complete(() => done++).TimesLooped(2, () => looped++);
         Assert.Equal("Fly", normal.AnimationName);
         StartScenes.Key(KeyCode.D);
         Wait(3.5f);
         Assert.Equal(1, done);
+        Assert.Equal(1, looped);
         Assert.Equal(X("1"), Player.transform.position.x);
+        Player.PlayClip("ToBack").Complete(() => done++);
+        Player.PlayClip("Push");
+        Wait(1.1f);
+        Assert.Equal(1, done);
         Player.Locked = false;
         Wait(1f);
         Assert.Equal("Idle", normal.AnimationName);
@@ -243,6 +248,9 @@ public class PlayerTests : GameTest
         CameraController camera = CameraController.Instance;
         Assert.InRange(npc.transform.position.x, camera.Left, camera.Right);
         Assert.Equal("Idle1", body.AnimationName);
+        npc.GetComponent<AnimationController>().PlayClip("Idle2");
+        npc.GetComponent<AnimationController>().Clear();
+        Assert.Null(extra.AnimationName);
     }
 
     [Fact]

@@ -111,6 +111,8 @@ namespace Spine
         internal float delay, time, lastTime = -1f, endTime;
         public Animation Animation { get; internal set; }
         public bool Loop { get; internal set; }
+        public event AnimationState.CompleteDelegate Complete;
+        internal void OnComplete(AnimationState State, int Index, int LoopCount) { if (Complete != null) Complete(State, Index, LoopCount); }
     }
 
     public class AnimationState
@@ -136,6 +138,7 @@ namespace Spine
                 Current.time = Time;
                 if (Current.Loop ? Current.lastTime % EndTime > Time % EndTime : Current.lastTime < EndTime && Time >= EndTime)
                 {
+                    Current.OnComplete(this, i, (int)(Time / EndTime));
                     if (Complete != null) Complete(this, i, (int)(Time / EndTime));
                     if (tracks[i] != Current) continue;
                 }

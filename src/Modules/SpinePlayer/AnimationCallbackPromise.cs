@@ -8,13 +8,13 @@ class AnimationCallbackPromise {
     private List<Action> _completeCallbacks;
     private Dictionary<int, List<Action>> _loopCallbacks;
 
-	private AnimationState _target;
+	private TrackEntry _target;
 	private int _maxLoopCallback;
 
 	private bool _hasCompleteCallback;
 	private bool _hasLoopCallback;
 
-	public AnimationCallbackPromise(AnimationState target)	{
+	public AnimationCallbackPromise(TrackEntry target)	{
 		_target = target;
 	}
 
@@ -65,9 +65,11 @@ class AnimationCallbackPromise {
 			for(int length = _completeCallbacks.Count, i = 0; i < length; i++)
 				_completeCallbacks[i]();
 
-			_hasLoopCallback = false;
+			_hasCompleteCallback = false;
 			if(!_hasLoopCallback)
 				_target.Complete -= TargetCompleteHandler;
+			else
+				TargetLoopHandler (loopCount);
 		} else {
 			TargetLoopHandler (loopCount);
 		}

@@ -53,19 +53,19 @@ class CycledAnimations {
 	public AnimationCallbackPromise SetCycle(string cycleId, bool loop = false, string setId = null) {
 		AnimationSetData set = PrepareSet (setId, cycleId);
 
-		set.gameObject.GetComponent<SkeletonAnimation> ().state.SetAnimation (0,
+		Spine.TrackEntry entry = set.gameObject.GetComponent<SkeletonAnimation> ().state.SetAnimation (0,
 			set.GetClip (cycleId), 
 			loop);
 
 		_curClip = cycleId;
 
-		return new AnimationCallbackPromise (set.gameObject.GetComponent<SkeletonAnimation> ().state);
+		return new AnimationCallbackPromise (entry);
 	}
 
 	public AnimationCallbackPromise QueueCycle(string cycleId, bool loop, string setId = null) {
 		PrepareSet (setId, cycleId);
 
-		CurrentSkeleton.gameObject.GetComponent<SkeletonAnimation> ().state.AddAnimation (
+		Spine.TrackEntry entry = CurrentSkeleton.gameObject.GetComponent<SkeletonAnimation> ().state.AddAnimation (
 			0, 
 			_activeSet.GetClip(cycleId), 
 			loop, 
@@ -77,11 +77,11 @@ class CycledAnimations {
 		if (loop)
 			return null;
 
-		return new AnimationCallbackPromise (CurrentSkeleton.state);
+		return new AnimationCallbackPromise (entry);
 	}
 	
 	public void Clear() {       
-		_sets[_currentSet].gameObject.GetComponent<SkeletonAnimation>().state.ClearTrack(0);       
+		_sets[_auto ?? _currentSet].gameObject.GetComponent<SkeletonAnimation>().state.ClearTrack(0);       
 	}
 	
 	public void AddSet(PlayerAnimationSlot slotData) {
