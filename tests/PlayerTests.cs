@@ -287,6 +287,23 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
+    public void CullingHidesWhatLeavesTheViewAndShowsItBackSkippingObjectsWithoutRenderer()
+    {
+        StartLevel();
+        CameraController.Instance.Manual = true;
+        CameraController.Instance.MoveToX(60, 0.1f);
+        GameObject.Find("Waypoints").AddComponent<ObjectCulling>();
+        GameObject sign = Thing("Sign", 30);
+        sign.AddComponent<MeshRenderer>();
+        sign.AddComponent<ObjectCulling>();
+        Wait(0.5f);
+        Assert.False(sign.activeSelf);
+        CameraController.Instance.MoveToX(30, 0.1f);
+        Wait(0.5f);
+        Assert.True(sign.activeSelf);
+    }
+
+    [Fact]
     public void CustomMoveAndIdleClipsReplaceTheWalk()
     {
         StartLevel();

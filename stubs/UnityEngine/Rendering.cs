@@ -39,10 +39,12 @@ namespace UnityEngine
             get { return new Bounds(Vector3.zero, new Vector3(1, 1, 0)); }
         }
 
+        // As in Unity, the renderer of an inactive object has empty bounds at the origin.
         public virtual Bounds bounds
         {
             get
             {
+                if (!gameObject.activeInHierarchy) return new Bounds(Vector3.zero, Vector3.zero);
                 Bounds Local = LocalBounds;
                 Bounds World = new Bounds(transform.TransformPoint(Local.min), Vector3.zero);
                 for (int i = 1; i < 8; i++)

@@ -17,13 +17,13 @@ class ObjectCulling : MonoBehaviour
     private bool logged;
 
     /// <summary>
-    /// Gets current bounds of the GameObject
+    /// Gets current bounds of the GameObject (while it is deactivated, the last ones it had)
     /// </summary>
     public Bounds Bounds
     {
         get
         {
-            if (!IsStatic)
+            if (!IsStatic && lastActiveState)
             {
                 if (!logged && renderers.Length > 1)
                 {
@@ -43,6 +43,8 @@ class ObjectCulling : MonoBehaviour
     {
         renderers = GetComponentsInChildren<Renderer>(true);
         manager = MonoBehaviourSingleton<ObjectCullingManager>.Instance;
+        if (!HasRenderer)
+            return;
         manager.RegisterObject(this);
 
         if (IsStatic)
