@@ -34,7 +34,7 @@ abstract class FSM
 
     protected void SetDefaultState(State State)
     {
-        currentState = State;
+        ChangeState(State);
     }
 
     private void ChangeState(State State)
