@@ -80,10 +80,19 @@ public class SoundTests : GameTest
 
         // SceneMainHall gives the leaking device's SoundPlayer a clip; with sound off it stays silent.
         StartTests.LoadCrawlSpace(() => StartScenes.Named("LeakingDevice", Vector3.zero).AddComponent<SoundPlayer>());
-        Assert.Empty(SoundSystem.Instance.gameObject.GetComponents<AudioSource>());
+        Assert.All(SoundSystem.Instance.gameObject.GetComponents<AudioSource>(), source => Assert.False(source.isPlaying));
         SoundPlayer leak = Identity.GetObject<SoundPlayer>("LeakingDevice");
         leak.Clip = "MainHall_Night/rikhtaneAbbaFeshar";
         Assert.Equal("rikhtaneAbbaFeshar", leak.Clip);
         Assert.Empty(leak.gameObject.GetComponents<AudioSource>());
+
+        // Dialogs keep to their own flag, and effects play once sound is on again.
+        sound = SoundSystem.Instance;
+        sound.PlayDialogAllow = true;
+        sound.PlayDialog(3);
+        Assert.True(Source(sound.gameObject, "3").isPlaying);
+        sound.PlaySoundAllow = true;
+        sound.PlaySFX("Player", "Cage/Seeds");
+        Assert.True(Source(Identity.GetObject("Player"), "Seeds").isPlaying);
     }
 }

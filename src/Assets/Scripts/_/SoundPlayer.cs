@@ -27,6 +27,7 @@ internal class SoundPlayer : SoundPlayerBase
             source.clip = c;
             if (delay != 0 && loop)
             {
+                CancelInvoke("PlayDelayed");
                 PlayDelayed();
             }
             else

@@ -81,6 +81,9 @@ internal class SoundSystem : MonoBehaviourSingleton<SoundSystem>
     {
         if (!PlaySoundAllow)
         {
+            dialog = gameObject.AddComponent<AudioSource>();
+            dialog.playOnAwake = false;
+            players = new List<SoundPlayerBase>();
             return;
         }
 
