@@ -130,6 +130,7 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 			}
 		}
 		List<DialogInfo> list = new List<DialogInfo>(infoList.Values);
+		characters.Clear();
 		for (int l = 0; l < infoList.Count; l++)
 		{
 			Transform characterTransform = Identity.GetObject<Transform>(list[l].Name, true);

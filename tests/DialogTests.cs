@@ -126,6 +126,28 @@ public class DialogTests : ElevatorTest
         Assert.Equal("MamaliDialogEnd Player", DialogRecorder.Calls[DialogRecorder.Calls.Count - 1]);
     }
 
+    [Fact]
+    public void ASecondInitializeKeepsTheDialogsPlaying()
+    {
+        StartElevator();
+        DialogManager.Instance.Initialize();
+        Identity.GetObject<Interactive>("MamaliUseTarget").OnGrab();
+        Assert.Equal(new[] { "MamaliDialogStart" }, DialogRecorder.Calls);
+    }
+
+    [Fact]
+    public void AnimatedFadeGoesDownAfterEachRise()
+    {
+        StartElevator();
+        GameObject light = new GameObject("Light");
+        light.SetActive(false);
+        light.AddComponent<MeshRenderer>();
+        light.AddComponent<FadeTween>().animatedFade = true;
+        light.SetActive(true);
+        Wait(0.38f);
+        Assert.InRange(light.renderer.material.color.a, 0.5f, 0.6f);
+    }
+
     static string Label(Transform Labels, int Index) { return Labels.GetChild(Index).GetComponent<GUIText>().text; }
 }
 

@@ -35,6 +35,7 @@ class FadeTween : MonoBehaviour
 			Fade(animTime, 0.5f, 1);
 			yield return new WaitForSeconds(animTime);
 			Fade(animTime, 1, 0.5f);
+			yield return new WaitForSeconds(animTime);
 		}
 	}
 	
