@@ -284,6 +284,26 @@ public class PlayerTests : GameTest
         Wait(0.6f);
         Assert.Equal(new Vector3(2, -1, -10), camera.transform.position);
         Assert.Equal(new[] { "out", "in", "relative", "x", "y" }, done);
+        camera.ShowPopupOverlay();
+        Wait(1.1f);
+        Assert.Equal(0.6f, fade.color.a, 3);
+    }
+
+    [Fact]
+    public void CameraWithoutSplitsStaysOnThePlayerWithoutErrors()
+    {
+        UnityHost.RegisterScene("PlayerTestLevel", () =>
+        {
+            LevelScene.Build("PlayerTestLevel");
+            Camera.main.GetComponent<CameraController>().Splits = null;
+        });
+        System.IO.TextWriter stdout = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        StartLevel();
+        System.Console.SetOut(stdout);
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(X("1"), CameraController.Instance.transform.position.x);
     }
 
     [Fact]

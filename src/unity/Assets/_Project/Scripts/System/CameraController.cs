@@ -85,7 +85,7 @@ class CameraController : MonoBehaviourInstance<CameraController>
 
 	void LateUpdate ()
 	{
-		if (manual || !DoFollow)
+		if (manual || !DoFollow || rightSplit == null)
 			return;
 
 		if (!ignoreSplitUpdate) {
@@ -179,14 +179,14 @@ class CameraController : MonoBehaviourInstance<CameraController>
 	{
 		tweener
 			.Tween (0, POPUP_OVERLAY_ALPHA, 1f)
-			.UpdateWithPercent (p => SetFadeAlpha (p));
+			.UpdateWithValue (v => SetFadeAlpha (v));
 	}
 
 	public void HidePopupOverlay ()
 	{
 		tweener
 			.Tween (POPUP_OVERLAY_ALPHA, 0, 0.5f)
-			.UpdateWithPercent (p => SetFadeAlpha (1 - p));
+			.UpdateWithValue (v => SetFadeAlpha (v));
 	}
 
 	public TweenCallbackPromise MoveToRelative (float X, float Y, float Time = 1f)

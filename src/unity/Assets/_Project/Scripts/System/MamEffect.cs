@@ -6,6 +6,6 @@ class MamEffect : MonoBehaviour
 
 	void Update ()
 	{
-		Mat.SetFloat ("_RandomValue", UnityEngine.Random.Range (-1, 1));
+		Mat.SetFloat ("_RandomValue", UnityEngine.Random.Range (-1f, 1f));
 	}
 }
