@@ -289,6 +289,7 @@ public class StartTests : GameTest
         PlayerMovement movement = GameController.Player.Movement;
         Assert.Equal("5", movement.CurrentWaypointName);
         StartScenes.Tap("Door");
+        StartScenes.Tap("Door");
         StartScenes.Key(KeyCode.D);
         Wait(2f);
         Assert.Equal("5", movement.CurrentWaypointName);

@@ -155,7 +155,7 @@ internal class PlayerHandController : MonoBehaviourBase
 
         fsm.GoTo("transitionFromBack");
         leftHand.SetState(Hand.State.Deactive);
-        leftHand.SetState(Hand.State.Deactive);
+        rightHand.SetState(Hand.State.Deactive);
         activeHand = null;
         return !(fsm.CurrentState == "idle" || fsm.CurrentState == "locked" || fsm.CurrentState == "NoNo");
     }

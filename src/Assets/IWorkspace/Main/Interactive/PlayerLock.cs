@@ -6,6 +6,7 @@ using UnityEngine;
 class PlayerLock
 {
     private int _initialBlockValue;
+    private bool _locked;
     private const int LEFT = 1;
     private const int RIGHT = 2;
 
@@ -21,7 +22,9 @@ class PlayerLock
             blocker = GameController.Player.Movement.CurrentWaypoint.gameObject.AddComponent<WaypointBlocker>();
         }
 
-        _initialBlockValue = (blocker.ToLeft ? LEFT : 0) | (blocker.ToRight ? RIGHT : 0);
+        if (!_locked)
+            _initialBlockValue = (blocker.ToLeft ? LEFT : 0) | (blocker.ToRight ? RIGHT : 0);
+        _locked = true;
 
         blocker.ToLeft = true;
         blocker.ToRight = true;
@@ -30,5 +33,6 @@ class PlayerLock
     {
         GameController.Player.Movement.CurrentWaypoint.Blocker.ToLeft = ((_initialBlockValue & LEFT) != 0);
         GameController.Player.Movement.CurrentWaypoint.Blocker.ToRight = ((_initialBlockValue & RIGHT) != 0);
+        _locked = false;
     }
 }
