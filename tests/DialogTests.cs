@@ -277,6 +277,7 @@ public class HintTests : ElevatorTest
     [Fact]
     public void AReloadWithEveryHintRemovedStillBuildsTheIconEmpty()
     {
+        GameSaveSystem.Instance.SetFloat("LastPercent", 1f);
         StartElevator();
         foreach (string code in "2 6 7 10 11 13 14 16 17 19 20 21 22 27 32 36 47 50 52 53 55 56 59 61 62 63 67".Split(' ')) HintSystem.Instance.RemoveHint(code);
         Assert.Null(HintSystem.Instance.CurrentCode);
@@ -288,5 +289,19 @@ public class HintTests : ElevatorTest
         Assert.Equal(0f, IconBar.localScale.y);
         HintSystem.Instance.RemoveHint("59");
         Assert.Null(HintSystem.Instance.CurrentCode);
+    }
+
+    [Fact]
+    public void ALongHintBreaksIntoLinesThatFitTheDeviceFrame()
+    {
+        GameSaveSystem.Instance.SetFloat("LastPercent", 1f);
+        GameSaveSystem.Instance.SetInt("StartHintCode", 67);
+        StartElevator();
+        Tap("IconGlass");
+        Wait(0.6f);
+        float frame = CameraController.Camera.WorldToScreenPoint(new Vector3(8.28f, 0, 0)).x - CameraController.Camera.WorldToScreenPoint(Vector3.zero).x;
+        string[] lines = HintText.text.Split('\n');
+        Assert.True(lines.Length > 3);
+        foreach (string line in lines) Assert.InRange(new GUIStyle { fontSize = HintText.fontSize }.CalcSize(new GUIContent(line.Trim())).x, 1, frame);
     }
 }

@@ -151,7 +151,7 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
             int find = codeList.IndexOf(code.ToString());
             for (int i = 0; i < find; i++)
             {
-                hintInfos.Remove(i.ToString());
+                hintInfos.Remove(codeList[i]);
             }
             if (find > 0)
             {
@@ -273,7 +273,7 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
         }
 
         float pct = GameSaveSystem.Instance.GetFloat(LastPercent_Key, -1);
-        if (pct >= 1)
+        if (pct >= 1 && codeList.Count > 0)
         {
             iconBarTransform.localScale = Vector3.one;
             isIconActive = true;
@@ -512,7 +512,8 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
         {
             if (finalText[i] == ' ')
             {
-                Vector2 size = Style.CalcSize(new GUIContent(finalText.ToString(selectStart, i - selectStart)));
+                int next = finalText.ToString().IndexOf(' ', i + 1);
+                Vector2 size = Style.CalcSize(new GUIContent(finalText.ToString(selectStart, (next < 0 ? finalText.Length : next) - selectStart)));
 
                 if (StartX - size.x < EndX)
                 {
