@@ -192,7 +192,7 @@ public class InventoryTests : GameTest
         Bag.SelectedItem = stick;
         Bag.SelectedItem = charger;
         Wait(0.3f);
-        Assert.Null(Bag.SelectedItem);
+        Assert.Same(charger, Bag.SelectedItem);
         Assert.Equal(4, Bag.Items.Length);
 
         Bag.SelectedItem = stick;

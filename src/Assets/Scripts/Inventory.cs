@@ -15,7 +15,7 @@ class Inventory : MonoBehaviourInstance<Inventory> {
 					DeleteItem(selectedItem.key);
 					DeleteItem(value.key);
 				} else {
-					ClearSelection();
+					CancelInvoke("ClearSelectionCore");
 				}
         	}
 
@@ -152,8 +152,8 @@ class Inventory : MonoBehaviourInstance<Inventory> {
 	}
 
     public void AddItem(string Key, string CombinableItemKey = "", string PopupCombine = "", string MonologeCode = "") {
-		InventoryItem newItem = null;
-		for (int i = 0; i < children.Length; i++) {
+		InventoryItem newItem = HasItem(Key) ? items[Key] : null;
+		for (int i = 0; newItem == null && i < children.Length; i++) {
 			if (!(children[i].gameObject.activeSelf)) {
 				newItem = children[i];
 				break;

@@ -47,7 +47,7 @@ class ArmElasticPhysics
     {
         int magnitude = _anchors.Length;
         _firstVector = from;
-        for (int i = 1; i < magnitude - 1; i++)
+        for (int i = 0; i < magnitude - 1; i++)
         {
             _anchors[i].SetPosition(Vector3.Slerp(@from, to, (float)i / magnitude));
         }
