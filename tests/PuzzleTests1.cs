@@ -178,6 +178,7 @@ public class PuzzleTests1 : GameTest
         });
         Transform spot = Pop.Start("CoordinationPopup");
         Transform device = Pop.Open(spot).Find("Device");
+        Turn(device.Find("Slot1"), 0); // a quick tap leaves the wheel where it was
         Turn(device.Find("Slot1"), 2);
         Turn(device.Find("Slot2"), 4);
         Turn(device.Find("Slot3"), 3);

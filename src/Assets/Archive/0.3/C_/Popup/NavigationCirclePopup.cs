@@ -40,7 +40,7 @@ public class NavigationCirclePopup : MonoBehaviour {
 		float delta = (mousePositionInWorld - lastTouch) / Mathf.Abs (timeMousePositionInWorld - timeLastTouch) * Screen.height * 2 / Screen.dpi;
 		delta = (mousePositionInWorld - lastTouch)/ Mathf.Abs (timeMousePositionInWorld - timeLastTouch) ;
 		delta=Mathf.Clamp(delta,-2000,2000);
-		if (Mathf.Abs(delta) < 100) {
+		if (float.IsNaN(delta) || Mathf.Abs(delta) < 100) {
 			Rotate2Deafaults ();
 			return;
 		}
