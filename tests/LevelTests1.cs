@@ -317,6 +317,15 @@ public class LevelTests1 : GameTest
     }
 
     [Fact]
+    public void CrawlSpaceWithNoLightSpotNearTheCameraAddsNoLight()
+    {
+        UnityHost.RegisterScene("SceneCrawlSpace", () => { BuildCrawlSpace(); GameObject.Find("Darkness").transform.position = new Vector3(80, 0, 0); });
+        Load("SceneCrawlSpace");
+        Wait(16f);
+        Assert.Null(GameObject.Find("Light(Clone)"));
+    }
+
+    [Fact]
     public void CrawlSpaceLaterFromTheDressingRoomMovesFastAndLeadsToTheElevator()
     {
         Save("CrawlSpaceFirstTimePassed");

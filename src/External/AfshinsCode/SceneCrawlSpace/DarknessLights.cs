@@ -7,7 +7,7 @@ internal class DarknessLights : MonoBehaviour
 	private const int DEVIDE_SIZE = 8;
 	private Dictionary<int, List<CircleArea>> lightSpots = new Dictionary<int, List<CircleArea>>();
 	private List<int> activeBucketsIndices = new List<int>();
-	private float lastCameraX;
+	private float lastCameraX = float.NaN;
 	private float lastLightAddedTime;
 	private Vector3 NewPosition {
 		get{
@@ -48,7 +48,7 @@ internal class DarknessLights : MonoBehaviour
 			lastCameraX = MonoBehaviourInstance<CameraController>.Instance.transform.position.x;
 		}
 
-		if (Time.time - lastLightAddedTime >= 15f)
+		if (Time.time - lastLightAddedTime >= 15f && activeBucketsIndices.Count > 0)
 		{
 			GameObject gameObject = ResourcesManager.CreateFromPrefab("CrawlSpace/Light" + Random.Range(1, 2));
 			gameObject.transform.position = NewPosition;
