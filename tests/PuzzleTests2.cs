@@ -341,9 +341,13 @@ public class PuzzleTests2 : GameTest
         });
         foreach (char key in "121") Tap(popup.FindChild("Key" + key));
         Assert.True(popup.FindChild("Error").gameObject.activeSelf);
-        Wait(1.4f);
+        Wait(0.8f);
+        Tap(popup.FindChild("Key3")); // no second error for a key pressed meanwhile
+        Wait(0.6f);
         Assert.Equal("line", popup.FindChild("Monitor/0").GetComponent<tk2dSprite>().CurrentSprite.name);
-        foreach (char key in "123") Tap(popup.FindChild("Key" + key));
+        foreach (char key in "12") Tap(popup.FindChild("Key" + key));
+        Wait(0.6f);
+        Tap(popup.FindChild("Key3"));
         Wait(1.1f);
         Assert.Equal(new[] { "SpotPopupDone" }, PuzzleLevel2.Heard);
     }
@@ -497,6 +501,12 @@ public class PuzzleTests2 : GameTest
             Add(root, "Floor", -2, -2, typeof(BoxCollider)).localScale = new Vector3(8, 1, 1);
         });
         Transform knob = popup.FindChild("Controller/Slider/SlideButton"), hook = popup.FindChild("Hook");
+        Point(knob.position, true);
+        Point(At(4, -7), true); // the finger slides off the knob onto the red button: the knob lets go
+        Point(At(4, -7), true);
+        Assert.Equal(0, SlideButtonController.horizontalAxis);
+        Point(At(4, -7), false);
+        Wait(0.6f);
         Slide(knob, 0, -3, 1.5f);
         Assert.Equal(0, hook.position.y - popup.position.y, 0);
         Tap(popup.FindChild("Controller/RedButton/Sprite"));

@@ -55,6 +55,7 @@ public class TellephoneMonitorPopup : MonoBehaviour
 
             if (curser >= transform.childCount - 1)
             {
+                lockKeyDown = true;
                 if (password == text)
                 {
                     StartCoroutine(PopupDone());

@@ -28,6 +28,7 @@ public class TouchController : MonoBehaviour
                 lastFingerIdTouch = CameraController.Camera.ScreenToWorldPoint(Input.touches[GetTouchByFingerId(fingerId)].position);
                 if (Physics.Raycast(lastFingerIdTouch, Vector3.forward, out hit, 30) && hit.transform.name != name)
                 {
+                    transform.SendMessage("OnTouchUp", fingerId, SendMessageOptions.DontRequireReceiver);
                     fingerId = -1;
                 }
             }
@@ -45,7 +46,7 @@ public class TouchController : MonoBehaviour
         if (fingerId >= 0 && GetTouchByFingerId(fingerId) < 0)
         {
             transform.SendMessage("OnTouchUp", fingerId, SendMessageOptions.DontRequireReceiver);
-            if (Physics.Raycast(lastFingerIdTouch, Vector3.forward, out hit, 10) && hit.transform.name == name)
+            if (Physics.Raycast(lastFingerIdTouch, Vector3.forward, out hit, 30) && hit.transform.name == name)
             {
                 SendMessage("OnTouchUpAsButton", fingerId, SendMessageOptions.DontRequireReceiver);
             }
