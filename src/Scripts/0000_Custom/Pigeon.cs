@@ -33,7 +33,7 @@ class Pigeon : MonoBehaviour
 	void Eat()
 	{
 		_animation.PlayClip("Idle2Eat").Complete(() => {
-			_animation.PlayClip("Eat", true).TimesLooped(UnityEngine.Random.Range(2, 3), () => {
+			_animation.PlayClip("Eat", true).TimesLooped(UnityEngine.Random.Range(2, 4), () => {
 				PauseEating();
 			});
 		});
@@ -42,7 +42,7 @@ class Pigeon : MonoBehaviour
 	void PauseEating()
 	{
 		_animation.PlayClip("Eat2Idle").Complete(() => {
-			_animation.PlayClip("AwakeIdle", true).TimesLooped(UnityEngine.Random.Range(1, 2), () => {
+			_animation.PlayClip("AwakeIdle", true).TimesLooped(UnityEngine.Random.Range(1, 3), () => {
 				Eat();
 			});
 		});

@@ -15,6 +15,7 @@ internal class SceneRoof : SceneScript
     private Transform abr3;
     private Transform back2;
     private float lastLightChangeTime;
+    private float lightChangeDelay = Min_Light_Change;
     private GameObject jumpDown;
     private GameObject fall;
     private GameObject chatr;
@@ -41,9 +42,10 @@ internal class SceneRoof : SceneScript
 
     private void Update()
     {
-        if (Time.time - lastLightChangeTime >= Random.Range(Min_Light_Change, Max_Light_Change))
+        if (Time.time - lastLightChangeTime >= lightChangeDelay)
         {
             lastLightChangeTime = Time.time;
+            lightChangeDelay = Random.Range(Min_Light_Change, Max_Light_Change);
             var item = back2.GetChild(Random.Range(0, back2.childCount));
             item.gameObject.SetActive(!item.gameObject.activeSelf);
         }

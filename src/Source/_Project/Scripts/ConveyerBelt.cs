@@ -27,7 +27,7 @@ internal class ConveyerBelt : MonoBehaviour
     {
         if (active)
         {
-            float move = Speed * Time.deltaTime;
+            float move = Mathf.Min(Speed * Time.deltaTime, LENGTH - spent);
             spent += move;
 
             move *= direction;

@@ -61,14 +61,15 @@ internal class Toghi : MonoBehaviour
 	
 	private void FlyBackward()
 	{
-		_animation.PlayClip("IdleToFly");
 		_toghi.transform.localScale = _toghi.transform.localScale.MulVec(-1, 1, 1);
-		_animation.PlayClip("Fly", true);
-		_toghi.GetComponent<MoveToPathItween>().MoveReversed(delegate {
-			_animation.PlayClip("FlyToIdle").Complete(delegate {
-				_gun.transform.parent = transform;
-				_toghi.transform.localScale = _toghi.transform.localScale.MulVec(-1, 1, 1);
-				_animation.PlayClip("Idle");
+		_animation.PlayClip("IdleToFly").Complete(delegate {
+			_animation.PlayClip("Fly", true);
+			_toghi.GetComponent<MoveToPathItween>().MoveReversed(delegate {
+				_animation.PlayClip("FlyToIdle").Complete(delegate {
+					_gun.transform.parent = transform;
+					_toghi.transform.localScale = _toghi.transform.localScale.MulVec(-1, 1, 1);
+					_animation.PlayClip("Idle");
+				});
 			});
 		});
 	}
