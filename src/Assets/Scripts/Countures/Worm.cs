@@ -24,7 +24,7 @@ public class Worm : MonoBehaviour {
 	void Update () {
 	    if(goOut)
         {
-            worm.position += worm.right * Speed; 
+            worm.position += worm.right * Speed * Time.deltaTime; 
             if(end.position.x >=curHole.position.x)
             {
                 goOut = false;
@@ -34,7 +34,7 @@ public class Worm : MonoBehaviour {
         else
             if(goIn)
             {
-                worm.position -= worm.right * Speed;
+                worm.position -= worm.right * Speed * Time.deltaTime;
                 if (worm.position.x <= curHole.position.x)
                 {
                     goIn = false;
