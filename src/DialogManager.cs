@@ -96,8 +96,8 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 			return;
 		}
 		string text = string.Empty;
-		JSONClass jSONClass = null;
-		JSONArray jSONArray = null;
+		JSONClass dialogs = null;
+		JSONArray entries = null;
 		curLanguageKey = "0";
 		rtl = true;
 		labelColor = new Color(1f, 1f, 1f, 1f);
@@ -107,25 +107,25 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 		if (DialogData.LanguageNameList.Count == 0)
 		{
 			text = ResourcesManager.LoadText("Dialogs/LanguageInfos");
-			string[] array = text.Split('|');
-			JSONArray jSONArray2 = JSON.Parse(array[0]) as JSONArray;
-			for (int i = 0; i < jSONArray2.Count; i++)
+			string[] languageInfos = text.Split('|');
+			JSONArray languages = JSON.Parse(languageInfos[0]) as JSONArray;
+			for (int i = 0; i < languages.Count; i++)
 			{
-				DialogData.LanguageNameList.Add(jSONArray2[i]);
+				DialogData.LanguageNameList.Add(languages[i]);
 			}
-			jSONArray2 = (JSON.Parse(array[1]) as JSONArray);
-			for (int j = 0; j < jSONArray2.Count; j++)
+			languages = (JSON.Parse(languageInfos[1]) as JSONArray);
+			for (int j = 0; j < languages.Count; j++)
 			{
-				DialogData.LanguageIdList.Add(jSONArray2[j]);
+				DialogData.LanguageIdList.Add(languages[j]);
 			}
 		}
 		if (infoList.Count == 0)
 		{
 			text = ResourcesManager.LoadText("Dialogs/CharInfos");
-			jSONArray = (JSON.Parse(text) as JSONArray);
-			for (int k = 0; k < jSONArray.Count; k++)
+			entries = (JSON.Parse(text) as JSONArray);
+			for (int k = 0; k < entries.Count; k++)
 			{
-				DialogInfo dialogInfo = new DialogInfo(jSONArray[k]);
+				DialogInfo dialogInfo = new DialogInfo(entries[k]);
 				infoList.Add(dialogInfo.ID, dialogInfo);
 			}
 		}
@@ -143,15 +143,15 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 		text = ResourcesManager.LoadText("Dialogs/" + Application.loadedLevelName);
 		JSONArray dialogKeys = JSON.Parse(text.Split('|')[1]).AsArray;
 		text = text.Split('|')[0];
-		jSONClass = JSON.Parse(text).AsObject;
+		dialogs = JSON.Parse(text).AsObject;
 		multiDialogList.Clear();
 		for (int n = 0; n < dialogKeys.Count; n++)
 		{
-			jSONArray = jSONClass[dialogKeys[n]].AsArray;
+			entries = dialogs[dialogKeys[n]].AsArray;
 			dialogList = new Dictionary<int, DialogData>();
-			for (int num = 0; num < jSONArray.Count; num++)
+			for (int j = 0; j < entries.Count; j++)
 			{
-				DialogData dialogData = new DialogData(jSONArray[num]);
+				DialogData dialogData = new DialogData(entries[j]);
 				dialogData["0"].Value = FixNonWidthOptionalBreak(dialogData["0"].Value);
 				dialogData["0"].Value = NBidi.NBidi.LogicalToVisual(dialogData["0"].Value);
 				dialogData["Key"].Value = FixNonWidthOptionalBreak(dialogData["Key"].Value);
@@ -160,13 +160,13 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 			}
 			multiDialogList.Add(dialogKeys[n].AsInt, dialogList);
 		}
-		jSONClass = null;
-		jSONArray = null;
-		GameObject gameObject = new GameObject("DialogText");
-		dialogText = gameObject.AddComponent<GUIOutlinedText>();
+		dialogs = null;
+		entries = null;
+		GameObject dialogTextObject = new GameObject("DialogText");
+		dialogText = dialogTextObject.AddComponent<GUIOutlinedText>();
 		dialogText.pixelOffset = Vector2.zero;
-		GameObject gameObject2 = new GameObject("DialogAudio");
-		audiosource = gameObject2.AddComponent<AudioSource>();
+		GameObject dialogAudioObject = new GameObject("DialogAudio");
+		audiosource = dialogAudioObject.AddComponent<AudioSource>();
 		audiosource.clip = null;
 		audiosource.loop = false;
 		audiosource.enabled = false;
@@ -176,107 +176,107 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 			MainTree = new GameObject("DialogTree");
 			SpriteRenderer spriteRenderer = MainTree.AddComponent<SpriteRenderer>();
 			spriteRenderer.sprite = ResourcesManager.LoadSprite("DialogSystem/dialog_tree");
-			Sprite[] array2 = ResourcesManager.LoadMultiSprite("DialogSystem/dialog_lights");
-			GameObject gameObject3 = new GameObject("Block1");
-			gameObject3.transform.parent = MainTree.transform;
-			DialogTreeButton dialogTreeButton = gameObject3.AddComponent<DialogTreeButton>();
-			gameObject3.transform.position = new Vector3(4.604f, 3.384f, 0f);
-			dialogTreeButton.Collider = gameObject3.AddComponent<BoxCollider>();
-			dialogTreeButton.Collider.size = new Vector3(5.3f, 1f, 1f);
-			dialogTreeButton.InputUp = BlockInputUp;
-			button1 = dialogTreeButton;
-			GameObject gameObject4 = new GameObject("Light1");
-			gameObject4.transform.parent = MainTree.transform;
-			gameObject4.transform.position = new Vector3(8.23f, 3.659f, 0f);
-			spriteRenderer = gameObject4.AddComponent<SpriteRenderer>();
-			spriteRenderer.sprite = array2[0];
+			Sprite[] lightSprites = ResourcesManager.LoadMultiSprite("DialogSystem/dialog_lights");
+			GameObject block1 = new GameObject("Block1");
+			block1.transform.parent = MainTree.transform;
+			DialogTreeButton treeButton1 = block1.AddComponent<DialogTreeButton>();
+			block1.transform.position = new Vector3(4.604f, 3.384f, 0f);
+			treeButton1.Collider = block1.AddComponent<BoxCollider>();
+			treeButton1.Collider.size = new Vector3(5.3f, 1f, 1f);
+			treeButton1.InputUp = BlockInputUp;
+			button1 = treeButton1;
+			GameObject light1 = new GameObject("Light1");
+			light1.transform.parent = MainTree.transform;
+			light1.transform.position = new Vector3(8.23f, 3.659f, 0f);
+			spriteRenderer = light1.AddComponent<SpriteRenderer>();
+			spriteRenderer.sprite = lightSprites[0];
 			spriteRenderer.color = new Color(1f, 1f, 1f, 0f);
-			dialogTreeButton.LightSprite = spriteRenderer;
+			treeButton1.LightSprite = spriteRenderer;
 			labels = new GameObject("Labels");
 			labels.transform.position = Vector3.zero;
-			GameObject gameObject5 = new GameObject("Text1");
-			gameObject5.transform.parent = labels.transform;
-			gameObject5.transform.position = Vector3.zero;
-			text1 = gameObject5.AddComponent<GUIText>();
+			GameObject text1Object = new GameObject("Text1");
+			text1Object.transform.parent = labels.transform;
+			text1Object.transform.position = Vector3.zero;
+			text1 = text1Object.AddComponent<GUIText>();
 			text1.anchor = TextAnchor.MiddleCenter;
 			text1.alignment = TextAlignment.Center;
-			SetLabelScreenPosition(gameObject3.transform.position, text1);
-			GameObject gameObject6 = new GameObject("Block2");
-			gameObject6.transform.parent = MainTree.transform;
-			DialogTreeButton dialogTreeButton2 = gameObject6.AddComponent<DialogTreeButton>();
-			gameObject6.transform.position = new Vector3(4.759f, 1.134f, 0f);
-			dialogTreeButton2.Collider = gameObject6.AddComponent<BoxCollider>();
-			dialogTreeButton2.Collider.size = new Vector3(5.3f, 1f, 1f);
-			dialogTreeButton2.InputUp = BlockInputUp;
-			button2 = dialogTreeButton2;
-			GameObject gameObject7 = new GameObject("Light2");
-			gameObject7.transform.parent = MainTree.transform;
-			gameObject7.transform.position = new Vector3(8.212f, 0.732f, 0f);
-			spriteRenderer = gameObject7.AddComponent<SpriteRenderer>();
-			spriteRenderer.sprite = array2[1];
+			SetLabelScreenPosition(block1.transform.position, text1);
+			GameObject block2 = new GameObject("Block2");
+			block2.transform.parent = MainTree.transform;
+			DialogTreeButton treeButton2 = block2.AddComponent<DialogTreeButton>();
+			block2.transform.position = new Vector3(4.759f, 1.134f, 0f);
+			treeButton2.Collider = block2.AddComponent<BoxCollider>();
+			treeButton2.Collider.size = new Vector3(5.3f, 1f, 1f);
+			treeButton2.InputUp = BlockInputUp;
+			button2 = treeButton2;
+			GameObject light2 = new GameObject("Light2");
+			light2.transform.parent = MainTree.transform;
+			light2.transform.position = new Vector3(8.212f, 0.732f, 0f);
+			spriteRenderer = light2.AddComponent<SpriteRenderer>();
+			spriteRenderer.sprite = lightSprites[1];
 			spriteRenderer.color = new Color(1f, 1f, 1f, 0f);
-			dialogTreeButton2.LightSprite = spriteRenderer;
-			GameObject gameObject8 = new GameObject("Text2");
-			gameObject8.transform.parent = labels.transform;
-			gameObject8.transform.position = Vector3.zero;
-			text2 = gameObject8.AddComponent<GUIText>();
+			treeButton2.LightSprite = spriteRenderer;
+			GameObject text2Object = new GameObject("Text2");
+			text2Object.transform.parent = labels.transform;
+			text2Object.transform.position = Vector3.zero;
+			text2 = text2Object.AddComponent<GUIText>();
 			text2.anchor = TextAnchor.MiddleCenter;
 			text2.alignment = TextAlignment.Center;
-			SetLabelScreenPosition(gameObject6.transform.position, text2);
-			GameObject gameObject9 = new GameObject("Block3");
-			gameObject9.transform.parent = MainTree.transform;
-			DialogTreeButton dialogTreeButton3 = gameObject9.AddComponent<DialogTreeButton>();
-			gameObject9.transform.position = new Vector3(4.673f, -0.876f, 0f);
-			dialogTreeButton3.Collider = gameObject9.AddComponent<BoxCollider>();
-			dialogTreeButton3.Collider.size = new Vector3(5.9f, 1.3f, 1f);
-			dialogTreeButton3.InputUp = BlockInputUp;
-			button3 = dialogTreeButton3;
-			GameObject gameObject10 = new GameObject("Light3");
-			gameObject10.transform.parent = MainTree.transform;
-			gameObject10.transform.position = new Vector3(7.976f, -0.935f, 0f);
-			spriteRenderer = gameObject10.AddComponent<SpriteRenderer>();
-			spriteRenderer.sprite = array2[2];
+			SetLabelScreenPosition(block2.transform.position, text2);
+			GameObject block3 = new GameObject("Block3");
+			block3.transform.parent = MainTree.transform;
+			DialogTreeButton treeButton3 = block3.AddComponent<DialogTreeButton>();
+			block3.transform.position = new Vector3(4.673f, -0.876f, 0f);
+			treeButton3.Collider = block3.AddComponent<BoxCollider>();
+			treeButton3.Collider.size = new Vector3(5.9f, 1.3f, 1f);
+			treeButton3.InputUp = BlockInputUp;
+			button3 = treeButton3;
+			GameObject light3 = new GameObject("Light3");
+			light3.transform.parent = MainTree.transform;
+			light3.transform.position = new Vector3(7.976f, -0.935f, 0f);
+			spriteRenderer = light3.AddComponent<SpriteRenderer>();
+			spriteRenderer.sprite = lightSprites[2];
 			spriteRenderer.color = new Color(1f, 1f, 1f, 0f);
-			dialogTreeButton3.LightSprite = spriteRenderer;
-			GameObject gameObject11 = new GameObject("Text3");
-			gameObject11.transform.parent = labels.transform;
-			gameObject11.transform.position = Vector3.zero;
-			text3 = gameObject11.AddComponent<GUIText>();
+			treeButton3.LightSprite = spriteRenderer;
+			GameObject text3Object = new GameObject("Text3");
+			text3Object.transform.parent = labels.transform;
+			text3Object.transform.position = Vector3.zero;
+			text3 = text3Object.AddComponent<GUIText>();
 			text3.anchor = TextAnchor.MiddleCenter;
 			text3.alignment = TextAlignment.Center;
-			SetLabelScreenPosition(gameObject9.transform.position, text3);
-			GameObject gameObject12 = new GameObject("Block4");
-			gameObject12.transform.parent = MainTree.transform;
-			DialogTreeButton dialogTreeButton4 = gameObject12.AddComponent<DialogTreeButton>();
-			gameObject12.transform.position = new Vector3(4.553f, -3.281f, 0f);
-			dialogTreeButton4.Collider = gameObject12.AddComponent<BoxCollider>();
-			dialogTreeButton4.Collider.size = new Vector3(5.7f, 1.3f, 1f);
-			dialogTreeButton4.InputUp = BlockInputUp;
-			button4 = dialogTreeButton4;
-			GameObject gameObject13 = new GameObject("Light4");
-			gameObject13.transform.parent = MainTree.transform;
-			gameObject13.transform.position = new Vector3(8.001f, -3.595f, 0f);
-			spriteRenderer = gameObject13.AddComponent<SpriteRenderer>();
-			spriteRenderer.sprite = array2[3];
+			SetLabelScreenPosition(block3.transform.position, text3);
+			GameObject block4 = new GameObject("Block4");
+			block4.transform.parent = MainTree.transform;
+			DialogTreeButton treeButton4 = block4.AddComponent<DialogTreeButton>();
+			block4.transform.position = new Vector3(4.553f, -3.281f, 0f);
+			treeButton4.Collider = block4.AddComponent<BoxCollider>();
+			treeButton4.Collider.size = new Vector3(5.7f, 1.3f, 1f);
+			treeButton4.InputUp = BlockInputUp;
+			button4 = treeButton4;
+			GameObject light4 = new GameObject("Light4");
+			light4.transform.parent = MainTree.transform;
+			light4.transform.position = new Vector3(8.001f, -3.595f, 0f);
+			spriteRenderer = light4.AddComponent<SpriteRenderer>();
+			spriteRenderer.sprite = lightSprites[3];
 			spriteRenderer.color = new Color(1f, 1f, 1f, 0f);
-			dialogTreeButton4.LightSprite = spriteRenderer;
-			GameObject gameObject14 = new GameObject("Text4");
-			gameObject14.transform.parent = labels.transform;
-			gameObject14.transform.position = Vector3.zero;
-			text4 = gameObject14.AddComponent<GUIText>();
+			treeButton4.LightSprite = spriteRenderer;
+			GameObject text4Object = new GameObject("Text4");
+			text4Object.transform.parent = labels.transform;
+			text4Object.transform.position = Vector3.zero;
+			text4 = text4Object.AddComponent<GUIText>();
 			text4.anchor = TextAnchor.MiddleCenter;
 			text4.alignment = TextAlignment.Center;
-			SetLabelScreenPosition(gameObject12.transform.position, text4);
-			GameObject gameObject15 = new GameObject("Close");
-			spriteRenderer = gameObject15.AddComponent<SpriteRenderer>();
+			SetLabelScreenPosition(block4.transform.position, text4);
+			GameObject closeObject = new GameObject("Close");
+			spriteRenderer = closeObject.AddComponent<SpriteRenderer>();
 			spriteRenderer.sprite = ResourcesManager.LoadSprite("DialogSystem/dialog_close");
-			gameObject15.transform.parent = MainTree.transform;
-			DialogTreeButton dialogTreeButton5 = gameObject15.AddComponent<DialogTreeButton>();
-			gameObject15.transform.position = new Vector3(3.67f, -4.77f, 0f);
-			dialogTreeButton5.Collider = gameObject15.AddComponent<BoxCollider>();
-			dialogTreeButton5.Collider.size = new Vector3(5.99f, 1.54f, 1f);
-			dialogTreeButton5.Collider.center = new Vector3(0.87f, -1.18f, 0f);
-			dialogTreeButton5.InputUp = CloseDialog;
+			closeObject.transform.parent = MainTree.transform;
+			DialogTreeButton closeButton = closeObject.AddComponent<DialogTreeButton>();
+			closeObject.transform.position = new Vector3(3.67f, -4.77f, 0f);
+			closeButton.Collider = closeObject.AddComponent<BoxCollider>();
+			closeButton.Collider.size = new Vector3(5.99f, 1.54f, 1f);
+			closeButton.Collider.center = new Vector3(0.87f, -1.18f, 0f);
+			closeButton.InputUp = CloseDialog;
 			text4.font = (text3.font = (text2.font = (text1.font = font)));
 			text4.color = (text3.color = (text2.color = (text1.color = labelColor)));
 			MainTree.transform.position = new Vector3(0f, 0f, 0f);
@@ -287,8 +287,8 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 			isTreeDialogCreate = true;
 		}
 		skipButton = new GameObject("SkipButton");
-		SpriteRenderer spriteRenderer3 = skipButton.AddComponent<SpriteRenderer>();
-		spriteRenderer3.sprite = ResourcesManager.LoadSprite("Comic/skip_button");
+		SpriteRenderer skipRenderer = skipButton.AddComponent<SpriteRenderer>();
+		skipRenderer.sprite = ResourcesManager.LoadSprite("Comic/skip_button");
 		skipButton.AddComponent<BoxCollider>();
 		skipButton.transform.localScale = new Vector3(4f, 4f, 1f);
 		skipButton.gameObject.SetActive(false);
@@ -315,10 +315,10 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 		});
 	}
 
-	private void SetLabelScreenPosition(Vector3 BlockPositon, GUIText Text)
+	private void SetLabelScreenPosition(Vector3 BlockPosition, GUIText Text)
 	{
-		Vector3 vector = CameraController.Camera.WorldToScreenPoint(BlockPositon);
-		Text.pixelOffset = new Vector2(vector.x, vector.y);
+		Vector3 screenPosition = CameraController.Camera.WorldToScreenPoint(BlockPosition);
+		Text.pixelOffset = new Vector2(screenPosition.x, screenPosition.y);
 	}
 
 	private void SetDialogText(DialogData DD, DialogInfo DI)
@@ -327,39 +327,38 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 		{
 			dialogText.enabled = true;
 		}
-		GUIOutlinedText gUIOutlinedText = dialogText;
-		gUIOutlinedText.anchor = TextAnchor.MiddleCenter;
-		gUIOutlinedText.fontSize = DD.FontSize * Screen.width / 1280;
-		gUIOutlinedText.fontStyle = FontStyle.Normal;
+		dialogText.anchor = TextAnchor.MiddleCenter;
+		dialogText.fontSize = DD.FontSize * Screen.width / 1280;
+		dialogText.fontStyle = FontStyle.Normal;
 		if (DD.FontBold)
 		{
-			gUIOutlinedText.fontStyle = FontStyle.Bold;
+			dialogText.fontStyle = FontStyle.Bold;
 		}
 		Color color = DI.Color;
 		color.a = 1f;
-		gUIOutlinedText.color = color;
-		gUIOutlinedText.text = DD[curLanguageKey].Value;
-		guiStyle.fontSize = gUIOutlinedText.fontSize;
-		guiStyle.fontStyle = gUIOutlinedText.fontStyle;
-		float z = 17f;
+		dialogText.color = color;
+		dialogText.text = DD[curLanguageKey].Value;
+		guiStyle.fontSize = dialogText.fontSize;
+		guiStyle.fontStyle = dialogText.fontStyle;
+		float headHeight = 17f;
 		if (DI.Name == "Mamali")
 		{
-			z = 27f;
+			headHeight = 27f;
 		}
-		Vector3 position = CameraController.Camera.WorldToViewportPoint(characters[DI.ID].position + new Vector3(0f, z, 0f));
-		Vector3 position2 = CameraController.Camera.WorldToScreenPoint(characters[DI.ID].position + new Vector3(0f, z, 0f));
-		Vector2 vector = guiStyle.CalcSize(new GUIContent(gUIOutlinedText.text));
-		if (position2.x - vector.x / 2f < 0f)
+		Vector3 viewportPosition = CameraController.Camera.WorldToViewportPoint(characters[DI.ID].position + new Vector3(0f, headHeight, 0f));
+		Vector3 screenPosition = CameraController.Camera.WorldToScreenPoint(characters[DI.ID].position + new Vector3(0f, headHeight, 0f));
+		Vector2 textSize = guiStyle.CalcSize(new GUIContent(dialogText.text));
+		if (screenPosition.x - textSize.x / 2f < 0f)
 		{
-			position2.x = vector.x / 2f + 10f;
-			position = CameraController.Camera.ScreenToViewportPoint(position2);
+			screenPosition.x = textSize.x / 2f + 10f;
+			viewportPosition = CameraController.Camera.ScreenToViewportPoint(screenPosition);
 		}
-		else if (position2.x + vector.x / 2f > (float)Screen.width)
+		else if (screenPosition.x + textSize.x / 2f > Screen.width)
 		{
-			position2.x = (float)Screen.width - vector.x / 2f - 10f;
-			position = CameraController.Camera.ScreenToViewportPoint(position2);
+			screenPosition.x = Screen.width - textSize.x / 2f - 10f;
+			viewportPosition = CameraController.Camera.ScreenToViewportPoint(screenPosition);
 		}
-		dialogText.transform.position = position;
+		dialogText.transform.position = viewportPosition;
 	}
 
 	private void ShowDialogText()
@@ -382,8 +381,8 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 					audiosource.time = curDialogData.AudioTime;
 					audiosource.Play();
 				}
-				DialogInfo dialogInfo2 = infoList[ansDialogData.InfoID];
-				nextCharName = dialogInfo2.Name;
+				DialogInfo answerInfo = infoList[ansDialogData.InfoID];
+				nextCharName = answerInfo.Name;
 			}
 			else
 			{
@@ -394,9 +393,9 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 		}
 		else
 		{
-			DialogInfo dialogInfo3 = infoList[ansDialogData.InfoID];
-			SetDialogText(ansDialogData, dialogInfo3);
-			charName = dialogInfo3.Name;
+			DialogInfo answerInfo = infoList[ansDialogData.InfoID];
+			SetDialogText(ansDialogData, answerInfo);
+			charName = answerInfo.Name;
 			MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + "DialogStart", SendMessageOptions.DontRequireReceiver);
 			if (ansDialogData.Answer > -1)
 			{
@@ -407,8 +406,8 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 					audiosource.Play();
 				}
 				ansDialogData = dialogList[ansDialogData.Answer];
-				DialogInfo dialogInfo4 = infoList[ansDialogData.InfoID];
-				nextCharName = dialogInfo4.Name;
+				DialogInfo nextAnswerInfo = infoList[ansDialogData.InfoID];
+				nextCharName = nextAnswerInfo.Name;
 			}
 			else
 			{
@@ -500,14 +499,14 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 		}
 	}
 
-	private void ShowHideTree(bool Show, bool InfluenceDoalogText = true)
+	private void ShowHideTree(bool Show, bool InfluenceDialogText = true)
 	{
 		Vector3 position = CameraController.Camera.ScreenToWorldPoint(new Vector3(50f, Screen.height / 2, 0f));
 		position.z = CameraController.Camera.transform.position.z + 2f;
 		MainTree.transform.position = position;
 		MainTree.SetActive(Show);
 		labels.SetActive(Show);
-		if (InfluenceDoalogText && dialogText != null)
+		if (InfluenceDialogText && dialogText != null)
 		{
 			dialogText.enabled = Show;
 		}
@@ -557,11 +556,11 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 
 	public void Play(int Key, Transform Target, bool ChangeTargetDirection = true, Action OnFinished = null)
 	{
-		int num = (int)Mathf.Sign(Target.position.x - GameController.Player.transform.position.x);
-		GameController.Player.Movement.Direction = num;
+		int direction = (int)Mathf.Sign(Target.position.x - GameController.Player.transform.position.x);
+		GameController.Player.Movement.Direction = direction;
 		if (ChangeTargetDirection)
 		{
-			Target.GetComponent<AnimationController>().Direction = -num;
+			Target.GetComponent<AnimationController>().Direction = -direction;
 		}
 		Play(Key, OnFinished);
 	}
@@ -582,8 +581,8 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 			audiosource.enabled = true;
 			audiosource.clip = ResourcesManager.LoadAudio("Dialogs/" + Application.loadedLevelName + DialogKey);
 		}
-		float x = (float)(1220 * Screen.width) / 1280f;
-		Vector3 position = new Vector2(x, (float)(70 * Screen.height) / 768f);
+		float x = 1220 * Screen.width / 1280f;
+		Vector3 position = new Vector2(x, 70 * Screen.height / 768f);
 		skipButton.transform.position = CameraController.Camera.ScreenToWorldPoint(position);
 		position = skipButton.transform.position;
 		position.z = MonoBehaviourInstance<CameraController>.Instance.transform.position.z + 0.5f;
@@ -630,13 +629,13 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 		}
 		if (showTextFrame >= 0f)
 		{
-			bool flag = false;
+			bool skipPressed = false;
 			if (InputManager.IsThereTouchUp && MonoBehaviourSingleton<InputRay>.Instance.Transform == skipButton.transform)
 			{
-				flag = true;
+				skipPressed = true;
 			}
 			showTextFrame -= Time.deltaTime;
-			if (flag || showTextFrame <= 0f)
+			if (skipPressed || showTextFrame <= 0f)
 			{
 				showTextFrame = -1f;
 				MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + "DialogEnd", nextCharName, SendMessageOptions.DontRequireReceiver);
