@@ -5,7 +5,7 @@ public static class ResourcesManager
 {
 	static private Dictionary<string,GameObject> popups = new Dictionary<string, GameObject>();
 	
-	static public void Initiliaze()
+	static public void Initialize()
 	{
 		popups.Clear();
 	}

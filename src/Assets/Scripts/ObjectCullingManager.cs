@@ -17,12 +17,12 @@ class ObjectCullingManager : MonoBehaviourSingleton<ObjectCullingManager>
 
         for (int i = 0; i < objects.Count; i++)
         {
-            UpdateObjectActivitiy(planes, objects[i]);
+            UpdateObjectActivity(planes, objects[i]);
         }
     }
 
     public void RegisterObject(ObjectCulling Object) { objects.Add(Object); }
     public void UnregisterObject(ObjectCulling Object) { objects.Remove(Object); }
 
-    private static void UpdateObjectActivitiy(Plane[] Planes, ObjectCulling Object) { Object.SetActive(GeometryUtility.TestPlanesAABB(Planes, Object.Bounds)); }
+    private static void UpdateObjectActivity(Plane[] Planes, ObjectCulling Object) { Object.SetActive(GeometryUtility.TestPlanesAABB(Planes, Object.Bounds)); }
 }

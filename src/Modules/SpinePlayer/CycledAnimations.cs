@@ -95,7 +95,7 @@ class CycledAnimations {
 		foreach(string clipName in _clips) {
 			if(slotData.HasAnimation(clipName)) {
 				set.AddMapping(clipName, slotData.GetSkinClip(clipName));
-				AddToReservedIndex(clipName, slotData.name);
+				AddToReversedIndex(clipName, slotData.name);
 			}
 		}
 		
@@ -146,7 +146,7 @@ class CycledAnimations {
 		return _sets [setId];
 	}
 	
-	private void AddToReservedIndex(string clip, string setName) {
+	private void AddToReversedIndex(string clip, string setName) {
 		if(!_reversedIndex.ContainsKey(clip))
 			_reversedIndex[clip] = new List<string>();
 		

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public abstract class SaveSystem
 {
 	// Constants...
-	private const char Data_Spliter = '%';
+	private const char Data_Splitter = '%';
 	private const string SceneName_Key = "SceneName";
 	
 	// Abstracts...
@@ -21,7 +21,7 @@ public abstract class SaveSystem
 		if(string.IsNullOrEmpty(Data))
 			return;
 		
-		string[] p = Data.Split(Data_Spliter);
+		string[] p = Data.Split(Data_Splitter);
 		for (int c = 0; c<p.Length; c += 2) 
 		{
 			items[p[c]] = p[c + 1];
@@ -92,7 +92,7 @@ public abstract class SaveSystem
 		
 		foreach(string k in items.Keys)
 		{
-			Data = Data + k + Data_Spliter + items[k] + Data_Spliter;
+			Data = Data + k + Data_Splitter + items[k] + Data_Splitter;
 		}
 		
 		if(items.Count > 0)

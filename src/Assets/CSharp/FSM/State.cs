@@ -32,7 +32,7 @@ abstract class State
     {
         for (int i = 0; i < transitions.Count; i++)
         {
-            if (transitions[i].MessageRecieved || transitions[i].CheckCondition())
+            if (transitions[i].MessageReceived || transitions[i].CheckCondition())
             {
                 return transitions[i].To;
             }

@@ -6,7 +6,7 @@ abstract class Transition
 {
     private Commands commands;
     private State to;
-    private bool messageRecieved;
+    private bool messageReceived;
     private List<string> messages = new List<string>();
     public abstract bool CheckCondition();
 
@@ -16,13 +16,13 @@ abstract class Transition
         to = To;
     }
 
-    public bool MessageRecieved
+    public bool MessageReceived
     {
         get
         {
-            if (messageRecieved)
+            if (messageReceived)
             {
-                messageRecieved = false;
+                messageReceived = false;
                 return true;
             }
 
@@ -56,6 +56,6 @@ abstract class Transition
 
     private void MessageHandler()
     {
-        messageRecieved = true;
+        messageReceived = true;
     }
 }

@@ -82,7 +82,7 @@ class SceneLoader : MonoBehaviour
     {
         InputManager.SetAllowAll(true);
         Identity.ClearObjects();
-        ResourcesManager.Initiliaze();
+        ResourcesManager.Initialize();
         Messenger.Cleanup();
     }
 }

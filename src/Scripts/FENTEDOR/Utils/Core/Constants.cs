@@ -14,7 +14,7 @@ public static class Constants
     public const string Scene_Cage = "SceneCage";
     public const string Scene_Roof = "SceneRoof";
     public const string Scene_House = "SceneHouse";
-    public const string Scene_Eleveator = "SceneElevator";
+    public const string Scene_Elevator = "SceneElevator";
     public const string Scene_Parking = "SceneParking";
     public const string Scene_Crawl_Space = "SceneCrawlSpace";
     #endregion

@@ -399,7 +399,7 @@ class FSMDoorGaurd : FSM {
 		
 		public override bool CheckCondition ()
 		{
-			return MessageRecieved ;
+			return MessageReceived ;
 		}
 	}
 
@@ -412,7 +412,7 @@ class FSMDoorGaurd : FSM {
 		
 		public override bool CheckCondition ()
 		{
-			return MessageRecieved ;
+			return MessageReceived ;
 		}
 	}
 
@@ -438,7 +438,7 @@ class FSMDoorGaurd : FSM {
 		
 		public override bool CheckCondition ()
 		{
-			return MessageRecieved ;
+			return MessageReceived ;
 		}
 	}
 
@@ -463,7 +463,7 @@ class FSMDoorGaurd : FSM {
 		
 		public override bool CheckCondition ()
 		{
-			return MessageRecieved ;
+			return MessageReceived ;
 		}
 	}
 
@@ -476,7 +476,7 @@ class FSMDoorGaurd : FSM {
 		
 		public override bool CheckCondition ()
 		{
-			return MessageRecieved ;
+			return MessageReceived ;
 		}
 	}
 
@@ -512,7 +512,7 @@ class FSMDoorGaurd : FSM {
 		
 		public override bool CheckCondition ()
 		{
-			return MessageRecieved ;
+			return MessageReceived ;
 		}
 	}
 } 
