@@ -126,7 +126,7 @@ internal class MonolougeSystem : MonoBehaviourSingleton<MonolougeSystem>
 	{
 		Vector3 position = CameraController.Camera.WorldToScreenPoint(GameController.Player.transform.position + new Vector3(0f, Head_Height, 0f));
 		Vector2 size = guiStyle.CalcSize(new GUIContent(monolougeText.text));
-		position.x = Mathf.Clamp(position.x, size.x / 2f + 10f, (float)Screen.width - size.x / 2f - 10f);
+		position.x = Mathf.Clamp(position.x, size.x / 2f + 10f, Screen.width - size.x / 2f - 10f);
 		monolougeText.transform.position = CameraController.Camera.ScreenToViewportPoint(position);
 	}
 }

@@ -39,8 +39,7 @@ public static class ResourcesManager
 	static public MovieTexture LoadMovie(string Name)
 	{
 		// No need to prefix here, Movies are kept in the root of the the resources folder...
-		MovieTexture mt = Resources.Load<MovieTexture>(Name);
-		return mt;
+		return Resources.Load<MovieTexture>(Name);
 	}
 	
 	static public Sprite LoadSprite(string Name)

@@ -98,6 +98,6 @@ class Identity : MonoBehaviourBase {
 			return FindAndRegister<T>(Name);
 		}
 		
-		return (T)(object)null;
+		return null;
 	}
 }

@@ -21,10 +21,10 @@ internal class SoundPlayer : SoundPlayerBase
         }
         set
         {
-            var c = clip = ResourcesManager.LoadAudio("SFX/" + value);
+            clip = ResourcesManager.LoadAudio("SFX/" + value);
             if (!MonoBehaviourSingleton<SoundSystem>.Instance.PlaySoundAllow) return;
 
-            source.clip = c;
+            source.clip = clip;
             if (delay != 0 && loop)
             {
                 CancelInvoke("PlayDelayed");

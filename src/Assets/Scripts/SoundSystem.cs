@@ -226,7 +226,7 @@ internal class SoundSystem : MonoBehaviourSingleton<SoundSystem>
             return;
         }
         music.clip = ResourcesManager.LoadAudio("Musics/" + Application.loadedLevelName + (musicIndex += 1));
-        if (!!music.clip)
+        if (music.clip)
         {
             music.Play();
         }

@@ -19,7 +19,7 @@ internal struct AnimationSetData {
         if (!clipMap.ContainsKey(cycleName)) {
             Log.Info(cycleName + " animation not found!");
         }
-        return (string)clipMap[cycleName];
+        return clipMap[cycleName];
     }
 
     public bool HasClip(string cycleName) {
