@@ -83,13 +83,13 @@ class GameSaveSystem:SaveSystem
 	
 	public void ResetSceneState()
 	{
-		bool bSound = SoundSystem.Instance.PlayDialogAllow;
-		bool bDialog = SoundSystem.Instance.PlaySoundAllow;
+		bool dialogAllow = SoundSystem.Instance.PlayDialogAllow;
+		bool soundAllow = SoundSystem.Instance.PlaySoundAllow;
 		
 		items.Clear();
 		
-		SoundSystem.Instance.PlayDialogAllow = bSound;
-		SoundSystem.Instance.PlaySoundAllow = bDialog;
+		SoundSystem.Instance.PlayDialogAllow = dialogAllow;
+		SoundSystem.Instance.PlaySoundAllow = soundAllow;
 		Save();
 	}
 }
