@@ -8,7 +8,7 @@ class ObjectCullingManager : MonoBehaviourSingleton<ObjectCullingManager>
 
     void Update()
     {
-        if(Time.time - lastUpdateTime <= 0.05f)
+        if(Time.time - lastUpdateTime <= Constants.Fixed_Time_Update)
         {
             return;
         }
