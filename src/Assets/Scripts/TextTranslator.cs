@@ -1,6 +1,6 @@
 using UnityEngine;
  
-#region TextTranlator
+#region TextTranslator
          
 public class TextTranslator : MonoBehaviour {
      
@@ -17,4 +17,4 @@ public class TextTranslator : MonoBehaviour {
 	}
 }
 
-#endregion /TextTranlator
+#endregion /TextTranslator

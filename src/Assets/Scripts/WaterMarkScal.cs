@@ -7,9 +7,9 @@ public class WaterMarkScal : MonoBehaviour {
         Vector3 edge = Camera.main.ViewportToWorldPoint(new Vector3(0, 0.0f, -10));
         Vector3 edge2 = Camera.main.ViewportToWorldPoint(new Vector3(1, 1f, -10));
         Vector3 rect = edge2 - edge;
-        float divider1 = rect.x / 30f;
-        float divider2 = rect.y / 15f;
-        renderer.transform.localScale = new Vector3(divider1, divider2, 1);
+        float scaleX = rect.x / 30f;
+        float scaleY = rect.y / 15f;
+        renderer.transform.localScale = new Vector3(scaleX, scaleY, 1);
 	}
 	
 	// Update is called once per frame

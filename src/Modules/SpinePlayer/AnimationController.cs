@@ -23,8 +23,8 @@ class AnimationController : MonoBehaviourBase {
 
 			direction = value;
 
-			Vector3 i = transform.localScale;
-			transform.localScale = new Vector3 (value * Mathf.Abs (i.x), i.y, i.z);
+			Vector3 scale = transform.localScale;
+			transform.localScale = new Vector3 (value * Mathf.Abs (scale.x), scale.y, scale.z);
 		}
 		get {
 			return direction;
