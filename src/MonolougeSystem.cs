@@ -51,9 +51,9 @@ internal class MonolougeSystem : MonoBehaviourSingleton<MonolougeSystem>
 		{
 			return;
 		}
-		GameObject gameObject = new GameObject("MonolougeText");
-		gameObject.transform.parent = transform;
-		monolougeText = gameObject.AddComponent<GUIOutlinedText>();
+		GameObject textObject = new GameObject("MonolougeText");
+		textObject.transform.parent = transform;
+		monolougeText = textObject.AddComponent<GUIOutlinedText>();
 		monolougeText.font = ResourcesManager.LoadFont("B Yekan_p30download.com");
 		monolougeText.fontSize = Font_Size * Screen.width / 1280;
 		monolougeText.anchor = TextAnchor.MiddleCenter;
