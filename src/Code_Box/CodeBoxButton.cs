@@ -131,7 +131,7 @@ public class CodeBoxButton : MonoBehaviour {
 		for (int i=0 ; i<10 ; i++){
 			if (currentNum[i]==10){
 				isEmptyCell = true;
-				StartCoroutine(PlayEmptyCellAnimatian());
+				StartCoroutine(PlayEmptyCellAnimation());
 				break;
 			}
 		}
@@ -217,7 +217,7 @@ public class CodeBoxButton : MonoBehaviour {
 		}
 		}
 		
-	IEnumerator PlayEmptyCellAnimatian () {
+	IEnumerator PlayEmptyCellAnimation () {
 		if (lockAnimation){
 			yield break;
 		}

@@ -7,7 +7,7 @@ public class ComputerLabratorMonitorPopup : MonoBehaviour {
 	
 	bool lockKeyDown = false;
 	
-	int curser = -1;
+	int cursor = -1;
 	
 	
 	void KeyDown (string key) {
@@ -15,18 +15,18 @@ public class ComputerLabratorMonitorPopup : MonoBehaviour {
 			return;
 		}
 		if (key == "delete"){
-			if (curser > -1){
-				text = text.Remove(text.Length - transform.FindChild(curser.ToString()).GetComponent<tk2dSprite>().CurrentSprite.name.Length);
-				transform.FindChild(curser.ToString()).GetComponent<tk2dSprite>().SetSprite("line");
-				curser--;
+			if (cursor > -1){
+				text = text.Remove(text.Length - transform.FindChild(cursor.ToString()).GetComponent<tk2dSprite>().CurrentSprite.name.Length);
+				transform.FindChild(cursor.ToString()).GetComponent<tk2dSprite>().SetSprite("line");
+				cursor--;
 			}
 		}else{
-			curser++;
-			if (curser < 4){
+			cursor++;
+			if (cursor < 4){
 				text += key;
-				transform.FindChild(curser.ToString()).GetComponent<tk2dSprite>().SetSprite(key);
+				transform.FindChild(cursor.ToString()).GetComponent<tk2dSprite>().SetSprite(key);
 			}
-			if (curser >= 3){
+			if (cursor >= 3){
 				if (Password == text){
 					StartCoroutine(Correct());
 				}else{
@@ -45,7 +45,7 @@ public class ComputerLabratorMonitorPopup : MonoBehaviour {
 	IEnumerator ResetText () {
 		lockKeyDown = true;
 		text = string.Empty;
-		curser = -1;
+		cursor = -1;
 		transform.parent.FindChild("Lock").GetComponent<tk2dSprite>().SetSprite("Lock 1");
 		yield return new WaitForSeconds(0.2f);
 		transform.parent.FindChild("Lock").GetComponent<tk2dSprite>().SetSprite("Lock");

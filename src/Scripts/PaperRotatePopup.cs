@@ -2,23 +2,23 @@ using UnityEngine;
 using System.Collections;
 
 public class PaperRotatePopup : MonoBehaviour {
-	Vector2 firstMousePositionInWorld,secendMousePositionInWorld = Vector2.zero;
+	Vector2 firstMousePositionInWorld,secondMousePositionInWorld = Vector2.zero;
 	bool isMouseDown=false;
 
 	void Update() {
 		if (isMouseDown) {
 			if (Input.touchCount > 0) {
-				secendMousePositionInWorld = Camera.main.ScreenToWorldPoint(Input.touches[0].position); 
+				secondMousePositionInWorld = Camera.main.ScreenToWorldPoint(Input.touches[0].position); 
 			}
-			else secendMousePositionInWorld = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+			else secondMousePositionInWorld = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 
-			if (secendMousePositionInWorld.x > firstMousePositionInWorld.x) {
+			if (secondMousePositionInWorld.x > firstMousePositionInWorld.x) {
 				transform.parent.SendMessage("PlaySound", "Rotate");
 				iTween.RotateAdd (gameObject, new Vector3(0,-180.1758f,0),/*time*/.5f);
 				isMouseDown=false;
 				StartCoroutine(PopupEnds());
 			}
-			if (secendMousePositionInWorld.x < firstMousePositionInWorld.x) {
+			if (secondMousePositionInWorld.x < firstMousePositionInWorld.x) {
 				transform.parent.SendMessage("PlaySound", "Rotate");
 				iTween.RotateAdd (gameObject, new Vector3(0,180.1758f,0),/*time*/.5f);
 				isMouseDown = false;

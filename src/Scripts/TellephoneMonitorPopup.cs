@@ -6,7 +6,7 @@ public class TellephoneMonitorPopup : MonoBehaviour
     public string password;
     private string text;
     private bool lockKeyDown;
-    private int curser = -1;
+    private int cursor = -1;
 
     public void SetPassword(string value)
     {
@@ -30,30 +30,30 @@ public class TellephoneMonitorPopup : MonoBehaviour
 
         if (key == "delete")
         {
-            if (curser > -1)
+            if (cursor > -1)
             {
                 StartCoroutine(ResetText());
             }
         }
         else if (key == "Back")
         {
-            if (curser > -1)
+            if (cursor > -1)
             {
                 text = text.Remove(text.Length - 1, 1);
-                transform.FindChild(curser.ToString()).GetComponent<tk2dSprite>().SetSprite("line");
-                curser--;
+                transform.FindChild(cursor.ToString()).GetComponent<tk2dSprite>().SetSprite("line");
+                cursor--;
             }
         }
         else
         {
-            if (curser < transform.childCount - 1)
+            if (cursor < transform.childCount - 1)
             {
-                curser++;
+                cursor++;
                 text += key;
-                transform.FindChild(curser.ToString()).GetComponent<tk2dSprite>().SetSprite(key);
+                transform.FindChild(cursor.ToString()).GetComponent<tk2dSprite>().SetSprite(key);
             }
 
-            if (curser >= transform.childCount - 1)
+            if (cursor >= transform.childCount - 1)
             {
                 lockKeyDown = true;
                 if (password == text)
@@ -94,7 +94,7 @@ public class TellephoneMonitorPopup : MonoBehaviour
     {
         lockKeyDown = true;
         text = string.Empty;
-        curser = -1;
+        cursor = -1;
         yield return new WaitForSeconds(0.2f);
         for (int i = 0; i < transform.childCount; i++)
         {

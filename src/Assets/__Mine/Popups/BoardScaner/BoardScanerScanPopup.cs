@@ -4,7 +4,7 @@ using System.Collections;
 public class BoardScanerScanPopup : MonoBehaviour 
 {
 	private Transform boardCards;
-	private int boardRotatCounter;
+	private int boardRotateCounter;
 	private bool isTriggerEnter;
 	private Transform lastCol;
 
@@ -20,7 +20,7 @@ public class BoardScanerScanPopup : MonoBehaviour
 	{
 		while (true) 
 		{
-			boardRotatCounter ++;
+			boardRotateCounter ++;
 			isTriggerEnter = false;
 			yield return new WaitForSeconds (3);
 			transform.parent.SendMessage("PlaySound" , "Rotate" , SendMessageOptions.DontRequireReceiver);
@@ -31,11 +31,11 @@ public class BoardScanerScanPopup : MonoBehaviour
 			yield return new WaitForSeconds (.1f);
 			for( int a = 0 ; a < boardCards.childCount ; a++)
 			{
-				boardCards.GetChild(a).GetComponent<tk2dSprite>().SetSprite( (boardRotatCounter % 3 + 1) + (a + 1).ToString());
+				boardCards.GetChild(a).GetComponent<tk2dSprite>().SetSprite( (boardRotateCounter % 3 + 1) + (a + 1).ToString());
 
 				if( boardCards.GetChild(a).name.Contains("Main") )
 				{
-					if( (boardRotatCounter + 1) % 3 == 0)
+					if( (boardRotateCounter + 1) % 3 == 0)
 						boardCards.GetChild(a).name = "Main";
 					else 
 						boardCards.GetChild(a).name = "Main_";
