@@ -16,7 +16,7 @@ public class CycleIt : MonoBehaviour {
 		{
 			float temp = remainAngles;
 			remainAngles = value;
-			maxRound *=remainAngles/temp;
+			maxAngles *=remainAngles/temp;
 		}
 	}
 	public bool isCycleRight2Done;
@@ -29,13 +29,13 @@ public class CycleIt : MonoBehaviour {
 	private float rightClampAngle;
 	private float leftClampAngle;
 	private float lastSkipedAngle;
-	private float maxRound;
+	private float maxAngles;
 	private bool updateOnMouseDownOnce;
 	// Use this for initialization
 	void Start () 
 	{
 		if(transform.GetComponent<FadeTween>()){transform.GetComponent<FadeTween>().FadeOut(0);}
-		maxRound = rounds * 360;
+		maxAngles = rounds * 360;
 		remainAngles = rounds * 360 - remainFromRight;
 		rightClampAngle = (transform.eulerAngles.z - remainFromRight)%360;
 		leftClampAngle = (transform.eulerAngles.z + remainAngles)%360;
@@ -54,7 +54,7 @@ public class CycleIt : MonoBehaviour {
 				if(isCycleRight2Done == false)
 				{transform.SendMessage("CheckDone",transform,SendMessageOptions.DontRequireReceiver);}
 			}
-			if(remainAngles >= maxRound)
+			if(remainAngles >= maxAngles)
 			{
 				transform.eulerAngles = new Vector3(0,0,rightClampAngle);
 				if(isCycleRight2Done == true)
@@ -69,7 +69,7 @@ public class CycleIt : MonoBehaviour {
 			{
 				mousePositionInWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			}
-			if(remainAngles > 0 && remainAngles < maxRound)
+			if(remainAngles > 0 && remainAngles < maxAngles)
 			{
 				if(updateOnMouseDownOnce == false)
 				{
@@ -93,7 +93,7 @@ public class CycleIt : MonoBehaviour {
 							lastAngle = 360;
 						}
 						remainAngles -= transform.rotation.eulerAngles.z-lastAngle;
-						remainAngles = Mathf.Clamp(remainAngles,0,maxRound);
+						remainAngles = Mathf.Clamp(remainAngles,0,maxAngles);
 						lastAngle = transform.rotation.eulerAngles.z;
 					}
 				}
@@ -112,7 +112,7 @@ public class CycleIt : MonoBehaviour {
 						lastAngle = defaultRotationZ + 180+Mathf.Sign(transform.position.y-mousePositionInWorld.y) * Vector2.Angle(mousePositionInWorld - transform.position,(-Vector2.right));
 					}
 					remainAngles-=(defaultRotationZ + 180+Mathf.Sign(transform.position.y-mousePositionInWorld.y) * Vector2.Angle(mousePositionInWorld - transform.position,(-Vector2.right)) - lastAngle);
-					remainAngles = Mathf.Clamp(remainAngles,0,maxRound);
+					remainAngles = Mathf.Clamp(remainAngles,0,maxAngles);
 					lastAngle = defaultRotationZ + 180+Mathf.Sign(transform.position.y-mousePositionInWorld.y) * Vector2.Angle(mousePositionInWorld - transform.position,(-Vector2.right));
 				}
 
@@ -139,6 +139,6 @@ public class CycleIt : MonoBehaviour {
 	void OnMouseUp()
 	{
 		isMouseDown = false;
-		remainAngles = Mathf.Clamp(remainAngles,-5,maxRound+5);
+		remainAngles = Mathf.Clamp(remainAngles,-5,maxAngles+5);
 	}
 }

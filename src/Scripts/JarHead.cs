@@ -33,11 +33,11 @@ public class JarHead : MonoBehaviour {
 					if(presureMeter.eulerAngles.z>305){
 						
 						isWave1Done=true;
-						float double1=transform.GetComponent<CycleIt>().RemainRounds;
+						float remainBefore=transform.GetComponent<CycleIt>().RemainRounds;
 						
 						transform.GetComponent<CycleIt>().RemainRounds=transform.GetComponent<CycleIt>().RemainRounds+720;
 						
-						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/double1;
+						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/remainBefore;
 					}
 				}
 			}
@@ -46,10 +46,10 @@ public class JarHead : MonoBehaviour {
 				if(presureMeter.eulerAngles.z<225){
 					if(presureMeter.eulerAngles.z>215){
 						isWave2Done=true;
-						float double2=transform.GetComponent<CycleIt>().RemainRounds;
+						float remainBefore=transform.GetComponent<CycleIt>().RemainRounds;
 						
 						transform.GetComponent<CycleIt>().RemainRounds=transform.GetComponent<CycleIt>().RemainRounds+1440;
-						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/double2;
+						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/remainBefore;
 					}
 				}
 			}
@@ -58,10 +58,10 @@ public class JarHead : MonoBehaviour {
 				if(presureMeter.eulerAngles.z<135){
 					if(presureMeter.eulerAngles.z>125){
 						isWave3Done=true;
-						float double3=transform.GetComponent<CycleIt>().RemainRounds;
+						float remainBefore=transform.GetComponent<CycleIt>().RemainRounds;
 						
 						transform.GetComponent<CycleIt>().RemainRounds=transform.GetComponent<CycleIt>().RemainRounds+1800;
-						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/double3;
+						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/remainBefore;
 					}
 				}
 			}

@@ -34,12 +34,12 @@ public class ScanerTankGrabPopup : MonoBehaviour
         else if (canGrab && !isScanerHited)
         {
             canGrab = false;
-            StartCoroutine(OpenCloseHooker());
+            StartCoroutine(OpenCloseHook());
         }
     }
 
 
-    private IEnumerator OpenCloseHooker()
+    private IEnumerator OpenCloseHook()
     {
         EndSprite.SetSprite("RopeHeadClose");
         yield return new WaitForSeconds(0.2f);

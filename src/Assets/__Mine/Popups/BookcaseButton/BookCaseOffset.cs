@@ -3,11 +3,11 @@ using UnityEngine;
 public class BookCaseOffset : MonoBehaviour 
 {
 	
-	private float yspeed = .25f;
+	private float yOffset = .25f;
 	
 	void Update () 
 	{
-		yspeed = Time.time / 10;
-		renderer.material.mainTextureOffset = new Vector2 (0, yspeed);
+		yOffset = Time.time / 10;
+		renderer.material.mainTextureOffset = new Vector2 (0, yOffset);
 	}
 }
