@@ -155,8 +155,8 @@ public class WalkManGestureChecker : MonoBehaviour {
 	}
 	
 	void CheckSpeed() {
-		speed = defaultSpeed * Mathf.Pow(speedWaveMultiplier, (float)(numberOfCorrectSwipes/3) );
-		timeBetweenMoves = defaultTime / Mathf.Pow(speedWaveMultiplier, (float)(numberOfCorrectSwipes/3) );
+		speed = defaultSpeed * Mathf.Pow(speedWaveMultiplier, numberOfCorrectSwipes/3 );
+		timeBetweenMoves = defaultTime / Mathf.Pow(speedWaveMultiplier, numberOfCorrectSwipes/3 );
 	}
 	
 	void OnMouseDown() {
