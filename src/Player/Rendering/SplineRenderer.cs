@@ -9,10 +9,10 @@ internal class SplineRenderer
     private Transform player;
     private int[] _segmentsPerRenderer;
 
-    public SplineRenderer(LineRenderer[] lineRenderers, float thickness = 0.6f, int linesPerSegement = 5)
+    public SplineRenderer(LineRenderer[] lineRenderers, float thickness = 0.6f, int linesPerSegment = 5)
     {
         _thickness = thickness;
-        _linesPerSegment = linesPerSegement;
+        _linesPerSegment = linesPerSegment;
         _lineRenderers = lineRenderers;
         _numRenderers = _lineRenderers.Length;
         _segmentsPerRenderer = new int[_numRenderers];
@@ -37,7 +37,7 @@ internal class SplineRenderer
             _segmentsPerRenderer[i] = numLines + ((i != 0) ? _segmentsPerRenderer[i - 1] : 0);
         }
 
-        float segmentIncreament = 1.0f / _linesPerSegment;
+        float segmentIncrement = 1.0f / _linesPerSegment;
         int absoluteSegment = 0;
         for (int i = 0; i < Vertices.Length - 2; i++)
         {
@@ -46,12 +46,12 @@ internal class SplineRenderer
             Vector3 end = .5f * (Vertices[i + 1] + Vertices[i + 2]);
 
             if (i == Vertices.Length - 3)
-                segmentIncreament = 1.0f / (_linesPerSegment - 1);
+                segmentIncrement = 1.0f / (_linesPerSegment - 1);
 
             for (int j = 0; j < _linesPerSegment; j++)
             {
                 int segment = j + i * _linesPerSegment + absoluteSegment;
-                float inc = j * segmentIncreament;
+                float inc = j * segmentIncrement;
 
                 int index = GetRendererIndex(segment);
                 absoluteSegment = index;

@@ -45,11 +45,11 @@ class ArmElasticPhysics
 
     private void UpdateRested(Vector3 @from, Vector3 to)
     {
-        int magnitude = _anchors.Length;
+        int count = _anchors.Length;
         _firstVector = from;
-        for (int i = 0; i < magnitude - 1; i++)
+        for (int i = 0; i < count - 1; i++)
         {
-            _anchors[i].SetPosition(Vector3.Slerp(@from, to, (float)i / magnitude));
+            _anchors[i].SetPosition(Vector3.Slerp(@from, to, (float)i / count));
         }
         _anchors[_anchors.Length - 1].SetPosition(to);
     }
@@ -57,22 +57,22 @@ class ArmElasticPhysics
     {
         var direction = (to - from).normalized;
         direction.z = 0;
-        var temp = Mathf.Min((to - from).magnitude, maxMagnitude) * direction;
-        var possition = temp + from;
-        var norMag = temp.magnitude;
+        var reach = Mathf.Min((to - from).magnitude, maxMagnitude) * direction;
+        var position = reach + from;
+        var reachLength = reach.magnitude;
         var Q90 = Quaternion_Z_90 * direction;
         var Qn90 = Quaternion_Z_Negative_90 * direction;
-        var max = maxMagnitude - norMag;
+        var max = maxMagnitude - reachLength;
         const int divider = 5;
         var offset = max / divider;
-        possition = new Vector3(possition.x, possition.y, from.z);
+        position = new Vector3(position.x, position.y, from.z);
         _firstVector = from;
-        _anchors[0].SetPosition(Vector3.Slerp(from, possition, .05f));
-        _anchors[1].SetPosition(Vector3.Slerp(from, possition, .15f));
-        _anchors[2].SetPosition(Vector3.Slerp(from, possition, .3f) + (offset * Q90));
-        _anchors[3].SetPosition(Vector3.Slerp(from, possition, .5f) + (offset * Qn90));
-        _anchors[4].SetPosition(Vector3.Slerp(from, possition, .95f));
-        _anchors[5].SetPosition(possition);
+        _anchors[0].SetPosition(Vector3.Slerp(from, position, .05f));
+        _anchors[1].SetPosition(Vector3.Slerp(from, position, .15f));
+        _anchors[2].SetPosition(Vector3.Slerp(from, position, .3f) + (offset * Q90));
+        _anchors[3].SetPosition(Vector3.Slerp(from, position, .5f) + (offset * Qn90));
+        _anchors[4].SetPosition(Vector3.Slerp(from, position, .95f));
+        _anchors[5].SetPosition(position);
     }
 
     private readonly Quaternion Quaternion_Z_90 = Quaternion.Euler(0, 0, 90);

@@ -11,7 +11,7 @@ class Hand
 		Rested
 	}
 	
-	private const float Default_Magnitude = 35;
+	public const float Default_Magnitude = 35;
 	private const float Linecast_Half_Length = 100;
 	
 	public float ArmMagnitude {
@@ -40,9 +40,9 @@ class Hand
 	{
 		if (currentState == State || currentState == Hand.State.GrabItem)
 			return;
-		bool state = currentState == Hand.State.Active && State == Hand.State.Deactive && lastHit != null;
+		bool grabLastHit = currentState == Hand.State.Active && State == Hand.State.Deactive && lastHit != null;
 		currentState = State;
-		if (state) {
+		if (grabLastHit) {
 			lastHit.Grab ();
 			lastHit = null;
 		}
