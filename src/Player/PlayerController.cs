@@ -227,7 +227,7 @@ internal class PlayerController : MonoBehaviourBase
         if (currentWaypoint.CustomArmLength != 0)
             handController.ArmStretch = currentWaypoint.CustomArmLength;
         else
-            handController.ArmStretch = 35;
+            handController.ArmStretch = Hand.Default_Magnitude;
     }
 
     private void EnableHand()
