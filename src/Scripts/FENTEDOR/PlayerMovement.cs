@@ -303,7 +303,7 @@ internal class PlayerMovement : MonoBehaviourBase
         {
             for(int waypointIndex = 0; waypointIndex < waypoints.Length; waypointIndex++)
             {
-                if ((Waypoint)waypoints[waypointIndex] == current)
+                if (waypoints[waypointIndex] == current)
                 {
                     currentWaypointIndex = waypointIndex;
                     break;
@@ -420,8 +420,7 @@ internal class PlayerMovement : MonoBehaviourBase
 
     public void MoveToWaypoint(Waypoint WayPoint)
     {
-        int WayPointIndex = GetWaypointIndex(WayPoint);
-        MoveToWaypoint(WayPointIndex);
+        MoveToWaypoint(GetWaypointIndex(WayPoint));
     }
 
     public Waypoint GetWaypoint(string Name)
