@@ -8,7 +8,7 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
     private const string StartHintCode_Key = "StartHintCode";
     private const string RemovedHintsCode_Key = "RemovedHintCode";
     private const string LastPercent_Key = "LastPercent";
-    private const char RemovedHintsCode_Spliter = ';';
+    private const char RemovedHintsCode_Splitter = ';';
     public System.Action IconClicked, RedButtonClicked, DeviceClosed;
     private bool isLock = false;
     private Tweener tweener;
@@ -125,7 +125,7 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
             LanguageList = new Dictionary<int, string>();
             if (LanguageList.Count == 0)
             {
-                LanguageList.Add((int)0, "Farsi");
+                LanguageList.Add(0, "Farsi");
             }
 
             languageKey = 0;
@@ -158,7 +158,7 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
                 codeList.RemoveRange(0, find);
             }
             removedHintsCode = GameSaveSystem.Instance.GetString(RemovedHintsCode_Key, string.Empty);
-            string[] codes = removedHintsCode.Split(RemovedHintsCode_Spliter);
+            string[] codes = removedHintsCode.Split(RemovedHintsCode_Splitter);
             for (int i = 0; i < codes.Length; i++)
             {
                 hintInfos.Remove(codes[i]);
@@ -170,8 +170,8 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
             }
 
             iconGlass = new GameObject("IconGlass");
-            var iconGlassRenderer = iconGlass.AddComponent<SpriteRenderer>();
-            iconGlassRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/button_glass");
+            var spriteRenderer = iconGlass.AddComponent<SpriteRenderer>();
+            spriteRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/button_glass");
 
             var iconPosition = 1250F * Screen.width / 1280;
             var iconHeight = 698F * Screen.height / 768;
@@ -185,8 +185,8 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
 
             iconBar = new GameObject("IconBar");
             iconBar.transform.parent = iconGlass.transform;
-            iconGlassRenderer = iconBar.AddComponent<SpriteRenderer>();
-            iconGlassRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/button_bar");
+            spriteRenderer = iconBar.AddComponent<SpriteRenderer>();
+            spriteRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/button_bar");
             iconBar.transform.localPosition = new Vector3(0, -0.86F, 0.1F);
             iconBar.transform.localScale = new Vector3(1, 0, 1);
             iconBarTransform = iconBar.transform;
@@ -204,8 +204,8 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
             deviceTransform.parent = iconGlass.transform;
             deviceTransform.localPosition = Vector3.zero;
             deviceTransform.localScale = Vector3.one;
-            iconGlassRenderer = device.AddComponent<SpriteRenderer>();
-            iconGlassRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/device");
+            spriteRenderer = device.AddComponent<SpriteRenderer>();
+            spriteRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/device");
             devicePos = MonoBehaviourInstance<CameraController>.Instance.transform.position;
             devicePos.z += 3;
             var collider = device.AddComponent<BoxCollider>();
@@ -217,8 +217,8 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
             redButton.transform.parent = deviceTransform;
             rbSpriteDown = ResourcesManager.LoadSprite("HintSystem/device_button_Down");
             rbSpriteUp = ResourcesManager.LoadSprite("HintSystem/device_button_up");
-            iconGlassRenderer = redButton.AddComponent<SpriteRenderer>();
-            iconGlassRenderer.sprite = rbSpriteUp;
+            spriteRenderer = redButton.AddComponent<SpriteRenderer>();
+            spriteRenderer.sprite = rbSpriteUp;
             redButton.transform.localPosition = new Vector3(5.06F, -1.96F, -0.1F);
             redButton.transform.localScale = Vector3.one;
             collider = redButton.AddComponent<BoxCollider>();
@@ -228,23 +228,23 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
 
             var barGlass = new GameObject("BarGlass");
             barGlass.transform.parent = deviceTransform;
-            iconGlassRenderer = barGlass.AddComponent<SpriteRenderer>();
-            iconGlassRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/bar_glass");
+            spriteRenderer = barGlass.AddComponent<SpriteRenderer>();
+            spriteRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/bar_glass");
             barGlass.transform.localPosition = new Vector3(6.98F, -0.02F, -0.2F);
             barGlass.transform.localScale = Vector3.one;
 
             bar = new GameObject("Bar");
             bar.transform.parent = deviceTransform;
-            iconGlassRenderer = bar.AddComponent<SpriteRenderer>();
-            iconGlassRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/bar");
+            spriteRenderer = bar.AddComponent<SpriteRenderer>();
+            spriteRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/bar");
             bar.transform.localPosition = new Vector3(7.12F, -2, -0.1F);
             bar.transform.localScale = new Vector3(1, 1, 1);
 
             light = new GameObject("Light");
             light.transform.parent = deviceTransform;
-            iconGlassRenderer = light.AddComponent<SpriteRenderer>();
-            iconGlassRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/light");
-            iconGlassRenderer.color = new Color(1, 1, 1, 0);
+            spriteRenderer = light.AddComponent<SpriteRenderer>();
+            spriteRenderer.sprite = ResourcesManager.LoadSprite("HintSystem/light");
+            spriteRenderer.color = new Color(1, 1, 1, 0);
             light.transform.localPosition = new Vector3(1.22F, -5.76F, -0.1F);
             light.transform.localScale = Vector3.one;
 
@@ -408,7 +408,7 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
                             device.SetActive(false);
                             fillIcon = true;
                             GameSaveSystem.Instance.SetFloat(LastPercent_Key, 0);
-                            ShowIconDelay = (emptyBar) ? (float)3 * 60 : 1;
+                            ShowIconDelay = (emptyBar) ? 3 * 60 : 1;
                             InputManager.SetAllowAll(true);
                             MonoBehaviourSingleton<MonolougeSystem>.Instance.IsLock = false;
                             if (DeviceClosed != null)
@@ -467,12 +467,12 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
 
                 for (int j = 1; j < info.Length; j += 2)
                 {
-                    string hintText = info[j + 1];
+                    string hint = info[j + 1];
                     if (languageKey == 0)//farsi
                     {
-                        hintText =  DialogManager.FixNonWidthOptionalBreak(hintText);
+                        hint =  DialogManager.FixNonWidthOptionalBreak(hint);
                     }
-                    hintInfos[code].Add(int.Parse(info[j]), hintText);
+                    hintInfos[code].Add(int.Parse(info[j]), hint);
                 }
             }
         }
@@ -493,7 +493,7 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
         {
             GameSaveSystem.Instance.SetString(StartHintCode_Key, codeList[0]);
         }
-        removedHintsCode = removedHintsCode + Code + RemovedHintsCode_Spliter;
+        removedHintsCode = removedHintsCode + Code + RemovedHintsCode_Splitter;
         GameSaveSystem.Instance.SetString(RemovedHintsCode_Key, removedHintsCode);
         Debug.Log(Code + " removed from hint system, now it's the time to show " + CurrentCode);
     }
@@ -529,9 +529,9 @@ class HintSystem : MonoBehaviourInstance<HintSystem>
 
     private static void AddRigidbody(GameObject Target)
     {
-        var iconGlassRB = Target.AddComponent<Rigidbody>();
-        iconGlassRB.useGravity = false;
-        iconGlassRB.isKinematic = true;
+        var body = Target.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.isKinematic = true;
     }
 
     #endregion
