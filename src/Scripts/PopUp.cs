@@ -120,7 +120,7 @@ public class PopUp : MonoBehaviour
 		InventoryItem a = A.GetComponent<InventoryItem>();
 		InventoryItem selected = inventory.SelectedItem;
 
-		inventory.CrapBecauseOfThoseBitches = MonologueCode;
+		inventory.CombineMonologueCode = MonologueCode;
 		inventory.SelectedItem = a;
 		if (selected == null || !Inventory.CheckCombinable(selected, a))
 		{

@@ -15,7 +15,7 @@ public class Rop2DamanCollision : MonoBehaviour {
 			{
 				transform.parent.position = new Vector3(col.transform.position.x,col.transform.position.y,col.transform.position.z+.1f);
 				yield return new WaitForSeconds(1);
-				PopUp.CheckCombine(col.transform, transform, MonoBehaviourInstance<Inventory>.Instance.CrapBecauseOfThoseBitches);
+				PopUp.CheckCombine(col.transform, transform, MonoBehaviourInstance<Inventory>.Instance.CombineMonologueCode);
 				transform.parent.parent.parent.SendMessage("PopUpDone");
 			}
 			else

@@ -51,9 +51,9 @@ class Inventory : MonoBehaviourInstance<Inventory> {
         }
     }
 
-    public string CrapBecauseOfThoseBitches {
-        get { return crapBecauseOfThoseBitches; }
-        set { crapBecauseOfThoseBitches = value; }
+    public string CombineMonologueCode {
+        get { return combineMonologueCode; }
+        set { combineMonologueCode = value; }
     }
     
 	private InventoryItem selectedItem;
@@ -74,7 +74,7 @@ class Inventory : MonoBehaviourInstance<Inventory> {
     
     private bool autoClose = true;
 
-    private string crapBecauseOfThoseBitches = string.Empty;
+    private string combineMonologueCode = string.Empty;
 
 	//_____________________________________
 	
@@ -136,7 +136,7 @@ class Inventory : MonoBehaviourInstance<Inventory> {
 
         yield return new WaitForSeconds(0.1f);
 
-		AddItem(key, Item.combinableItemKey, string.Empty, crapBecauseOfThoseBitches);
+		AddItem(key, Item.combinableItemKey, string.Empty, combineMonologueCode);
 
         yield return new WaitForSeconds(0.1f);
     }
