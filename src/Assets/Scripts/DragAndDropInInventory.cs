@@ -136,7 +136,7 @@ class DragAndDropInInventory : MonoBehaviourBase {
 			Inventory.Instance.ClearSelection();
 
 		} else if (string.IsNullOrEmpty(item.combinableItemKey) && !string.IsNullOrEmpty(item.combinePopupName)) {
-            GameObject go = ResourcesManager.LoadPopup(item.combinePopupName);
+            ResourcesManager.LoadPopup(item.combinePopupName);
             Inventory.Instance.Close();
 
         } else{
