@@ -43,7 +43,7 @@ public class Tutorial : MonoBehaviour {
     private void Awake() {
        
     }
-    private bool ISINTapOnHotSpotMode = false;
+    private bool isInTapOnHotSpotMode = false;
     public TextMesh SpeakerTut;
     private TextMesh BakhtakuTut;
     public GameObject BakhtakuPrefab;
@@ -92,10 +92,10 @@ public class Tutorial : MonoBehaviour {
     public Transform HandHold;
 
 
-    private Vector3 deviceBeckUPPos;
-    private Vector3 BakhtaBackUpPos;
-    private Vector3 CabinetBackUPS;
-    private Vector3 GUNsBackUPS;
+    private Vector3 deviceBackUpPos;
+    private Vector3 BakhtakBackUpPos;
+    private Vector3 CabinetBackUpPos;
+    private Vector3 GunsBackUpPos;
 
     private float SumTime;
 
@@ -108,31 +108,31 @@ public class Tutorial : MonoBehaviour {
         Identity.GetObject<MonolougeItem>("Jonior", false).enabled = false;
         ExtraLines = new string[25];
         ExtraBakhtakLines = new string[5];
-        ISINTapOnHotSpotMode = false;
+        isInTapOnHotSpotMode = false;
         SpeakerCount = -1;
         BakhtakCount = -1;
 
         Messenger.AddListener("GamePaused", new Callback(() => {
             if (audio.isPlaying) {
-                isaudioplaying = true;
+                isAudioPlaying = true;
                 audio.Pause();
             }
         }));
         Messenger.AddListener("GamePlayed", new Callback(() => {
-            if (isaudioplaying) {
-                isaudioplaying = false;
+            if (isAudioPlaying) {
+                isAudioPlaying = false;
                 audio.Play();
             }
         }));
-        pupOpende = new Callback(popUpOppened);
-        pupOpDone = new Callback(PopUpCompleted);
+        popupOpenedCallback = new Callback(popUpOppened);
+        popupDoneCallback = new Callback(PopUpCompleted);
         TapAndHold = new Callback(TapAndHoldcompleted);
 
-        GameObject TempGOB;
-        TempGOB = GameObject.Find("IdentificationDevice");
-        MonoBehaviour.print(TempGOB);
-        TempGOB.AddComponent<Identity>();
-        TempGOB.GetComponent<Identity>().SetName("IdentificationDevice");
+        GameObject identificationDevice;
+        identificationDevice = GameObject.Find("IdentificationDevice");
+        MonoBehaviour.print(identificationDevice);
+        identificationDevice.AddComponent<Identity>();
+        identificationDevice.GetComponent<Identity>().SetName("IdentificationDevice");
         GameObject.Find("Suit").AddComponent<Identity>().SetName("Suit");
         GameObject.Find("GunAndCapsule").AddComponent<Identity>().SetName("GunAndCapsule");
         Transform TempTransform;
@@ -453,9 +453,9 @@ public class Tutorial : MonoBehaviour {
         }
     }
 
-    private bool firstTochJonior;
+    private bool firstTouchJonior;
     Transform Jonior;
-    private bool isaudioplaying;
+    private bool isAudioPlaying;
 
 
     void Update() {
@@ -463,15 +463,15 @@ public class Tutorial : MonoBehaviour {
             Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
             Hand_Object_Tut[2].position = new Vector3(Hand_Object_Tut[2].position.x, Hand_Object_Tut[2].position.y, -45);
         }
-        if (ISINTapOnHotSpotMode && !firstTochJonior && InputManager.IsThereTouchDown && InputRay.Instance.Transform) {
+        if (isInTapOnHotSpotMode && !firstTouchJonior && InputManager.IsThereTouchDown && InputRay.Instance.Transform) {
             if (InputRay.Instance.Transform.position.y == Jonior.position.y)
                 if (InputRay.Instance.Transform.position.x == Jonior.position.x) {
                     Transparent_layer7.SetActive(false);
                     TapOnHotSpotHand.SetActive(false);
-                    Hand_Object_Tut[0].position = BakhtaBackUpPos;
+                    Hand_Object_Tut[0].position = BakhtakBackUpPos;
                     MonolougeSystem.Instance.Show("Nini", false, null);
                     Invoke("TapOnHotSpotOff", 8);
-                    firstTochJonior = true;
+                    firstTouchJonior = true;
                 }
         }
     }
@@ -1921,8 +1921,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.gameObject.SetActive(false);
 
         DisableDrage(true);
-        deviceBeckUPPos = Hand_Object_Tut[1].position;
-        BakhtaBackUpPos = Hand_Object_Tut[0].position;
+        deviceBackUpPos = Hand_Object_Tut[1].position;
+        BakhtakBackUpPos = Hand_Object_Tut[0].position;
         Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
         Hand_Object_Tut[1].position = new Vector3(Hand_Object_Tut[1].position.x, Hand_Object_Tut[1].position.y, -44);
 
@@ -1964,7 +1964,7 @@ public class Tutorial : MonoBehaviour {
     public bool WaitForSwipe;
     public void Swap_tut_on() {
         DEfoultMouth();
-        Hand_Object_Tut[1].position = deviceBeckUPPos;
+        Hand_Object_Tut[1].position = deviceBackUpPos;
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
 
@@ -1985,7 +1985,7 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.transform.parent = Hand_Object_Tut[0];
         SpeakerTut.transform.localPosition = new Vector3(0, 25, -15);
         SumTime = 3;
-        Hand_Object_Tut[0].position = BakhtaBackUpPos;
+        Hand_Object_Tut[0].position = BakhtakBackUpPos;
         InvokeRepeating("ChangeSpeakerSprite", SumTime, IterativeTimeForAnimation);
         Invoke("SpeakerVoice", SumTime);
         WaitForSwipe = false;
@@ -2016,8 +2016,8 @@ public class Tutorial : MonoBehaviour {
         DisableDrage(true);
         DisableMovement(false);
 
-        CabinetBackUPS = Hand_Object_Tut[2].position;
-        BakhtaBackUpPos = Hand_Object_Tut[0].position;
+        CabinetBackUpPos = Hand_Object_Tut[2].position;
+        BakhtakBackUpPos = Hand_Object_Tut[0].position;
         Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
         Hand_Object_Tut[2].position = new Vector3(Hand_Object_Tut[2].position.x, Hand_Object_Tut[2].position.y, -45);
 
@@ -2033,8 +2033,8 @@ public class Tutorial : MonoBehaviour {
     public void DragToPickUP_Off() {
         InvokeRepeating("ChangeSpeakerSprite", 0, IterativeTimeForAnimation);
         SpeakerVoice();
-        Hand_Object_Tut[0].position = BakhtaBackUpPos;
-        Hand_Object_Tut[2].position = CabinetBackUPS;
+        Hand_Object_Tut[0].position = BakhtakBackUpPos;
+        Hand_Object_Tut[2].position = CabinetBackUpPos;
 
         WaitForSuit = false;
         StopAllCoroutines();
@@ -2151,18 +2151,18 @@ public class Tutorial : MonoBehaviour {
     public bool WaitForGUNPURe;
     [HideInInspector]
     public bool WaitForTap;
-    private Callback pupOpende;
-    private Callback pupOpDone;
+    private Callback popupOpenedCallback;
+    private Callback popupDoneCallback;
     private Callback TapAndHold;
     public void DragAndDropToCombine() {
 
         DEfoultMouth();
         DisableInventory(false);
         SpeakerTut.gameObject.SetActive(false);
-        BakhtaBackUpPos = Hand_Object_Tut[0].position;
+        BakhtakBackUpPos = Hand_Object_Tut[0].position;
         DisableDrage(true);
         DisableMovement(false);
-        GUNsBackUPS = Hand_Object_Tut[3].position;
+        GunsBackUpPos = Hand_Object_Tut[3].position;
         Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
         for (int i = 0; i < 2; i++) {
             Hand_Object_Tut[3].GetChild(i).GetComponent<Rigidbody>().Sleep();
@@ -2224,15 +2224,15 @@ public class Tutorial : MonoBehaviour {
         Hand5.active = false;
 
 
-        Messenger.AddListener("PopupActivated", pupOpende);
+        Messenger.AddListener("PopupActivated", popupOpenedCallback);
         DisableInventory(true);
     }
     public void popUpOppened() {
         DisableMonolog(false);
         DEfoultMouth();
-        Hand_Object_Tut[0].position = BakhtaBackUpPos;
+        Hand_Object_Tut[0].position = BakhtakBackUpPos;
         Inventory.Instance.AutoClose = true;
-        Messenger.RemoveListener("PopupActivated", pupOpende);
+        Messenger.RemoveListener("PopupActivated", popupOpenedCallback);
         Messenger.AddListener("PopupDone", new Callback(PopUpCompleted));
 
         Hand6.active = false;
@@ -2301,7 +2301,7 @@ public class Tutorial : MonoBehaviour {
         DisableMovement(false);
         TapAndHoldSystem.Instance.AddListener(TapAndHold);
         BakhtakuTut.gameObject.SetActive(false);
-        BakhtaBackUpPos = Hand_Object_Tut[0].position;
+        BakhtakBackUpPos = Hand_Object_Tut[0].position;
         Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
         Transparent_layer.enabled = true;
         HandHold.gameObject.SetActive(true);
@@ -2312,8 +2312,8 @@ public class Tutorial : MonoBehaviour {
         InvokeRepeating("ChangeSpeakerSprite", 0, IterativeTimeForAnimation);
         SpeakerVoice();
         TapAndHoldSystem.Instance.RemoveListener(TapAndHold);
-        Hand_Object_Tut[1].position = deviceBeckUPPos;
-        Hand_Object_Tut[0].position = BakhtaBackUpPos;
+        Hand_Object_Tut[1].position = deviceBackUpPos;
+        Hand_Object_Tut[0].position = BakhtakBackUpPos;
         Transparent_layer.enabled = false;
         HandHold.gameObject.SetActive(false);
         DisableDrage(false);
@@ -2358,7 +2358,7 @@ public class Tutorial : MonoBehaviour {
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
 
-        BakhtaBackUpPos = Hand_Object_Tut[0].position;
+        BakhtakBackUpPos = Hand_Object_Tut[0].position;
         Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
         Transparent_layer7.SetActive(true);
 
@@ -2366,15 +2366,15 @@ public class Tutorial : MonoBehaviour {
         Jonior = GameObject.Find("Jonior").transform;
         Radical.SetParent(TapOnHotSpotHand, Jonior.gameObject);
         TapOnHotSpotHand.transform.localPosition = new Vector3(0, -1.7f, -5f);
-        ISINTapOnHotSpotMode = true;
+        isInTapOnHotSpotMode = true;
         isTapOnHotSpot = true;
 
     }
     public void TapOnHotSpotOff() {
-        if (!ISINTapOnHotSpotMode)
+        if (!isInTapOnHotSpotMode)
             return;
         IsBusy = true;
-        ISINTapOnHotSpotMode = false;
+        isInTapOnHotSpotMode = false;
         InvokeRepeating("ChangeSpeakerSprite", 0, IterativeTimeForAnimation);
         GameObject.Find("Jonior").transform.Translate(0, 0, 45);
         Identity.GetObject<MonolougeItem>("Jonior", false).enabled = true;
@@ -2398,7 +2398,7 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.gameObject.SetActive(false);
         Transparent_layer8.SetActive(true);
 
-        BakhtaBackUpPos = Hand_Object_Tut[0].position;
+        BakhtakBackUpPos = Hand_Object_Tut[0].position;
         Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
 
         Radical.SetParent(HandHint, GameObject.Find("IconBar"));
@@ -2421,7 +2421,7 @@ public class Tutorial : MonoBehaviour {
         TransparentLAyerDEvice.SetActive(true);
         Transparent_layer8.SetActive(false);
         HandHint.SetActive(false);
-        Hand_Object_Tut[0].position = BakhtaBackUpPos;
+        Hand_Object_Tut[0].position = BakhtakBackUpPos;
 
 
         Radical.SetParent(HandDEvice1, GameObject.Find("RedButton"));
@@ -2465,7 +2465,7 @@ public class Tutorial : MonoBehaviour {
         DisableMovement(false);
         Transparent_layer8.SetActive(false);
         HandHint.SetActive(false);
-        Hand_Object_Tut[0].position = BakhtaBackUpPos;
+        Hand_Object_Tut[0].position = BakhtakBackUpPos;
         SumTime = 0;
         Invoke("Tut_6_107", SumTime);
         SumTime += Speaker[123];
