@@ -181,7 +181,7 @@ public class TutorialTests : GameTest
 
         // The dressing room's later calls: the state while the speaker talks, then when the player's turn comes.
         Step(tutorial.InDressingRoom, "-H-B", 2.5f, "-H--");
-        tutorial.BakhtakVoic(); // the player's next line, seconds after the speaker's forced idle
+        tutorial.BakhtakVoice(); // the player's next line, seconds after the speaker's forced idle
         Wait(1.1f);
         Assert.NotNull(GameController.Player.PlayClip("Bakhtaking")); // he is idle again: a clip plays, as when the human gets the capsule
         GameController.Player.Locked = false;

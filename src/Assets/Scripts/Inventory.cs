@@ -230,7 +230,7 @@ class Inventory : MonoBehaviourInstance<Inventory> {
 
 		Tutorial tutorial = Identity.GetObject<Tutorial>("Tutorial");
 		if (tutorial != null && tutorial.WaitForTap) {
-			tutorial.InventoryTappped();
+			tutorial.InventoryTapped();
 		}
 	}
 	

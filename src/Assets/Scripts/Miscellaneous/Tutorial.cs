@@ -124,7 +124,7 @@ public class Tutorial : MonoBehaviour {
                 audio.Play();
             }
         }));
-        popupOpenedCallback = new Callback(popUpOppened);
+        popupOpenedCallback = new Callback(PopUpOpened);
         popupDoneCallback = new Callback(PopUpCompleted);
         TapAndHold = new Callback(TapAndHoldcompleted);
 
@@ -403,10 +403,10 @@ public class Tutorial : MonoBehaviour {
         #endregion
 
         DisableMovement(false);
-        DisableDrage(false);
-        HintSystem.Instance.IconClicked = HintDEvice1;
+        DisableDrag(false);
+        HintSystem.Instance.IconClicked = HintDevice1;
         HintSystem.Instance.DeviceClosed = ToDressingRoom;
-        HintSystem.Instance.RedButtonClicked = HintDEvice2;
+        HintSystem.Instance.RedButtonClicked = HintDevice2;
 
         for (int i = 0; i < Speaker.Length; i++) {
             if (Speaker[i] == 0) {
@@ -568,8 +568,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line2);
     }
     public void Tut_B0_0() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine0);
@@ -598,8 +598,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line8);
     }
     public void Tut_B0_1() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine1);
@@ -634,8 +634,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line15);
     }
     public void Tut_B1_2() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine2);
@@ -652,8 +652,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line17);
     }
     public void Tut_B1_3() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine3);
@@ -759,8 +759,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line44);
     }
     public void Tut_B4_4() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine4);
@@ -816,8 +816,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line58);
     }
     public void Tut_B5_5() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine5);
@@ -831,8 +831,8 @@ public class Tutorial : MonoBehaviour {
         BakhtakuTut.gameObject.SetActive(false);
     }
     public void Tut_B5_6() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine6);
@@ -846,8 +846,8 @@ public class Tutorial : MonoBehaviour {
         BakhtakuTut.gameObject.SetActive(false);
     }
     public void Tut_B5_7() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine7);
@@ -874,8 +874,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line65);
     }
     public void Tut_B6_8() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine8);
@@ -889,8 +889,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line66);
     }
     public void Tut_B6_9() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine9);
@@ -904,8 +904,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line67);
     }
     public void Tut_B6_10() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine10);
@@ -919,8 +919,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line68);
     }
     public void Tut_B6_11() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine11);
@@ -934,8 +934,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line69);
     }
     public void Tut_B6_12() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine12);
@@ -952,8 +952,8 @@ public class Tutorial : MonoBehaviour {
 
     }
     public void Tut_B6_13() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine13);
@@ -967,8 +967,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line71);
     }
     public void Tut_B6_14() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine14);
@@ -997,8 +997,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line75);
     }
     public void Tut_B6_15() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine15);
@@ -1009,8 +1009,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line76);
     }
     public void Tut_B6_16() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine16);
@@ -1024,8 +1024,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line77);
     }
     public void Tut_B6_17() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine17);
@@ -1039,8 +1039,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line78);
     }
     public void Tut_B6_18() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine18);
@@ -1054,8 +1054,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line79);
     }
     public void Tut_B6_19() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine19);
@@ -1074,8 +1074,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line81);
     }
     public void Tut_B6_20() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine20);
@@ -1101,8 +1101,8 @@ public class Tutorial : MonoBehaviour {
     public void Tut_B6_21() {
         BakhtakCount += 4;
         SpeakerCount += 4;
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine21);
@@ -1116,8 +1116,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line85);
     }
     public void Tut_B6_22() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine22);
@@ -1131,8 +1131,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line86);
     }
     public void Tut_B6_23() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine23);
@@ -1146,8 +1146,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line87);
     }
     public void Tut_B6_24() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine24);
@@ -1191,8 +1191,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line94);
     }
     public void Tut_B6_25() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine25);
@@ -1212,8 +1212,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line96);
     }
     public void Tut_B6_26() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine26);
@@ -1274,8 +1274,8 @@ public class Tutorial : MonoBehaviour {
     public void Tut_B6_27() {
         SpeakerCount += 3;
         BakhtakCount += 2;
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine27);
@@ -1336,8 +1336,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line117);
     }
     public void Tut_B6_28() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine28);
@@ -1359,8 +1359,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line119);
     }
     public void Tut_B6_29() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine29);
@@ -1374,8 +1374,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line120);
     }
     public void Tut_B6_30() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine30);
@@ -1394,8 +1394,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line122);
     }
     public void Tut_B6_31() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine31);
@@ -1420,8 +1420,8 @@ public class Tutorial : MonoBehaviour {
         SpeakerTut.text = ToDrawable(Line124);
     }
     public void Tut_B6_33() {
-        DEfoultMouth();
-        BakhtakVoic();
+        DefaultMouth();
+        BakhtakVoice();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine33);
@@ -1435,23 +1435,23 @@ public class Tutorial : MonoBehaviour {
 
     void FixDisable() {
         DisableBakhtakAnimation();
-        DisableDrage(true);
+        DisableDrag(true);
         DisableMovement(true);
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
-        DEfoultMouth();
+        DefaultMouth();
     }
 
     public void Tut_B6_35() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine35);
     }
     public void Tut_B6_36() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine36);
@@ -1460,23 +1460,23 @@ public class Tutorial : MonoBehaviour {
 
     }
     public void Tut_B6_37() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine37);
 
     }
     public void Tut_B6_38() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine38);
     }
     public void Tut_B6_39() {
-        BakhtakVoic();
-        DEfoultMouth();
+        BakhtakVoice();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(true);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakuTut.text = ToDrawable(BakhtakLine39);
@@ -1850,7 +1850,7 @@ public class Tutorial : MonoBehaviour {
     }
 
 
-    public void DEfoultMouth() {
+    public void DefaultMouth() {
         Sprite4.SetActive(true);
         Sprite1.SetActive(false);
         Sprite2.SetActive(false);
@@ -1873,7 +1873,7 @@ public class Tutorial : MonoBehaviour {
         SpeakerVoice();
         DisableMonolog(false);
         DisableMovement(false);
-        DisableDrage(false);
+        DisableDrag(false);
 
         SpeakerTut.gameObject.SetActive(true);
         #region monologue 0 to 1
@@ -1916,11 +1916,11 @@ public class Tutorial : MonoBehaviour {
     public bool Tut1;
     public void Hand_Tut() {
 
-        DEfoultMouth();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
 
-        DisableDrage(true);
+        DisableDrag(true);
         deviceBackUpPos = Hand_Object_Tut[1].position;
         BakhtakBackUpPos = Hand_Object_Tut[0].position;
         Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
@@ -1940,7 +1940,7 @@ public class Tutorial : MonoBehaviour {
         SumTime = 0;
         InvokeRepeating("ChangeSpeakerSprite", 0, IterativeTimeForAnimation);
         Tut1 = false;
-        DisableDrage(false);
+        DisableDrag(false);
         Transparent_layer.enabled = false;
         Hand.active = false;
         StopAllCoroutines();
@@ -1963,12 +1963,12 @@ public class Tutorial : MonoBehaviour {
     [HideInInspector]
     public bool WaitForSwipe;
     public void Swap_tut_on() {
-        DEfoultMouth();
+        DefaultMouth();
         Hand_Object_Tut[1].position = deviceBackUpPos;
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
 
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(true);
         Transparent_layer2.SetActive(true);
         Hand2.active = true;
@@ -1990,7 +1990,7 @@ public class Tutorial : MonoBehaviour {
         Invoke("SpeakerVoice", SumTime);
         WaitForSwipe = false;
         StopAllCoroutines();
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
         Hand2.active = false;
         Transparent_layer2.SetActive(false);
@@ -2009,11 +2009,11 @@ public class Tutorial : MonoBehaviour {
     public bool WaitForSuit;
     public void DragToPickUP_ON() {
 
-        DEfoultMouth();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
 
-        DisableDrage(true);
+        DisableDrag(true);
         DisableMovement(false);
 
         CabinetBackUpPos = Hand_Object_Tut[2].position;
@@ -2038,7 +2038,7 @@ public class Tutorial : MonoBehaviour {
 
         WaitForSuit = false;
         StopAllCoroutines();
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
         Hand3.active = false;
         Transparent_layer3.SetActive(false);
@@ -2055,11 +2055,11 @@ public class Tutorial : MonoBehaviour {
     }
     public void GoToNaghaleOn() {
         DisableMonolog(false);
-        DEfoultMouth();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
 
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(true);
     }
     public void GotonaghaleOff() {
@@ -2069,7 +2069,7 @@ public class Tutorial : MonoBehaviour {
         Invoke("StopbakhtakAnim", 3);
         SpeakerTut.transform.parent = Hand_Object_Tut[0];
         SpeakerTut.transform.localPosition = new Vector3(0, 25, -15);
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
 
         SumTime = 3;
@@ -2099,11 +2099,11 @@ public class Tutorial : MonoBehaviour {
     public bool WaitForGun;
 
     public void GetGunOn() {
-        DEfoultMouth();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
 
-        DisableDrage(true);
+        DisableDrag(true);
         DisableMovement(false);
         WaitForGun = true;
     }
@@ -2112,7 +2112,7 @@ public class Tutorial : MonoBehaviour {
         InvokeRepeating("ChangeSpeakerSprite", 0, IterativeTimeForAnimation);
         SpeakerVoice();
         WaitForGun = false;
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
 
         SumTime = 0;
@@ -2156,11 +2156,11 @@ public class Tutorial : MonoBehaviour {
     private Callback TapAndHold;
     public void DragAndDropToCombine() {
 
-        DEfoultMouth();
+        DefaultMouth();
         DisableInventory(false);
         SpeakerTut.gameObject.SetActive(false);
         BakhtakBackUpPos = Hand_Object_Tut[0].position;
-        DisableDrage(true);
+        DisableDrag(true);
         DisableMovement(false);
         GunsBackUpPos = Hand_Object_Tut[3].position;
         Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
@@ -2185,7 +2185,7 @@ public class Tutorial : MonoBehaviour {
     public GameObject Hand4Gunstart;
     public void CapsulPickUP() {
         
-        DEfoultMouth();
+        DefaultMouth();
         StopAllCoroutines();
         WaitForCapsul = false;
         WaitForGUNPURe = true;
@@ -2201,7 +2201,7 @@ public class Tutorial : MonoBehaviour {
     }
     public void GUNPickUP() {
         
-        DEfoultMouth();
+        DefaultMouth();
         WaitForCapsul = false;
         WaitForGUNPURe = false;
         StopAllCoroutines();
@@ -2212,14 +2212,14 @@ public class Tutorial : MonoBehaviour {
         Hand5.active = true;
         WaitForTap = true;
     }
-    public void InventoryTappped() {
+    public void InventoryTapped() {
 
-        DEfoultMouth();
+        DefaultMouth();
         Inventory.Instance.AutoClose = false;
         WaitForTap = false;
         Hand6.active = true;
         Transparent_layer5.SetActive(true);
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
         Hand5.active = false;
 
@@ -2227,9 +2227,9 @@ public class Tutorial : MonoBehaviour {
         Messenger.AddListener("PopupActivated", popupOpenedCallback);
         DisableInventory(true);
     }
-    public void popUpOppened() {
+    public void PopUpOpened() {
         DisableMonolog(false);
-        DEfoultMouth();
+        DefaultMouth();
         Hand_Object_Tut[0].position = BakhtakBackUpPos;
         Inventory.Instance.AutoClose = true;
         Messenger.RemoveListener("PopupActivated", popupOpenedCallback);
@@ -2250,7 +2250,7 @@ public class Tutorial : MonoBehaviour {
         InvokeRepeating("ChangeSpeakerSprite", 0, IterativeTimeForAnimation);
         SpeakerVoice();
         Messenger.RemoveListener("PopupDone", new Callback(PopUpCompleted));
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
         Hand7.active = false;
         Transparent_layer6.SetActive(false);
@@ -2295,9 +2295,9 @@ public class Tutorial : MonoBehaviour {
     public void TapAndHoldToHotsspot() {
         DisableMonolog(false);
         DisableBakhtakAnimation();
-        DEfoultMouth();
+        DefaultMouth();
        
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
         TapAndHoldSystem.Instance.AddListener(TapAndHold);
         BakhtakuTut.gameObject.SetActive(false);
@@ -2316,7 +2316,7 @@ public class Tutorial : MonoBehaviour {
         Hand_Object_Tut[0].position = BakhtakBackUpPos;
         Transparent_layer.enabled = false;
         HandHold.gameObject.SetActive(false);
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
 
         SumTime = 0;
@@ -2353,7 +2353,7 @@ public class Tutorial : MonoBehaviour {
         IsBusy = false;
         DisableMonolog(true);
         TapOnHotSpotHand.SetActive(true);
-        DEfoultMouth();
+        DefaultMouth();
         GameObject.Find("Jonior").transform.Translate(0, 0, -45);
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
@@ -2362,7 +2362,7 @@ public class Tutorial : MonoBehaviour {
         Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
         Transparent_layer7.SetActive(true);
 
-        DisableDrage(false);
+        DisableDrag(false);
         Jonior = GameObject.Find("Jonior").transform;
         Radical.SetParent(TapOnHotSpotHand, Jonior.gameObject);
         TapOnHotSpotHand.transform.localPosition = new Vector3(0, -1.7f, -5f);
@@ -2383,7 +2383,7 @@ public class Tutorial : MonoBehaviour {
         SumTime += Bakhtak[29];
         Invoke("TapToHint", SumTime);
         DisableMovement(false);
-        DisableDrage(false);
+        DisableDrag(false);
     }
     public bool isTapToHint;
     public void TapToHint() {
@@ -2391,7 +2391,7 @@ public class Tutorial : MonoBehaviour {
             return;
         DisableMonolog(false);
         HandHint.SetActive(true);
-        DEfoultMouth();
+        DefaultMouth();
         HintSystem.Instance.ShowIcon = true;
         GameObject.Find("BagPack").transform.Translate(0, 0, 5);
         BakhtakuTut.gameObject.SetActive(false);
@@ -2414,7 +2414,7 @@ public class Tutorial : MonoBehaviour {
     public GameObject HandDEvice2;
 
     private bool isHintDevice1 = false;
-    public void HintDEvice1() {
+    public void HintDevice1() {
         if (isHintDevice1)
             return;
 
@@ -2431,7 +2431,7 @@ public class Tutorial : MonoBehaviour {
         isHintDevice1 = true;
     }
     private bool isHintDevice2 = false;
-    public void HintDEvice2() {
+    public void HintDevice2() {
         if (isHintDevice2)
             return;
 
@@ -2505,14 +2505,14 @@ public class Tutorial : MonoBehaviour {
     public void InDressingRoomBeaforFistUse() {
         IsBusy = false;
         DisableMonolog(true);
-        DEfoultMouth();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
     }
     public void InDressingRoomAfterFistUse() {
 
         DisableMonolog(false);
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
         IsBusy = true;
         SpeakerCount = 40;
@@ -2543,10 +2543,10 @@ public class Tutorial : MonoBehaviour {
     public void InDressingRoomBeforeCharge() {
         IsBusy = false;
         DisableMonolog(true);
-        DEfoultMouth();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
-        DisableDrage(true);
+        DisableDrag(true);
         DisableMovement(true);
 
     }
@@ -2554,7 +2554,7 @@ public class Tutorial : MonoBehaviour {
         SpeakerCount = 44;
         BakhtakCount = 35;
         IsBusy = true;
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
         SumTime = DelayTime;
         InvokeRepeating("ChangeSpeakerSprite", SumTime, IterativeTimeForAnimation);
@@ -2584,10 +2584,10 @@ public class Tutorial : MonoBehaviour {
     }
     public void InDressingRoomBeforeSoolidan() {
         IsBusy = false;
-        DEfoultMouth();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
-        DisableDrage(true);
+        DisableDrag(true);
         DisableMovement(true);
 
     }
@@ -2597,7 +2597,7 @@ public class Tutorial : MonoBehaviour {
         BakhtakCount = 36;
         IsBusy = true;
         DisableMonolog(false);
-        DisableDrage(false);
+        DisableDrag(false);
         DisableMovement(false);
         InvokeRepeating("ChangeSpeakerSprite", 0, IterativeTimeForAnimation);
         SpeakerVoice();
@@ -2618,11 +2618,11 @@ public class Tutorial : MonoBehaviour {
         IsBusy = false;
         DisableMovement(true);
         DisableMonolog(true);
-        DEfoultMouth();
+        DefaultMouth();
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
-        DisableDrage(true);
-        DisableDrage(true);
+        DisableDrag(true);
+        DisableDrag(true);
 
     }
     public void InDressingRoomAfterBanafshShodan() {
@@ -2682,7 +2682,7 @@ public class Tutorial : MonoBehaviour {
     public void DisableMovement(bool Trigger) {
         InputManager.SetAllow(InputManager.InputLayer.Movement, Trigger);
     }
-    public void DisableDrage(bool trigger) {
+    public void DisableDrag(bool trigger) {
         InputManager.SetAllow(InputManager.InputLayer.Hand, trigger);
     }
     public void DisableInventory(bool Trigger) {
@@ -2718,7 +2718,7 @@ public class Tutorial : MonoBehaviour {
         InputManager.SetAllow(InputManager.InputLayer.Inventory, true);
         audio.Stop();
     }
-    public void BakhtakVoic() {
+    public void BakhtakVoice() {
         InputManager.SetAllow(InputManager.InputLayer.Inventory, false);
         GameController.Player.Talk(false);
         BakhtakCount++;
