@@ -28,12 +28,9 @@ internal class BatteryDispenser : MonoBehaviour
 		_doors.Close();
 		_fixed = true;
 		_usedLever = false;
-		GameObject gameObject = Identity.GetObject("Lever");
-		gameObject.GetComponent<MonolougeItem>().enabled = false;
-		GameObject gameObject2 = Identity.GetObject("Battery1");
-		gameObject2.GetComponent<MonolougeItem>().enabled = false;
-		GameObject gameObject3 = Identity.GetObject("BatteryOut");
-		gameObject3.GetComponent<MonolougeItem>().enabled = false;
+		Identity.GetObject("Lever").GetComponent<MonolougeItem>().enabled = false;
+		Identity.GetObject("Battery1").GetComponent<MonolougeItem>().enabled = false;
+		Identity.GetObject("BatteryOut").GetComponent<MonolougeItem>().enabled = false;
 	}
 	
 	private void DropBattery()

@@ -66,9 +66,7 @@ internal class SceneParking : SceneScript
 
 	private void OpenPopup(string Name, Transform Sender)
 	{
-		GameObject gameObject = ResourcesManager.LoadPopup(Name, null);
-		PopUp component = gameObject.GetComponent<PopUp>();
-		component.sender = Sender;
+		ResourcesManager.LoadPopup(Name, null).GetComponent<PopUp>().sender = Sender;
 	}
 
 	private void PlayerDialogStart()
@@ -588,9 +586,9 @@ internal class SceneParking : SceneScript
 		this._useEnergyJar = GameSaveSystem.Instance.GetBool("UseEnergyJar", false);
 		if (this._firstEyeOnCapoot)
 		{
-			InventoryUseTarget component = this._capoot.GetComponent<InventoryUseTarget>();
-			component.ItemToUse = "CrapBucket_DirtyEye";
-			component.MessageName = "DirtyEyeOnCapoot";
+			InventoryUseTarget useTarget = this._capoot.GetComponent<InventoryUseTarget>();
+			useTarget.ItemToUse = "CrapBucket_DirtyEye";
+			useTarget.MessageName = "DirtyEyeOnCapoot";
 		}
 		if (this._getFuelTankKey)
 		{
@@ -624,34 +622,33 @@ internal class SceneParking : SceneScript
 		{
 			if (!this._unlockMotor)
 			{
-				InventoryUseTarget component2 = this._capoot.GetComponent<InventoryUseTarget>();
-				component2.ItemToUse = string.Empty;
+				this._capoot.GetComponent<InventoryUseTarget>().ItemToUse = string.Empty;
 			}
 			else if (MonoBehaviourInstance<Inventory>.Instance.SelectedItem.key == "DirtyEye")
 			{
-				InventoryUseTarget component3 = this._capoot.GetComponent<InventoryUseTarget>();
-				component3.ItemToUse = "DirtyEye";
-				component3.MessageName = "EyeOnCapoot";
-				component3.AutoRemove = true;
+				InventoryUseTarget useTarget = this._capoot.GetComponent<InventoryUseTarget>();
+				useTarget.ItemToUse = "DirtyEye";
+				useTarget.MessageName = "EyeOnCapoot";
+				useTarget.AutoRemove = true;
 			}
 			else if (MonoBehaviourInstance<Inventory>.Instance.SelectedItem.key == "CrapBucket_DirtyEye")
 			{
-				InventoryUseTarget component4 = this._capoot.GetComponent<InventoryUseTarget>();
-				component4.ItemToUse = "CrapBucket_DirtyEye";
-				component4.MessageName = "DirtyEyeOnCapoot";
-				component4.AutoRemove = false;
+				InventoryUseTarget useTarget = this._capoot.GetComponent<InventoryUseTarget>();
+				useTarget.ItemToUse = "CrapBucket_DirtyEye";
+				useTarget.MessageName = "DirtyEyeOnCapoot";
+				useTarget.AutoRemove = false;
 			}
 			if (MonoBehaviourInstance<Inventory>.Instance.SelectedItem.key == "Report")
 			{
-				InventoryUseTarget component5 = this.doorman.gameObject.GetComponent<InventoryUseTarget>();
-				component5.ItemToUse = "Report";
-				component5.MessageName = "ReportOnDoorman";
+				InventoryUseTarget useTarget = this.doorman.gameObject.GetComponent<InventoryUseTarget>();
+				useTarget.ItemToUse = "Report";
+				useTarget.MessageName = "ReportOnDoorman";
 			}
 			else if (MonoBehaviourInstance<Inventory>.Instance.SelectedItem.key == "WrongReport")
 			{
-				InventoryUseTarget component6 = this.doorman.gameObject.GetComponent<InventoryUseTarget>();
-				component6.ItemToUse = "WrongReport";
-				component6.MessageName = "WrongReportOnDoorman";
+				InventoryUseTarget useTarget = this.doorman.gameObject.GetComponent<InventoryUseTarget>();
+				useTarget.ItemToUse = "WrongReport";
+				useTarget.MessageName = "WrongReportOnDoorman";
 			}
 		});
 	}

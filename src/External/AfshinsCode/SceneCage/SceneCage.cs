@@ -101,19 +101,19 @@ internal class SceneCage : SceneScript
 		PlayFeedingSequence(Sender);
 		Identity.GetObject<InventoryItem>("Grease").enabled = true;
 		MonoBehaviourSingleton<MonolougeSystem>.Instance.Show("Act1Doone");
-		GameObject gameObject = Identity.GetObject("Grease");
-		gameObject.GetComponent<Interactive>().enabled = false;
-		gameObject.GetComponent<MonolougeItem>().enabled = true;
+		GameObject grease = Identity.GetObject("Grease");
+		grease.GetComponent<Interactive>().enabled = false;
+		grease.GetComponent<MonolougeItem>().enabled = true;
 	}
 
 	private void PlayFeedingSequence(Transform Sender)
 	{
-		Pigeon pigeon = Identity.GetObject<Pigeon>("Pigeon1");
+		Pigeon pigeon1 = Identity.GetObject<Pigeon>("Pigeon1");
 		Pigeon pigeon2 = Identity.GetObject<Pigeon>("Pigeon2");
 		GameController.Player.PlayClip("Whistle", false);
 		DelayedCall(0.5f, delegate
 		{
-			pigeon.GetTheSeeds(new Vector3(Sender.position.x + 3f, Sender.position.y - 1f, Sender.position.z - 0.1f));
+			pigeon1.GetTheSeeds(new Vector3(Sender.position.x + 3f, Sender.position.y - 1f, Sender.position.z - 0.1f));
 			pigeon2.GetTheSeeds(new Vector3(Sender.position.x + 1f, Sender.position.y - 1.5f, Sender.position.z - 0.2f));
 		});
 		DelayedCall(2.5f, delegate
@@ -212,10 +212,9 @@ internal class SceneCage : SceneScript
 	private void Grease_StickOnPar()
 	{
 		MonoBehaviourSingleton<MonolougeSystem>.Instance.Show("Act2Par");
-		GameObject gameObject = ResourcesManager.LoadPopup("ParStickCombinPopUp");
-		PopUp component = gameObject.GetComponent<PopUp>();
-		component.sender = transform;
-		component.IsCombinePopup = true;
+		PopUp popUp = ResourcesManager.LoadPopup("ParStickCombinPopUp").GetComponent<PopUp>();
+		popUp.sender = transform;
+		popUp.IsCombinePopup = true;
 	}
 
 	private void ParStickCombinPopUpComplete()

@@ -27,10 +27,10 @@ internal class DarknessLights : MonoBehaviour
 	
 	private void Start()
 	{
-		Transform transform = Identity.GetObject<Transform>("Darkness", false);
-		for (int i = 0; i < transform.childCount; i++)
+		Transform darkness = Identity.GetObject<Transform>("Darkness", false);
+		for (int i = 0; i < darkness.childCount; i++)
 		{
-			Transform child = transform.GetChild(i);
+			Transform child = darkness.GetChild(i);
 			int key = (int)(child.position.x / DEVIDE_SIZE);
 			if (!lightSpots.ContainsKey(key))
 			{
@@ -50,10 +50,10 @@ internal class DarknessLights : MonoBehaviour
 
 		if (Time.time - lastLightAddedTime >= 15f && activeBucketsIndices.Count > 0)
 		{
-			GameObject gameObject = ResourcesManager.CreateFromPrefab("CrawlSpace/Light" + Random.Range(1, 2));
-			gameObject.transform.position = NewPosition;
+			GameObject newLight = ResourcesManager.CreateFromPrefab("CrawlSpace/Light" + Random.Range(1, 2));
+			newLight.transform.position = NewPosition;
 			float randomScale = (Random.Range(.5f, .8f));
-			gameObject.transform.localScale = new Vector3(randomScale, randomScale, 1);
+			newLight.transform.localScale = new Vector3(randomScale, randomScale, 1);
 			lastLightAddedTime = Time.time;
 		}
 	}
