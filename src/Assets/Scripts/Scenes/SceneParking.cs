@@ -106,7 +106,7 @@ internal class SceneParking : SceneScript
 			return;
 		}
 		this._inMotorUnit = true;
-		GameSaveSystem.Instance.SetBool("InMotorUnit", this._inMotorUnit);
+		GameSaveSystem.Instance.SetBool(InMotorUnit_Key, this._inMotorUnit);
 	}
 
 	private void MotorUnitMonologue()
@@ -125,7 +125,7 @@ internal class SceneParking : SceneScript
 		this.motorLockSlot.A = 0f;
 		this._unlockMotor = true;
 		this._capoot.GetComponent<InventoryUseTarget>().ItemToUse = "DirtyEye";
-		GameSaveSystem.Instance.SetBool("UnlockMotor", this._unlockMotor);
+		GameSaveSystem.Instance.SetBool(UnlockMotor_Key, this._unlockMotor);
 	}
 
 	private void Truck_BodyInteract()
@@ -136,7 +136,7 @@ internal class SceneParking : SceneScript
 	private void DialogAfterCapoot()
 	{
 		this._dialogAfterCapoot = true;
-		GameSaveSystem.Instance.SetBool("DialogAfterCapoot", this._dialogAfterCapoot);
+		GameSaveSystem.Instance.SetBool(DialogAfterCapoot_Key, this._dialogAfterCapoot);
 	}
 
 	private void GotoMainhallAnimation()
@@ -192,7 +192,7 @@ internal class SceneParking : SceneScript
 			return;
 		}
 		this._firstEyeOnCapoot = true;
-		GameSaveSystem.Instance.SetBool("FirstEyeOnCapoot", this._firstEyeOnCapoot);
+		GameSaveSystem.Instance.SetBool(FirstEyeOnCapoot_Key, this._firstEyeOnCapoot);
 	}
 
 	private void DirtyEyeOnCapoot()
@@ -226,7 +226,7 @@ internal class SceneParking : SceneScript
 		}
 		MonoBehaviourSingleton<MonolougeSystem>.Instance.Show("Done", false, null);
 		this._OpenCapoot = true;
-		GameSaveSystem.Instance.SetBool("OpenCapoot", this._OpenCapoot);
+		GameSaveSystem.Instance.SetBool(OpenCapoot_Key, this._OpenCapoot);
 		MonoBehaviourInstance<Inventory>.Instance.DeleteItem("CrapBucket_DirtyEye");
 		base.DelayedCall(2f, delegate
 		{
@@ -240,7 +240,7 @@ internal class SceneParking : SceneScript
 		});
 		this.ReleaseMotorDialog();
 		this._releaseMotor = true;
-		GameSaveSystem.Instance.SetBool("ReleaseMotor", this._releaseMotor);
+		GameSaveSystem.Instance.SetBool(ReleaseMotor_Key, this._releaseMotor);
 	}
 
 	private void ReleaseMotorDialog()
@@ -268,7 +268,7 @@ internal class SceneParking : SceneScript
 			{
 				if (!this._getFuelTankKey)
 				{
-					GameSaveSystem.Instance.SetBool("TalkedToGaurd_Key", true);
+					GameSaveSystem.Instance.SetBool(SceneMainHall.TalkedToGaurd_Key, true);
 				}
 			});
 			this._firstDialogHandler = true;
@@ -286,7 +286,7 @@ internal class SceneParking : SceneScript
 		this._fuelTankKey.gameObject.SetActive(false);
 		MonoBehaviourSingleton<DialogManager>.Instance.Play(5, null);
 		this._getFuelTankKey = true;
-		GameSaveSystem.Instance.SetBool("GetFuelTankKey", this._getFuelTankKey);
+		GameSaveSystem.Instance.SetBool(GetFuelTankKey_Key, this._getFuelTankKey);
 		MonoBehaviourInstance<HintSystem>.Instance.RemoveHint("63");
 	}
 
@@ -300,7 +300,7 @@ internal class SceneParking : SceneScript
 		this._fuelTankDoor.GetComponent<MeshRenderer>().enabled = false;
 		MonoBehaviourSingleton<MonolougeSystem>.Instance.Show("Done", false, null);
 		this._useFuelTankKey = true;
-		GameSaveSystem.Instance.SetBool("UseFuelTankKey", this._useFuelTankKey);
+		GameSaveSystem.Instance.SetBool(UseFuelTankKey_Key, this._useFuelTankKey);
 	}
 
 	private void EnergyDialog()
@@ -320,7 +320,7 @@ internal class SceneParking : SceneScript
 		MonoBehaviourInstance<Inventory>.Instance.AddItem("EmptyEnergyJar", string.Empty, string.Empty, "InvEmtyJar");
 		this._emptyJar.gameObject.SetActive(false);
 		this._getEmptyJar = true;
-		GameSaveSystem.Instance.SetBool("GetEmptyJar", this._getEmptyJar);
+		GameSaveSystem.Instance.SetBool(GetEmptyJar_Key, this._getEmptyJar);
 	}
 
 	private void TankDoorInteract()
@@ -349,14 +349,14 @@ internal class SceneParking : SceneScript
 		this._bike.GetComponent<BoxCollider>().enabled = true;
 		MonoBehaviourSingleton<MonolougeSystem>.Instance.Show("Done", false, null);
 		this._getEnergyJar = true;
-		GameSaveSystem.Instance.SetBool("GetEnergyJar", this._getEnergyJar);
+		GameSaveSystem.Instance.SetBool(GetEnergyJar_Key, this._getEnergyJar);
 	}
 
 	private void UseJarOnMotor()
 	{
 		this.mamali.Manual = true;
 		this._useEnergyJar = true;
-		GameSaveSystem.Instance.SetBool("UseEnergyJar", this._useEnergyJar);
+		GameSaveSystem.Instance.SetBool(UseEnergyJar_Key, this._useEnergyJar);
 		Vector3 position = GameController.Player.Movement.GetWaypoint("11").transform.position;
 		this.mamali.Direction = System.Math.Sign(this.mamali.transform.position.x - position.x);
 		this.mamali.WalkTo(position.x, position.y, delegate
@@ -572,18 +572,18 @@ internal class SceneParking : SceneScript
 			"TapTapFlyPopup"
 		});
 		GameController.Player.Movement.CurrentWaypointName = "17";
-		this._inMotorUnit = GameSaveSystem.Instance.GetBool("InMotorUnit", false);
-		this._unlockMotor = GameSaveSystem.Instance.GetBool("UnlockMotor", false);
+		this._inMotorUnit = GameSaveSystem.Instance.GetBool(InMotorUnit_Key, false);
+		this._unlockMotor = GameSaveSystem.Instance.GetBool(UnlockMotor_Key, false);
 		this.motorLockSlot.A = ((!this._unlockMotor) ? 1 : 0);
-		this._dialogAfterCapoot = GameSaveSystem.Instance.GetBool("DialogAfterCapoot", false);
-		this._firstEyeOnCapoot = GameSaveSystem.Instance.GetBool("FirstEyeOnCapoot", false);
-		this._OpenCapoot = GameSaveSystem.Instance.GetBool("OpenCapoot", false);
-		this._releaseMotor = GameSaveSystem.Instance.GetBool("ReleaseMotor", false);
-		this._getFuelTankKey = GameSaveSystem.Instance.GetBool("GetFuelTankKey", false);
-		this._useFuelTankKey = GameSaveSystem.Instance.GetBool("UseFuelTankKey", false);
-		this._getEmptyJar = GameSaveSystem.Instance.GetBool("GetEmptyJar", false);
-		this._getEnergyJar = GameSaveSystem.Instance.GetBool("GetEnergyJar", false);
-		this._useEnergyJar = GameSaveSystem.Instance.GetBool("UseEnergyJar", false);
+		this._dialogAfterCapoot = GameSaveSystem.Instance.GetBool(DialogAfterCapoot_Key, false);
+		this._firstEyeOnCapoot = GameSaveSystem.Instance.GetBool(FirstEyeOnCapoot_Key, false);
+		this._OpenCapoot = GameSaveSystem.Instance.GetBool(OpenCapoot_Key, false);
+		this._releaseMotor = GameSaveSystem.Instance.GetBool(ReleaseMotor_Key, false);
+		this._getFuelTankKey = GameSaveSystem.Instance.GetBool(GetFuelTankKey_Key, false);
+		this._useFuelTankKey = GameSaveSystem.Instance.GetBool(UseFuelTankKey_Key, false);
+		this._getEmptyJar = GameSaveSystem.Instance.GetBool(GetEmptyJar_Key, false);
+		this._getEnergyJar = GameSaveSystem.Instance.GetBool(GetEnergyJar_Key, false);
+		this._useEnergyJar = GameSaveSystem.Instance.GetBool(UseEnergyJar_Key, false);
 		if (this._firstEyeOnCapoot)
 		{
 			InventoryUseTarget useTarget = this._capoot.GetComponent<InventoryUseTarget>();

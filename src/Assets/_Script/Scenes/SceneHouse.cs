@@ -310,7 +310,7 @@ internal class SceneHouse : SceneScript
                 Identity.GetObject("Mobile").SetActive(false);
             }
 
-            if (GameSaveSystem.Instance.GetBool("ToghiGone", false))
+            if (GameSaveSystem.Instance.GetBool(SceneCage.ToghiGone_Key, false))
             {
                 Collider charger = Identity.GetObject<Collider>("Charger");
                 charger.enabled = true;

@@ -64,12 +64,12 @@ internal class SceneCage : SceneScript
 	{
 		MonoBehaviourInstance<CameraController>.Instance.FadeOut(0.8f).Complete(delegate
 		{
-			GameSaveSystem.Instance.SetBool("FromCage", true);
+			GameSaveSystem.Instance.SetBool(SceneRoof.FromCage_Key, true);
 			if (MonoBehaviourInstance<Inventory>.Instance.HasItem("GunCapsule"))
 			{
 				state = State.AllDone;
 			}
-			GameSaveSystem.Instance.SetInt("CageDone", (int)state);
+			GameSaveSystem.Instance.SetInt(State_Key, (int)state);
 			SceneLoader.LoadLevel("SceneRoof");
 		});
 	}
@@ -83,7 +83,7 @@ internal class SceneCage : SceneScript
 
 	private void MobileUseCallback()
 	{
-		GameSaveSystem.Instance.SetBool("ToghiGone", true);
+		GameSaveSystem.Instance.SetBool(ToghiGone_Key, true);
 		MonoBehaviourSingleton<MonolougeSystem>.Instance.Show("Act1Mobile");
 		GameController.Player.Movement.Direction = 1;
 		GameController.Player.PlayClip("ShowMobile", false).Complete(delegate
@@ -133,7 +133,7 @@ internal class SceneCage : SceneScript
 		GameController.Player.SetZ(6f);
 		GameController.Player.PlayClip("Fly", false).Complete(delegate
 		{
-			GameSaveSystem.Instance.SetInt("CageDone", 1);
+			GameSaveSystem.Instance.SetInt(State_Key, (int)State.FromRoof);
 			SceneLoader.LoadLevel("SceneRoof");
 		});
 	}
@@ -224,7 +224,7 @@ internal class SceneCage : SceneScript
 
 	public override void Initialize()
 	{
-		state = (State)GameSaveSystem.Instance.GetInt("CageDone", 0);
+		state = (State)GameSaveSystem.Instance.GetInt(State_Key, 0);
 		GameController.Player.Movement.CurrentWaypointName = "0";
 		if (state == State.FromAir)
 		{
@@ -257,7 +257,7 @@ internal class SceneCage : SceneScript
 			{
 				Identity.GetObject("Toghi").SetActive(false);
 			}
-			else if (GameSaveSystem.Instance.GetBool("ToghiGone"))
+			else if (GameSaveSystem.Instance.GetBool(ToghiGone_Key))
 			{
 				Identity.GetObject<Toghi>("Toghi").GoTheHell();
 			}

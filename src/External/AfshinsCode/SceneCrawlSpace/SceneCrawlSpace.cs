@@ -13,13 +13,13 @@ internal class SceneCrawlSpace : SceneScript
 
 	private void ToElevatorHandler()
 	{
-		GameSaveSystem.Instance.SetBool("FromElevator", true);
+		GameSaveSystem.Instance.SetBool(FromElevator_Key, true);
 		LoadLevel("SceneElevator");
 	}
 
 	private void ToDressingRoomHandler()
 	{
-		GameSaveSystem.Instance.SetBool("FromElevator", false);
+		GameSaveSystem.Instance.SetBool(FromElevator_Key, false);
 		LoadLevel("SceneDressingRoom");
 	}
 
@@ -62,8 +62,8 @@ internal class SceneCrawlSpace : SceneScript
 	{
 		GameController.Player.ChangePlayerAnimationSet("Crawling");
 		GameController.Player.Movement.movementSpeed = 5f;
-		firstTimePassed = GameSaveSystem.Instance.GetBool("CrawlSpaceFirstTimePassed");
-		fromElevator = GameSaveSystem.Instance.GetBool("FromElevator", true);
+		firstTimePassed = GameSaveSystem.Instance.GetBool(FirstTimePassed_Key);
+		fromElevator = GameSaveSystem.Instance.GetBool(FromElevator_Key, true);
 		if (fromElevator)
 		{
 			GameController.Player.Movement.CurrentWaypointName = "5";
@@ -74,6 +74,6 @@ internal class SceneCrawlSpace : SceneScript
 			GameController.Player.Movement.CurrentWaypointName = "1";
 			GameController.Player.Movement.Direction = 1;
 		}
-		GameSaveSystem.Instance.SetBool("CrawlSpaceFirstTimePassed", true);
+		GameSaveSystem.Instance.SetBool(FirstTimePassed_Key, true);
 	}
 }
