@@ -14,7 +14,7 @@ class SceneMainHall : SceneScript
 	#region Editable stuff
 
 	const float Background_Width = 464;
-	const float Z_Diffrence = 18f;
+	const float Z_Difference = 18f;
 
 	#endregion
 
@@ -43,8 +43,8 @@ class SceneMainHall : SceneScript
 		_scanners = Identity.GetObject("ScannersTank");
 		_operator = Identity.GetObject<BoothOperator>("Operator");
 		_operator.BriefingDialogComplete += OperatorBriefingDialogHandler;
-		_operator.WrongCoorsDialogComplete += OperatorWrongCoorsDialogHandler;
-		_operator.CorrectCoorsDialogComplete += OperatorCorrectCoorsDialogHandler;
+		_operator.WrongCoordsDialogComplete += OperatorWrongCoordsDialogHandler;
+		_operator.CorrectCoordsDialogComplete += OperatorCorrectCoordsDialogHandler;
 		_repairman = Identity.GetObject<Repairman>("Repairman");
 		_balledPaper = Identity.GetObject("BalledPaper");
 		_balledPaper.SetActive(false);
@@ -96,7 +96,7 @@ class SceneMainHall : SceneScript
 		HintSystem.Instance.RemoveHint("16");
 	}
 
-	void OperatorWrongCoorsDialogHandler()
+	void OperatorWrongCoordsDialogHandler()
 	{
 		_coordinationDevice.GetComponent<InventoryItem>().enabled = true;
 		_coordinationDevice.collider.enabled = true;
@@ -104,7 +104,7 @@ class SceneMainHall : SceneScript
 		HintSystem.Instance.RemoveHint("20");
 	}
 
-	void OperatorCorrectCoorsDialogHandler()
+	void OperatorCorrectCoordsDialogHandler()
 	{
 		HintSystem.Instance.RemoveHint("22");
 		Inventory.Instance.DeleteItem("GreenReport");
@@ -322,7 +322,7 @@ class SceneMainHall : SceneScript
 	
 	void BoothExitComplete()
 	{
-		GameController.Player.transform.Translate(0, 0, -Z_Diffrence);
+		GameController.Player.transform.Translate(0, 0, -Z_Difference);
 		GameController.Player.Movement.GetWaypoint("9").CustomMoveAnimation.enabled = false;
 		GameController.Player.Movement.SetWaypointActive(false, new[]{"8-1", "8-2"});
 	}

@@ -27,16 +27,16 @@ internal class SceneParking : SceneScript
 
 	private const string UseEnergyJar_Key = "UseEnergyJar";
 
-	public static bool IsPushBakhtack
+	public static bool IsPushBakhtak
 	{
 		get
 		{
-			return SceneParking.isPushBakhtack;
+			return SceneParking.isPushBakhtak;
 		}
 		set
 		{
-			SceneParking.isPushBakhtack = value;
-			if (SceneParking.isPushBakhtack && GameController.Player.Movement.CurrentWaypointName == "5")
+			SceneParking.isPushBakhtak = value;
+			if (SceneParking.isPushBakhtak && GameController.Player.Movement.CurrentWaypointName == "5")
 			{
 				SceneParking.instance.PushBakhtak();
 			}
@@ -394,7 +394,7 @@ internal class SceneParking : SceneScript
 		}
 		MonoBehaviourSingleton<DialogManager>.Instance.Play(6, delegate
 		{
-			SceneParking.IsPushBakhtack = true;
+			SceneParking.IsPushBakhtak = true;
 			this.MamaliDoormanDialog();
 		});
 	}
@@ -430,7 +430,7 @@ internal class SceneParking : SceneScript
 									GameController.Player.Movement.MoveTo(GameController.Player.Movement.GetWaypoint("5").transform.position, 8f, delegate
 									{
 										GameController.Player.PlayClip("FearIdle", true);
-										SceneParking.IsPushBakhtack = true;
+										SceneParking.IsPushBakhtak = true;
 									});
 								});
 								this.mamali.MoveTo(191f, -43f, delegate
@@ -514,7 +514,7 @@ internal class SceneParking : SceneScript
 		this._pillar.GetComponent<BoxCollider>().enabled = true;
 		MonoBehaviourInstance<Inventory>.Instance.AddItem("UnconsciousFly", string.Empty, string.Empty, "InvFly");
 		this._fly.GetComponent<ParkingFly>().Entangle();
-		SceneParking.IsPushBakhtack = false;
+		SceneParking.IsPushBakhtak = false;
 		GameController.Player.Movement.Direction = 1;
 		GameController.Player.Walk();
 		GameController.Player.Movement.MoveTo(GameController.Player.Movement.GetWaypoint("5").transform.position, 10f, delegate
@@ -538,7 +538,7 @@ internal class SceneParking : SceneScript
 
 	private void PushBakhtak()
 	{
-		if (!SceneParking.IsPushBakhtack)
+		if (!SceneParking.IsPushBakhtak)
 		{
 			return;
 		}
@@ -705,7 +705,7 @@ internal class SceneParking : SceneScript
 
 	private bool _firstDialogHandler;
 
-	private static bool isPushBakhtack;
+	private static bool isPushBakhtak;
 
 	private bool _eye;
 

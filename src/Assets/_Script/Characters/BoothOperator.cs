@@ -4,8 +4,8 @@ using UnityEngine;
 internal class BoothOperator : MonoBehaviourBase
 {
     public event Action BriefingDialogComplete;
-    public event Action WrongCoorsDialogComplete;
-    public event Action CorrectCoorsDialogComplete;
+    public event Action WrongCoordsDialogComplete;
+    public event Action CorrectCoordsDialogComplete;
     public const string ValidCard_Key = "GreenReport";
     public const string InvalidCard_Key = "BlueReport";
     
@@ -117,9 +117,9 @@ internal class BoothOperator : MonoBehaviourBase
                 GameController.Player.PlayDialog(3, transform, false, () => {
                         PlayTalkAnimationLoop = false;
                         TalkCompleteHandler(()=> {
-                            if (WrongCoorsDialogComplete != null)
+                            if (WrongCoordsDialogComplete != null)
                             {
-                                WrongCoorsDialogComplete();
+                                WrongCoordsDialogComplete();
                             }
                         });
                     });
@@ -128,9 +128,9 @@ internal class BoothOperator : MonoBehaviourBase
                 _currentState = State.Finished;
                 GameController.Player.PlayDialog(4, transform, false, () => {
                         PlayTalkAnimationLoop = false;
-                        if (CorrectCoorsDialogComplete != null)
+                        if (CorrectCoordsDialogComplete != null)
                         {
-                            CorrectCoorsDialogComplete();
+                            CorrectCoordsDialogComplete();
                         }
                         TalkCompleteHandler(null);
                     });

@@ -48,7 +48,7 @@ class SceneDressingRoom : SceneScript
 		human = Identity.GetObject<tk2dSprite>("HumanSprite");
 	}
 	
-	void SetHandTexure(string HandSprite, string ShoulderSprite, float ShoulderScale, Texture2D[] ArmTextures)
+	void SetHandTexture(string HandSprite, string ShoulderSprite, float ShoulderScale, Texture2D[] ArmTextures)
 	{
 		leftHand.SetSprite(HandSprite);
 		rightHand.SetSprite(HandSprite);
@@ -115,7 +115,7 @@ class SceneDressingRoom : SceneScript
 
 		GameController.Player.ChangePlayerAnimationSet("HalfNaked");
 		
-		SetHandTexure("Hand", "Shoulder", 1f, armTex);
+		SetHandTexture("Hand", "Shoulder", 1f, armTex);
 
 		GameController.Player.HideGun = true;
 		
@@ -396,7 +396,7 @@ class SceneDressingRoom : SceneScript
 			Texture2D[] nakedArm = new Texture2D[3];
 			nakedArm[0] = nakedArm[1] = nakedArm[2] = ResourcesManager.LoadTexture("SceneDressingRoom/NakedArm");
 
-			SetHandTexure("NakedHand", "NakedShoulder", 0.6f, nakedArm);
+			SetHandTexture("NakedHand", "NakedShoulder", 0.6f, nakedArm);
 
 			InputManager.SetAllowAll(false);
 			Identity.GetObject<Interactive>("Tank").enabled = false;

@@ -3,8 +3,8 @@ using UnityEngine;
 
 internal class DarknessLights : MonoBehaviour
 {
-	private const float CAMERA_HALF_EXTEND = 32f;
-	private const int DEVIDE_SIZE = 8;
+	private const float CAMERA_HALF_EXTENT = 32f;
+	private const int DIVIDE_SIZE = 8;
 	private Dictionary<int, List<CircleArea>> lightSpots = new Dictionary<int, List<CircleArea>>();
 	private List<int> activeBucketsIndices = new List<int>();
 	private float lastCameraX = float.NaN;
@@ -31,7 +31,7 @@ internal class DarknessLights : MonoBehaviour
 		for (int i = 0; i < darkness.childCount; i++)
 		{
 			Transform child = darkness.GetChild(i);
-			int key = (int)(child.position.x / DEVIDE_SIZE);
+			int key = (int)(child.position.x / DIVIDE_SIZE);
 			if (!lightSpots.ContainsKey(key))
 			{
 				lightSpots[key] = new List<CircleArea>();
@@ -60,11 +60,11 @@ internal class DarknessLights : MonoBehaviour
 
 	private void UpdateActiveBuckets()
 	{
-		int start = (int)Mathf.Floor(MonoBehaviourInstance<CameraController>.Instance.transform.position.x - CAMERA_HALF_EXTEND);
-		int end = (int)Mathf.Ceil(MonoBehaviourInstance<CameraController>.Instance.transform.position.x + CAMERA_HALF_EXTEND);
+		int start = (int)Mathf.Floor(MonoBehaviourInstance<CameraController>.Instance.transform.position.x - CAMERA_HALF_EXTENT);
+		int end = (int)Mathf.Ceil(MonoBehaviourInstance<CameraController>.Instance.transform.position.x + CAMERA_HALF_EXTENT);
 		activeBucketsIndices.Clear();
-		int intervalHop = (end - start) / DEVIDE_SIZE;
-		int offset = start / DEVIDE_SIZE;
+		int intervalHop = (end - start) / DIVIDE_SIZE;
+		int offset = start / DIVIDE_SIZE;
 		for (int intervalIndex = 0; intervalIndex < intervalHop; intervalIndex++)
 		{
 			if(lightSpots.ContainsKey(intervalIndex + offset))

@@ -174,8 +174,8 @@ class FSMDoorGaurd : FSM {
 
 			ChameleonAction ();
 
-			if (SceneParking.IsPushBakhtack == false) {
-				SceneParking.IsPushBakhtack = true;
+			if (SceneParking.IsPushBakhtak == false) {
+				SceneParking.IsPushBakhtak = true;
 			}
 		}
 
