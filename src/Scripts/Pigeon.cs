@@ -52,7 +52,7 @@ class Pigeon : MonoBehaviour
 	{
 		Vector3 dist = transform.position - to;
 		float x = Mathf.Abs(dist.x);
-		float z = Mathf.Abs(dist.y);
-		return Mathf.Max(x, z) / 8f;
+		float y = Mathf.Abs(dist.y);
+		return Mathf.Max(x, y) / 8f;
 	}
 }

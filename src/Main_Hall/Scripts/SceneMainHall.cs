@@ -407,14 +407,14 @@ class SceneMainHall : SceneScript
 	public override void Initialize()
 	{
 		var lights = FindObjectsOfType<DayNightSwitch>();
-		foreach(var i in lights)
+		foreach(var dayNightSwitch in lights)
 		{
-			i.gameObject.SetActive(i.EnableJustIn == now);
+			dayNightSwitch.gameObject.SetActive(dayNightSwitch.EnableJustIn == now);
 		}
-		var l = Identity.GetObject<Light>("SceneLight");
+		var sceneLight = Identity.GetObject<Light>("SceneLight");
 		if(now == DayNightSwitch.SceneTime.Day)
 		{
-			l.intensity = 0.4f;
+			sceneLight.intensity = 0.4f;
 			Destroy(Identity.GetObject("Alarms"));
 			GameController.Player.Movement.CurrentWaypointName = "0";
 			HintSystem.Instance.ShowIcon = true;
@@ -425,7 +425,7 @@ class SceneMainHall : SceneScript
 		{
 			GameController.Player.HideNose = true;
 			Identity.GetObject<Interactive>("BoothEnterHotspot").enabled = GameSaveSystem.Instance.GetBool(TalkedToGaurd_Key, false);
-			l.intensity = 0.05f;
+			sceneLight.intensity = 0.05f;
 			Destroy(Identity.GetObject<RotationMotor>("FanSprite"));
 			Destroy(_scanners.GetComponent<InventoryItem>());
 			Destroy(_coordinationDevice.gameObject.GetComponent<InventoryItem>());
@@ -466,8 +466,8 @@ class SceneMainHall : SceneScript
 	}
 	void ShowRatePopup()
 	{
-		var p = ResourcesManager.LoadPopup("RatePopup").GetComponent<PopUp>();
-		p.gameObject.SetActive(true);
-		p.Show();
+		var popUp = ResourcesManager.LoadPopup("RatePopup").GetComponent<PopUp>();
+		popUp.gameObject.SetActive(true);
+		popUp.Show();
 	}
 }

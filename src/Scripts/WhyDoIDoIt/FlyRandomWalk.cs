@@ -18,7 +18,7 @@ public class FlyRandomWalk : MonoBehaviour
     private bool isDone;
     private bool beginUpdate;
     private Transform border;
-    private tk2dClippedSprite timerBarTransform;
+    private tk2dClippedSprite timerBar;
     private bool isMouseDown;
     private bool lockMouseUp;
 
@@ -85,7 +85,7 @@ public class FlyRandomWalk : MonoBehaviour
     {
         if (beginUpdate)
         {
-            timerBarTransform.ClipRect = new Rect(0, 0, 1 - (Time.time - waveStartTime) / failTime, 1);
+            timerBar.ClipRect = new Rect(0, 0, 1 - (Time.time - waveStartTime) / failTime, 1);
         }
 
         if (beginUpdate && !isDone && !isMouseDown && startTime - Time.time < 0.5f)
@@ -163,7 +163,7 @@ public class FlyRandomWalk : MonoBehaviour
 
     private void ResetState()
     {
-        timerBarTransform = transform.parent.FindChild("Timer").FindChild("TimerBack").GetComponent<tk2dClippedSprite>();
+        timerBar = transform.parent.FindChild("Timer").FindChild("TimerBack").GetComponent<tk2dClippedSprite>();
         border = transform.parent.FindChild("Border");
         transform.collider.enabled = false;
         transform.collider.enabled = true;

@@ -172,9 +172,9 @@ internal class SceneParking : SceneScript
 			});
 			this.FirstEyeDialog();
 		}
-		if (this._dirtyeye)
+		if (this._dirtyEye)
 		{
-			this._dirtyeye = false;
+			this._dirtyEye = false;
 			this._truckAnim.PlayClip("EatDirty").Complete(delegate
 			{
 				this._truckAnim.PlayClip("OpenCapoot", true).Complete(delegate
@@ -197,7 +197,7 @@ internal class SceneParking : SceneScript
 
 	private void DirtyEyeOnCapoot()
 	{
-		if (this._OpenCapoot)
+		if (this._openCapoot)
 		{
 			return;
 		}
@@ -213,7 +213,7 @@ internal class SceneParking : SceneScript
 		}
 		else
 		{
-			this._dirtyeye = true;
+			this._dirtyEye = true;
 			GameController.Player.Movement.MoveToWaypoint("7");
 		}
 	}
@@ -225,8 +225,8 @@ internal class SceneParking : SceneScript
 			return;
 		}
 		MonoBehaviourSingleton<MonolougeSystem>.Instance.Show("Done", false, null);
-		this._OpenCapoot = true;
-		GameSaveSystem.Instance.SetBool(OpenCapoot_Key, this._OpenCapoot);
+		this._openCapoot = true;
+		GameSaveSystem.Instance.SetBool(OpenCapoot_Key, this._openCapoot);
 		MonoBehaviourInstance<Inventory>.Instance.DeleteItem("CrapBucket_DirtyEye");
 		base.DelayedCall(2f, delegate
 		{
@@ -262,7 +262,7 @@ internal class SceneParking : SceneScript
 
 	private void KeyBoxInteract()
 	{
-		if (!this._firstDialogHandler)
+		if (!this._keyBoxDialogPlayed)
 		{
 			MonoBehaviourSingleton<DialogManager>.Instance.Play(9, delegate
 			{
@@ -271,9 +271,9 @@ internal class SceneParking : SceneScript
 					GameSaveSystem.Instance.SetBool(SceneMainHall.TalkedToGaurd_Key, true);
 				}
 			});
-			this._firstDialogHandler = true;
+			this._keyBoxDialogPlayed = true;
 		}
-		else if (this._firstDialogHandler)
+		else if (this._keyBoxDialogPlayed)
 		{
 			MonoBehaviourSingleton<DialogManager>.Instance.Play(3, null);
 		}
@@ -577,7 +577,7 @@ internal class SceneParking : SceneScript
 		this.motorLockSlot.A = ((!this._unlockMotor) ? 1 : 0);
 		this._dialogAfterCapoot = GameSaveSystem.Instance.GetBool(DialogAfterCapoot_Key, false);
 		this._firstEyeOnCapoot = GameSaveSystem.Instance.GetBool(FirstEyeOnCapoot_Key, false);
-		this._OpenCapoot = GameSaveSystem.Instance.GetBool(OpenCapoot_Key, false);
+		this._openCapoot = GameSaveSystem.Instance.GetBool(OpenCapoot_Key, false);
 		this._releaseMotor = GameSaveSystem.Instance.GetBool(ReleaseMotor_Key, false);
 		this._getFuelTankKey = GameSaveSystem.Instance.GetBool(GetFuelTankKey_Key, false);
 		this._useFuelTankKey = GameSaveSystem.Instance.GetBool(UseFuelTankKey_Key, false);
@@ -608,7 +608,7 @@ internal class SceneParking : SceneScript
 			this._energyJar.gameObject.SetActive(false);
 			this._bike.GetComponent<BoxCollider>().enabled = true;
 		}
-		if (this._OpenCapoot)
+		if (this._openCapoot)
 		{
 			this._truckAnim.PlayClip("OpenCapoot", true);
 		}
@@ -667,7 +667,7 @@ internal class SceneParking : SceneScript
 
 	private bool _firstEyeOnCapoot;
 
-	private bool _OpenCapoot;
+	private bool _openCapoot;
 
 	private bool _releaseMotor;
 
@@ -703,11 +703,11 @@ internal class SceneParking : SceneScript
 
 	private AnimationController _truckAnim;
 
-	private bool _firstDialogHandler;
+	private bool _keyBoxDialogPlayed;
 
 	private static bool isPushBakhtak;
 
 	private bool _eye;
 
-	private bool _dirtyeye;
+	private bool _dirtyEye;
 }

@@ -10,14 +10,14 @@ internal class SceneElevator : SceneScript
     private const string ChainPopup_Name = "ChainPopup";
  
     private Elevator elevator;
-    private InventoryUseTarget chainhotSpot;
+    private InventoryUseTarget chainHotSpot;
     private AnimationController mamali;
     
   
     void Start()
     {
         elevator = Identity.GetObject<Elevator>("Elevator");
-        chainhotSpot = Identity.GetObject<InventoryUseTarget>("ChainHotSpot");
+        chainHotSpot = Identity.GetObject<InventoryUseTarget>("ChainHotSpot");
         mamali = Identity.GetObject<AnimationController>("Mamali");
     }
   
@@ -65,7 +65,7 @@ internal class SceneElevator : SceneScript
     {
         MonoBehaviourInstance<Inventory>.Instance.DeleteItem("FragmentChain");
         MonoBehaviourInstance<Inventory>.Instance.AddItem("FixedChain", string.Empty, string.Empty, "InvChain");
-        chainhotSpot.ItemToUse = "FixedChain";
+        chainHotSpot.ItemToUse = "FixedChain";
         
         GameSaveSystem.Instance.SetBool(ChainFixed_Key, true);
         
@@ -146,8 +146,8 @@ internal class SceneElevator : SceneScript
 
         if (crawlSpacePassed)
         {
-            chainhotSpot.enabled = false;
-            chainhotSpot.GetComponent<Interactive>().enabled = true;
+            chainHotSpot.enabled = false;
+            chainHotSpot.GetComponent<Interactive>().enabled = true;
         }
         else
         {

@@ -8,15 +8,15 @@ class AdditionalSkins : MonoBehaviourBase {
 			skin.parent = ApplyTo.transform;
 			skin.localPosition = Vector3.zero;
 		}
-		AnimationDef td = GetComponent<AnimationDef>();
-		string[] newClips = new string[ApplyTo.animationNames.Length + td.animationNames.Length];
+		AnimationDef skinsDef = GetComponent<AnimationDef>();
+		string[] newClips = new string[ApplyTo.animationNames.Length + skinsDef.animationNames.Length];
 		
 		int i = 0;
 		for (; i < ApplyTo.animationNames.Length; i++) {
 			newClips[i] = ApplyTo.animationNames[i];
 		}		
 		for (; i < newClips.Length; i++) {
-			newClips[i] = td.animationNames[i - ApplyTo.animationNames.Length];
+			newClips[i] = skinsDef.animationNames[i - ApplyTo.animationNames.Length];
 		}
 		ApplyTo.animationNames = newClips;		
 		Destroy(gameObject);

@@ -32,8 +32,8 @@ class FSMDoorGaurd : FSM {
 			new IdleToReleaseFly (Commands, ReleaseFly)
 		);
 
-		ReleaseFlyToGetFly r_r_f_g_f = new ReleaseFlyToGetFly (Commands, GetFly);
-		ReleaseFly.AddTransition (r_r_f_g_f);
+		ReleaseFlyToGetFly ReleaseFlyToGetFly = new ReleaseFlyToGetFly (Commands, GetFly);
+		ReleaseFly.AddTransition (ReleaseFlyToGetFly);
 
 
 		ReleaseFly.AddTransition (
@@ -41,7 +41,7 @@ class FSMDoorGaurd : FSM {
 		);
 
 
-		ReleaseChameleon.AddTransition ( r_r_f_g_f );
+		ReleaseChameleon.AddTransition ( ReleaseFlyToGetFly );
 		ReleaseChameleon.AddTransition (
 			new ReleaseChameToAttack1 (Commands, Attack1)
 		);
