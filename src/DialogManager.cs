@@ -293,7 +293,7 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 		skipButton.transform.localScale = new Vector3(4f, 4f, 1f);
 		skipButton.gameObject.SetActive(false);
 		skipButton.transform.parent = MonoBehaviourInstance<CameraController>.Instance.transform;
-		Messenger.AddListener("GamePaused", delegate
+		Messenger.AddListener(Constants.Game_Paused, delegate
 		{
 			if (dialogText != null)
 			{
@@ -302,7 +302,7 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 				audiosource.Pause();
 			}
 		});
-		Messenger.AddListener("GamePlayed", delegate
+		Messenger.AddListener(Constants.Game_Played, delegate
 		{
 			if (dialogText != null)
 			{
@@ -370,7 +370,7 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 				DialogInfo dialogInfo = infoList[curDialogData.InfoID];
 				SetDialogText(curDialogData, dialogInfo);
 				charName = dialogInfo.Name;
-				MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + "DialogStart", SendMessageOptions.DontRequireReceiver);
+				MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + D_Start, SendMessageOptions.DontRequireReceiver);
 			}
 			if (curDialogData.Answer > -1)
 			{
@@ -396,7 +396,7 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 			DialogInfo answerInfo = infoList[ansDialogData.InfoID];
 			SetDialogText(ansDialogData, answerInfo);
 			charName = answerInfo.Name;
-			MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + "DialogStart", SendMessageOptions.DontRequireReceiver);
+			MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + D_Start, SendMessageOptions.DontRequireReceiver);
 			if (ansDialogData.Answer > -1)
 			{
 				showTextFrame = ansDialogData.TimeLine;
@@ -638,7 +638,7 @@ internal class DialogManager : MonoBehaviourSingleton<DialogManager>
 			if (skipPressed || showTextFrame <= 0f)
 			{
 				showTextFrame = -1f;
-				MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + "DialogEnd", nextCharName, SendMessageOptions.DontRequireReceiver);
+				MonoBehaviourInstance<GameController>.Instance.Scene.SendMessage(charName + D_End, nextCharName, SendMessageOptions.DontRequireReceiver);
 				if (finished)
 				{
 					if (firstDialogData != null && firstDialogData.ChildCount > 0)

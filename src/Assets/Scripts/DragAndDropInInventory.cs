@@ -172,7 +172,7 @@ class DragAndDropInInventory : MonoBehaviourBase {
 			return;
 		}
 
-		if (!Collider.CompareTag("InventoryItem")) {
+		if (!Collider.CompareTag(InventoryItem.Tag_Name)) {
 			return;
 		}
 		triggerEnter = true;

@@ -22,7 +22,7 @@ class InventoryUseTarget : MonoBehaviourBase {
     }
 
 	void Start() {
-        tag = "InventoryItem";
+        tag = InventoryItem.Tag_Name;
 
 		if (CallbackTarget == null) {
             CallbackTarget = GameController.Instance.gameObject;

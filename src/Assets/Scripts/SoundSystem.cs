@@ -111,7 +111,7 @@ internal class SoundSystem : MonoBehaviourSingleton<SoundSystem>
 
         if (autoPlayMusic)
         {
-            Messenger.AddListener("LevelStarted", PlayMusic);
+            Messenger.AddListener(Constants.Level_Started, PlayMusic);
         }
 
         players = new List<SoundPlayerBase>();
@@ -122,7 +122,7 @@ internal class SoundSystem : MonoBehaviourSingleton<SoundSystem>
     /// </summary>
     public void PlayMusic()
     {
-        Messenger.RemoveListener("LevelStarted", PlayMusic);
+        Messenger.RemoveListener(Constants.Level_Started, PlayMusic);
 
         if (music != null)
         {

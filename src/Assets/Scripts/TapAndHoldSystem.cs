@@ -36,16 +36,16 @@ internal class TapAndHoldSystem : MonoBehaviourInstance<TapAndHoldSystem>
 						Tweening();
 					});
 
-		Messenger.AddListener("PopupActivated", OnShowPopup);
-		Messenger.AddListener("PopupDone", OnClosePopup);
-		Messenger.AddListener("PopupFail", OnClosePopup);
+		Messenger.AddListener(Constants.Popup_Activated, OnShowPopup);
+		Messenger.AddListener(Constants.Popup_Done, OnClosePopup);
+		Messenger.AddListener(Constants.Popup_Fail, OnClosePopup);
 	}
 
 	private void OnDestroy()
 	{
-		Messenger.RemoveListener("PopupActivated", OnShowPopup);
-		Messenger.RemoveListener("PopupDone", OnClosePopup);
-		Messenger.RemoveListener("PopupFail", OnClosePopup);
+		Messenger.RemoveListener(Constants.Popup_Activated, OnShowPopup);
+		Messenger.RemoveListener(Constants.Popup_Done, OnClosePopup);
+		Messenger.RemoveListener(Constants.Popup_Fail, OnClosePopup);
 	}
 
 	private void Tweening()

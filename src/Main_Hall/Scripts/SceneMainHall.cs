@@ -100,14 +100,14 @@ class SceneMainHall : SceneScript
 	{
 		_coordinationDevice.GetComponent<InventoryItem>().enabled = true;
 		_coordinationDevice.collider.enabled = true;
-		Inventory.Instance.DeleteItem("BlueReport");
+		Inventory.Instance.DeleteItem(BoothOperator.InvalidCard_Key);
 		HintSystem.Instance.RemoveHint("20");
 	}
 
 	void OperatorCorrectCoordsDialogHandler()
 	{
 		HintSystem.Instance.RemoveHint("22");
-		Inventory.Instance.DeleteItem("GreenReport");
+		Inventory.Instance.DeleteItem(BoothOperator.ValidCard_Key);
 		Inventory.Instance.DeleteItem("OpenedPaper");
 		Inventory.Instance.DeleteItem("CoordinatesPaper");
 		GameSaveSystem.Instance.SetInt(NightTime_Key, (int)DayNightSwitch.SceneTime.Night);
@@ -175,7 +175,7 @@ class SceneMainHall : SceneScript
 	void EnterElevatorHandler()
 	{
 		GameSaveSystem.Instance.SetBool("FromMainHall", true);
-		SceneLoader.LoadLevel("SceneElevator");
+		SceneLoader.LoadLevel(Constants.Scene_Elevator);
 	}
 	
 	void CoordinationDevicePopupDone()
@@ -190,7 +190,7 @@ class SceneMainHall : SceneScript
 	void CorrectCoordinatesInteract()
 	{
 		Identity.GetObject<Transform>("CorrectCoordinates").localPosition = Vector3.zero;
-		Inventory.Instance.AddItem("GreenReport", "TrueCoordPaper");
+		Inventory.Instance.AddItem(BoothOperator.ValidCard_Key, "TrueCoordPaper");
 		HintSystem.Instance.RemoveHint("21");
 		HintSystem.Instance.RemoveHint("20");
 		HintSystem.Instance.RemoveHint("19");
@@ -199,7 +199,7 @@ class SceneMainHall : SceneScript
 	void WrongCoordinatesInteract()
 	{
 		Identity.GetObject<Transform>("WrongCoordinates").localPosition = Vector3.zero;
-		Inventory.Instance.AddItem("BlueReport", "WrongCoordPaper");
+		Inventory.Instance.AddItem(BoothOperator.InvalidCard_Key, "WrongCoordPaper");
 	}
 	
 	void CoordinationDevicePopupFail()

@@ -119,8 +119,8 @@ internal class PlayerMovement : MonoBehaviourBase
     {
         tweener = Tweener.Create(gameObject);
 
-        waypointMarker = Identity.GetObject<Transform>("Marker", false);
-        waypointsParent = Identity.GetObject<Transform>("Waypoints", false);
+        waypointMarker = Identity.GetObject<Transform>(Constants.Waypoint_Marker_Name, false);
+        waypointsParent = Identity.GetObject<Transform>(Constants.Waypoints_Name, false);
 
         if (waypointMarker != null)
         {

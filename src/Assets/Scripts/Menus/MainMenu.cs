@@ -71,7 +71,7 @@ class MainMenu : MonoBehaviour
         if (!firstUpdateDone)
         {
             SoundSystem.Instance.Initialize();
-            Messenger.Broadcast("LevelStarted");
+            Messenger.Broadcast(Constants.Level_Started);
             firstUpdateDone = true;
         }
 
@@ -91,7 +91,7 @@ class MainMenu : MonoBehaviour
                 else
                     if (selectedGO == creditsButton)
                     {
-                        SceneLoader.LoadLevel("Credits");
+                        SceneLoader.LoadLevel(Constants.Scene_Credits);
                     }
                     else
                         if (selectedGO == quitButton)

@@ -77,12 +77,12 @@ class PauseMenu : MonoBehaviourBase
         if(isActive)
         {
             SoundSystem.Instance.Pause(true, true, true);
-            Messenger.Broadcast("GamePaused");
+            Messenger.Broadcast(Constants.Game_Paused);
         }
         else
         {
             SoundSystem.Instance.Play(true, true, true);
-            Messenger.Broadcast("GamePlayed");
+            Messenger.Broadcast(Constants.Game_Played);
         }
     }
 

@@ -57,13 +57,13 @@ class SceneLoader : MonoBehaviour
     public static void LoadMainMenu()
     {
         ResetStaticValues();
-        Application.LoadLevel("MainMenu");
+        Application.LoadLevel(Constants.Scene_Main_Menu);
     }
 
     public static void LoadCredits()
     {
         ResetStaticValues();
-        Application.LoadLevel("Credits");
+        Application.LoadLevel(Constants.Scene_Credits);
     }
 
     private static void LoadScene(string Name, bool SaveState)
@@ -75,7 +75,7 @@ class SceneLoader : MonoBehaviour
         Debug.Log("dev : added this -> Load Scene : "+Name);
         SceneLoader.sceneName = Name;
         SceneLoader.ResetStaticValues();
-        Application.LoadLevel("Loading");
+        Application.LoadLevel(Constants.Scene_Loading);
     }
 
     private static void ResetStaticValues()

@@ -112,13 +112,13 @@ public class Tutorial : MonoBehaviour {
         SpeakerCount = -1;
         BakhtakCount = -1;
 
-        Messenger.AddListener("GamePaused", new Callback(() => {
+        Messenger.AddListener(Constants.Game_Paused, new Callback(() => {
             if (audio.isPlaying) {
                 isAudioPlaying = true;
                 audio.Pause();
             }
         }));
-        Messenger.AddListener("GamePlayed", new Callback(() => {
+        Messenger.AddListener(Constants.Game_Played, new Callback(() => {
             if (isAudioPlaying) {
                 isAudioPlaying = false;
                 audio.Play();
@@ -2224,7 +2224,7 @@ public class Tutorial : MonoBehaviour {
         Hand5.active = false;
 
 
-        Messenger.AddListener("PopupActivated", popupOpenedCallback);
+        Messenger.AddListener(Constants.Popup_Activated, popupOpenedCallback);
         DisableInventory(true);
     }
     public void PopUpOpened() {
@@ -2232,8 +2232,8 @@ public class Tutorial : MonoBehaviour {
         DefaultMouth();
         Hand_Object_Tut[0].position = BakhtakBackUpPos;
         Inventory.Instance.AutoClose = true;
-        Messenger.RemoveListener("PopupActivated", popupOpenedCallback);
-        Messenger.AddListener("PopupDone", new Callback(PopUpCompleted));
+        Messenger.RemoveListener(Constants.Popup_Activated, popupOpenedCallback);
+        Messenger.AddListener(Constants.Popup_Done, new Callback(PopUpCompleted));
 
         Hand6.active = false;
         Hand5.active = false;
@@ -2249,7 +2249,7 @@ public class Tutorial : MonoBehaviour {
         DisableMonolog(false);
         InvokeRepeating("ChangeSpeakerSprite", 0, IterativeTimeForAnimation);
         SpeakerVoice();
-        Messenger.RemoveListener("PopupDone", new Callback(PopUpCompleted));
+        Messenger.RemoveListener(Constants.Popup_Done, new Callback(PopUpCompleted));
         DisableDrag(false);
         DisableMovement(false);
         Hand7.active = false;

@@ -533,7 +533,7 @@ internal class SceneParking : SceneScript
 
 	private void ElevatorHandler()
 	{
-		SceneLoader.LoadLevel("SceneElevator");
+		SceneLoader.LoadLevel(Constants.Scene_Elevator);
 	}
 
 	private void PushBakhtak()

@@ -83,7 +83,7 @@ internal class SceneRoof : SceneScript
 
     private void CageDoorInteract()
     {
-        SceneLoader.LoadLevel("SceneCage");
+        SceneLoader.LoadLevel(Constants.Scene_Cage);
     }
 
     private void MoveAbr1()
@@ -129,7 +129,7 @@ internal class SceneRoof : SceneScript
         yield return new WaitForSeconds(chatr.GetComponent<SkeletonAnimation>().skeleton.Data.FindAnimation("fly_with_umbrella").Duration);
 
         GameSaveSystem.Instance.SetBool(RoofDone_Key, true);
-        SceneLoader.LoadLevel("SceneHouse");
+        SceneLoader.LoadLevel(Constants.Scene_House);
     }
 
     private void CapsuleHandOn(Transform Sender)
@@ -154,7 +154,7 @@ internal class SceneRoof : SceneScript
     {
         GameController.Player.Movement.SetWaypointActive(true, "01");
         GameController.Player.Movement.GetWaypoint("1").CustomMoveAnimation.enabled = true;
-        GameSaveSystem.Instance.SetBool("FromAirDuct", true);
+        GameSaveSystem.Instance.SetBool(SceneHouse.FromAirDuct_Key, true);
 
         DelayedCall(0.2f, () => GameController.Player.Movement.MoveToPrevWaypoint(1));
         DelayedCall(0.2f, () => MonoBehaviourInstance<CameraController>.Instance.FadeOut(1));
@@ -163,7 +163,7 @@ internal class SceneRoof : SceneScript
     private void VentReachHandler()
     {
         MonoBehaviourSingleton<SoundSystem>.Instance.PlaySFX(Identity.GetObject<Transform>("Player"), "Roof/Umbrella1");
-        SceneLoader.LoadLevel("SceneHouse");
+        SceneLoader.LoadLevel(Constants.Scene_House);
     }
 
     public override void LevelStarted()

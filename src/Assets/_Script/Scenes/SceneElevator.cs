@@ -52,12 +52,12 @@ internal class SceneElevator : SceneScript
         if (elevator.IsUp)
         {
             GameSaveSystem.Instance.SetBool(FromMainHall_Key, true);
-            SceneLoader.LoadLevel("SceneMainHall");
+            SceneLoader.LoadLevel(Constants.Scene_Main_Hall);
         }
         else if (elevator.IsDown)
         {
             GameSaveSystem.Instance.SetBool(FromMainHall_Key, false);
-            SceneLoader.LoadLevel("SceneParking");
+            SceneLoader.LoadLevel(Constants.Scene_Parking);
         }
     }
 
@@ -79,7 +79,7 @@ internal class SceneElevator : SceneScript
         GameSaveSystem.Instance.SetBool(CrawlSpacePassed_Key, true);
 
         mamali.PlayClip("ClimbSuccessful");
-        GameController.Player.PlayClip("ClimbSuccessful", false).Complete(() => SceneLoader.LoadLevel("SceneCrawlSpace"));
+        GameController.Player.PlayClip("ClimbSuccessful", false).Complete(() => SceneLoader.LoadLevel(Constants.Scene_Crawl_Space));
     }
     
     private void MamaliUseTarget()

@@ -201,7 +201,7 @@ internal class SceneHouse : SceneScript
         DelayedCall(2.5f, () =>
         {
             GameSaveSystem.Instance.SetBool(FromAirDuct_Key, true);
-            MonoBehaviourInstance<CameraController>.Instance.MoveToRelative(0f, 5f, 1.5f).Complete(() => SceneLoader.LoadLevel("SceneRoof"));
+            MonoBehaviourInstance<CameraController>.Instance.MoveToRelative(0f, 5f, 1.5f).Complete(() => SceneLoader.LoadLevel(Constants.Scene_Roof));
         });
     }
 
@@ -215,7 +215,7 @@ internal class SceneHouse : SceneScript
             }
             else
             {
-                Messenger.AddListener("PlayerStopped", DoBakhtaking);
+                Messenger.AddListener(Constants.Player_Stopped, DoBakhtaking);
                 GameController.Player.Movement.MoveToWaypoint("3");
             }
         }
@@ -227,7 +227,7 @@ internal class SceneHouse : SceneScript
     
     private void DoBakhtaking()
     {
-        Messenger.RemoveListener("PlayerStopped", DoBakhtaking);
+        Messenger.RemoveListener(Constants.Player_Stopped, DoBakhtaking);
         Identity.GetObject("PlankSprit", true).SetActive(true);
         
         MonoBehaviourSingleton<MonolougeSystem>.Instance.Show("Act1BradPit", false, () => ComicPlayer.Instance.Play("AttackToMamali", false, null, ()=>
@@ -252,7 +252,7 @@ internal class SceneHouse : SceneScript
         else
         {
             GameController.Player.Movement.MoveToWaypoint(3);
-            Messenger.AddListener("PlayerStopped", PlayerStopped);
+            Messenger.AddListener(Constants.Player_Stopped, PlayerStopped);
         }
         
         _canDoBakhtaking = true;
@@ -260,7 +260,7 @@ internal class SceneHouse : SceneScript
 
     void PlayerStopped()
     {
-        Messenger.RemoveListener("PlayerStopped", PlayerStopped);
+        Messenger.RemoveListener(Constants.Player_Stopped, PlayerStopped);
 
         GameController.Player.Movement.Direction = -1;
         MonolougeItem mamali = Identity.GetObject<MonolougeItem>("Mamali");

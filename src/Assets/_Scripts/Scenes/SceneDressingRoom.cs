@@ -321,7 +321,7 @@ class SceneDressingRoom : SceneScript
 	{
 		GameSaveSystem.Instance.SetBool(FirstTimePassed_Key, true);
 		MonoBehaviourInstance<HintSystem>.Instance.RemoveHint("14");
-		SceneLoader.LoadLevel("SceneMainHall");
+		SceneLoader.LoadLevel(Constants.Scene_Main_Hall);
 	}
 
 	void TankInteract()
@@ -332,7 +332,7 @@ class SceneDressingRoom : SceneScript
 
 	void CrawlSpaceDoorInteract()
 	{
-		SceneLoader.LoadLevel("SceneCrawlSpace");
+		SceneLoader.LoadLevel(Constants.Scene_Crawl_Space);
 	}
 
 	void Eye2BinCombinPopUpComplete()

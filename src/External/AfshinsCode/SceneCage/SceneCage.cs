@@ -70,7 +70,7 @@ internal class SceneCage : SceneScript
 				state = State.AllDone;
 			}
 			GameSaveSystem.Instance.SetInt(State_Key, (int)state);
-			SceneLoader.LoadLevel("SceneRoof");
+			SceneLoader.LoadLevel(Constants.Scene_Roof);
 		});
 	}
 
@@ -134,7 +134,7 @@ internal class SceneCage : SceneScript
 		GameController.Player.PlayClip("Fly", false).Complete(delegate
 		{
 			GameSaveSystem.Instance.SetInt(State_Key, (int)State.FromRoof);
-			SceneLoader.LoadLevel("SceneRoof");
+			SceneLoader.LoadLevel(Constants.Scene_Roof);
 		});
 	}
 

@@ -14,13 +14,13 @@ internal class SceneCrawlSpace : SceneScript
 	private void ToElevatorHandler()
 	{
 		GameSaveSystem.Instance.SetBool(FromElevator_Key, true);
-		LoadLevel("SceneElevator");
+		LoadLevel(Constants.Scene_Elevator);
 	}
 
 	private void ToDressingRoomHandler()
 	{
 		GameSaveSystem.Instance.SetBool(FromElevator_Key, false);
-		LoadLevel("SceneDressingRoom");
+		LoadLevel(Constants.Scene_Dressing_Room);
 	}
 
 	private void LoadLevel(string LevelName)

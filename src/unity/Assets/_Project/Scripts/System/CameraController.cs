@@ -119,7 +119,7 @@ class CameraController : MonoBehaviourInstance<CameraController>
 		FadeIn (Level_Fade_In_Time)
 			.Complete (() => {
 			GameController.Instance.Scene.LevelStarted ();
-			Messenger.Broadcast ("LevelStarted", false);
+			Messenger.Broadcast (Constants.Level_Started, false);
 		});
 	}
 	void LevelLoaded ()

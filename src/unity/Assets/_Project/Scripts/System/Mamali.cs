@@ -36,14 +36,14 @@ class Mamali : MonoBehaviourBase
 		
 		playerTransform = GameController.Player.transform;
 		
-		Messenger.AddListener ("PlayerStopped", EnterTheFrame);
+		Messenger.AddListener (Constants.Player_Stopped, EnterTheFrame);
 		
 		Idle ();
 	}
 	
 	void OnDestroy ()
 	{
-		Messenger.RemoveListener ("PlayerStopped", EnterTheFrame);
+		Messenger.RemoveListener (Constants.Player_Stopped, EnterTheFrame);
 	}
 
 	void Update ()
