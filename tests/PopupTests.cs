@@ -154,7 +154,7 @@ public class PopupTests : GameTest
         Assert.Equal(new[] { "PopupActivated" }, broadcasts);
         Assert.Equal(PopUp.PopupState.Popping, popup.popUpState);
         Wait(0.6f);
-        Assert.Equal(PopUp.PopupStates.Popped, popup.popUpState);
+        Assert.Equal(PopUp.PopupState.Unfinised, popup.popUpState);
         Assert.Equal(Camera.main.transform.position.x, popup.transform.position.x, 1);
 
         popup.SendMessage("PopUpDone");

@@ -13,22 +13,6 @@ public class PopUp : MonoBehaviour
 		Unfinised // shown and playable
 	}
 
-	// The popup scripts reach "shown and playable" under these names too
-	public static class PopupStates
-	{
-		public const PopupState Popped = PopupState.Unfinised;
-	}
-
-	public static class PopUpStates
-	{
-		public const PopupState Done = PopupState.Unfinised;
-	}
-
-	public static class MinigameState
-	{
-		public const PopupState Playing = PopupState.Unfinised;
-	}
-
 	public string PopupName;
 	public Transform sender;
 	public bool IsCombinePopup;

@@ -12,7 +12,7 @@ public class SortPaintMoverPopup : MonoBehaviour
 
     private void OnMouseUpAsButton()
     {
-        if (transform.parent.parent.GetComponent<PopUp>().popUpState == PopUp.MinigameState.Playing &&
+        if (transform.parent.parent.GetComponent<PopUp>().popUpState == PopUp.PopupState.Unfinised &&
             !transform.GetComponent<iTween>())
         {
             if (!Physics.Raycast(transform.position, transform.right, 7))

@@ -22,7 +22,7 @@ public class ChainRotatePopup : MonoBehaviour {
 		}
 		
 		
-		while (transform.parent.parent.GetComponent<PopUp>().popUpState != PopUp.PopupStates.Popped){
+		while (transform.parent.parent.GetComponent<PopUp>().popUpState != PopUp.PopupState.Unfinised){
 			yield return new  WaitForSeconds(0.2f);
 		}
 		

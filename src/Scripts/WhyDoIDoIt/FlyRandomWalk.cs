@@ -27,7 +27,7 @@ public class FlyRandomWalk : MonoBehaviour
 
         Transform calibrate = transform.parent.FindChild("Calibrate");
         Vector3 lastCalPos = calibrate.position;
-        while (transform.parent.GetComponent<PopUp>().popUpState != PopUp.MinigameState.Playing)
+        while (transform.parent.GetComponent<PopUp>().popUpState != PopUp.PopupState.Unfinised)
         {
             yield return new WaitForSeconds(0.5f);
         }
