@@ -185,7 +185,7 @@ public class TutorialTests : GameTest
         Wait(1.1f);
         Assert.NotNull(GameController.Player.PlayClip("Bakhtaking")); // he is idle again: a clip plays, as when the human gets the capsule
         GameController.Player.Locked = false;
-        Step(tutorial.InDressingRoomAfterFistUse, "--LB", 1f, "MH--");
+        Step(tutorial.InDressingRoomAfterFirstUse, "--LB", 1f, "MH--");
         Step(() => tutorial.InDressingRoomAfterCharge(2f), "---B", 3f, "MH--");
         Step(tutorial.InDressingRoomBeforeSoolidan2, "--LB", 0.5f, "MH--");
         Step(tutorial.InDressingRoomAfterBanafshShodan, "MHLB", 0.5f, "MH--");

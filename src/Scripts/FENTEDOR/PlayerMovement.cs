@@ -254,7 +254,7 @@ internal class PlayerMovement : MonoBehaviourBase
         Tutorial tutorial = Identity.GetObject<Tutorial>("Tutorial", false);
         if (tutorial && tutorial.WaitForSwipe)
         {
-            tutorial.Swap_tut_off();
+            tutorial.Swipe_tut_off();
         }
     }
     #endregion

@@ -1957,12 +1957,12 @@ public class Tutorial : MonoBehaviour {
         Invoke("Tut_1_22", SumTime);
         SumTime += Speaker[25];
 
-        Invoke("Swap_tut_on", SumTime);
+        Invoke("Swipe_tut_on", SumTime);
     }
 
     [HideInInspector]
     public bool WaitForSwipe;
-    public void Swap_tut_on() {
+    public void Swipe_tut_on() {
         DefaultMouth();
         Hand_Object_Tut[1].position = deviceBackUpPos;
         BakhtakuTut.gameObject.SetActive(false);
@@ -1979,9 +1979,9 @@ public class Tutorial : MonoBehaviour {
         WaitForSwipe = true;
 
     }
-    void StopbakhtakAnim() {
+    void StopBakhtakAnim() {
     }
-    public void Swap_tut_off() {
+    public void Swipe_tut_off() {
         SpeakerTut.transform.parent = Hand_Object_Tut[0];
         SpeakerTut.transform.localPosition = new Vector3(0, 25, -15);
         SumTime = 3;
@@ -2066,7 +2066,7 @@ public class Tutorial : MonoBehaviour {
         DisableMonolog(false);
         InvokeRepeating("ChangeSpeakerSprite", 3, IterativeTimeForAnimation);
         Invoke("SpeakerVoice", 3);
-        Invoke("StopbakhtakAnim", 3);
+        Invoke("StopBakhtakAnim", 3);
         SpeakerTut.transform.parent = Hand_Object_Tut[0];
         SpeakerTut.transform.localPosition = new Vector3(0, 25, -15);
         DisableDrag(false);
@@ -2287,12 +2287,12 @@ public class Tutorial : MonoBehaviour {
         SumTime += Speaker[87];
         Invoke("Tut_B6_15", SumTime);
         SumTime += Bakhtak[16];
-        Invoke("TapAndHoldToHotsspot", SumTime);
+        Invoke("TapAndHoldToHotspot", SumTime);
         DisableMovement(false);
         DisableMonolog(false);
     }
     public GameObject HandHint;
-    public void TapAndHoldToHotsspot() {
+    public void TapAndHoldToHotspot() {
         DisableMonolog(false);
         DisableBakhtakAnimation();
         DefaultMouth();
@@ -2500,16 +2500,16 @@ public class Tutorial : MonoBehaviour {
         SumTime += Speaker[145];
         Invoke("Tut_6_136", SumTime);
         SumTime += Speaker[146];
-        Invoke("InDressingRoomBeaforFistUse", SumTime);
+        Invoke("InDressingRoomBeforeFirstUse", SumTime);
     }
-    public void InDressingRoomBeaforFistUse() {
+    public void InDressingRoomBeforeFirstUse() {
         IsBusy = false;
         DisableMonolog(true);
         DefaultMouth();
         BakhtakuTut.gameObject.SetActive(false);
         SpeakerTut.gameObject.SetActive(false);
     }
-    public void InDressingRoomAfterFistUse() {
+    public void InDressingRoomAfterFirstUse() {
 
         DisableMonolog(false);
         DisableDrag(false);
@@ -2559,7 +2559,7 @@ public class Tutorial : MonoBehaviour {
         SumTime = DelayTime;
         InvokeRepeating("ChangeSpeakerSprite", SumTime, IterativeTimeForAnimation);
         Invoke("SpeakerVoice", SumTime);
-        Invoke("StopbakhtakAnim", SumTime);
+        Invoke("StopBakhtakAnim", SumTime);
         Invoke("Tut_6_148", SumTime);
         SumTime += Speaker[159];
         Invoke("Tut_6_149", SumTime);

@@ -242,7 +242,7 @@ class SceneDressingRoom : SceneScript
 		{ 
 			Tutorial _tut = Identity.GetObject<Tutorial>("Tutorial");
 			if (_tut)
-				_tut.InDressingRoomAfterFistUse();
+				_tut.InDressingRoomAfterFirstUse();
 
 			GameObject lever = Identity.GetObject("Lever");
 			lever.GetComponent<Interactive>().enabled = true;
