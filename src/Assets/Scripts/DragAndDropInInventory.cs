@@ -62,7 +62,7 @@ class DragAndDropInInventory : MonoBehaviourBase {
 			return;
 		}
 		
-		if (Time.time - lastUpdateTime < 0.05f) {
+		if (Time.time - lastUpdateTime < Constants.Fixed_Time_Update) {
 			return;
 		}
 		lastUpdateTime = Time.time;

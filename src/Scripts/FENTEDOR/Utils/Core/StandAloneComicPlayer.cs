@@ -56,7 +56,7 @@ internal class StandAloneComicPlayer : ComicPlayer
         }
         
 
-        aspectRatio = (float)winMovieTexture.width / (float)winMovieTexture.height;
+        aspectRatio = (float)winMovieTexture.width / winMovieTexture.height;
 
         float distanceToCamera = (quad.transform.position - CameraController.Instance.transform.position).z;
         
