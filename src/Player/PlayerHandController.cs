@@ -113,7 +113,7 @@ internal class PlayerHandController : MonoBehaviourBase
 
     public Boolean ManualUpdate()
     {
-        if (Time.time - lastUpdateTime >= .05f)
+        if (Time.time - lastUpdateTime >= Constants.Fixed_Time_Update)
         {
             lastUpdateTime = Time.time;
             rightHand.Update();
