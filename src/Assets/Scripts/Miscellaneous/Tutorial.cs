@@ -126,7 +126,7 @@ public class Tutorial : MonoBehaviour {
         }));
         popupOpenedCallback = new Callback(PopUpOpened);
         popupDoneCallback = new Callback(PopUpCompleted);
-        TapAndHold = new Callback(TapAndHoldcompleted);
+        tapAndHoldCallback = new Callback(TapAndHoldcompleted);
 
         GameObject identificationDevice;
         identificationDevice = GameObject.Find("IdentificationDevice");
@@ -2153,7 +2153,7 @@ public class Tutorial : MonoBehaviour {
     public bool WaitForTap;
     private Callback popupOpenedCallback;
     private Callback popupDoneCallback;
-    private Callback TapAndHold;
+    private Callback tapAndHoldCallback;
     public void DragAndDropToCombine() {
 
         DefaultMouth();
@@ -2299,7 +2299,7 @@ public class Tutorial : MonoBehaviour {
        
         DisableDrag(false);
         DisableMovement(false);
-        TapAndHoldSystem.Instance.AddListener(TapAndHold);
+        TapAndHoldSystem.Instance.AddListener(tapAndHoldCallback);
         BakhtakuTut.gameObject.SetActive(false);
         BakhtakBackUpPos = Hand_Object_Tut[0].position;
         Hand_Object_Tut[0].position = new Vector3(Hand_Object_Tut[0].position.x, Hand_Object_Tut[0].position.y, -48);
@@ -2311,7 +2311,7 @@ public class Tutorial : MonoBehaviour {
         DisableMonolog(false);
         InvokeRepeating("ChangeSpeakerSprite", 0, IterativeTimeForAnimation);
         SpeakerVoice();
-        TapAndHoldSystem.Instance.RemoveListener(TapAndHold);
+        TapAndHoldSystem.Instance.RemoveListener(tapAndHoldCallback);
         Hand_Object_Tut[1].position = deviceBackUpPos;
         Hand_Object_Tut[0].position = BakhtakBackUpPos;
         Transparent_layer.enabled = false;
@@ -2444,10 +2444,10 @@ public class Tutorial : MonoBehaviour {
         isHintDevice2 = true;
     }
 
-    private bool TodressingRoomFirstTime = false;
+    private bool ToDressingRoomFirstTime = false;
     private bool FirstUseHint = true;
     public void ToDressingRoom() {
-        if (TodressingRoomFirstTime)
+        if (ToDressingRoomFirstTime)
             return;
 
         HandDEvice2.SetActive(false);
@@ -2487,7 +2487,7 @@ public class Tutorial : MonoBehaviour {
         SumTime += Speaker[131];
         Invoke("Tut_B6_28", SumTime);
         SumTime += Bakhtak[30];
-        TodressingRoomFirstTime = true;
+        ToDressingRoomFirstTime = true;
     }
     public void InDressingRoom() {
         BakhtakuTut.transform.localPosition = new Vector3(BakhtakuTut.transform.localPosition.x, BakhtakuTut.transform.localPosition.y, -15);
@@ -2654,8 +2654,8 @@ public class Tutorial : MonoBehaviour {
         float rate = 1.0f / time;
         while (i < 1.0f) {
             i += Time.deltaTime * rate;
-            Vector2 Delta = Vector2.Lerp(startPos, endPos, i);
-            thisTransform.position = new Vector3(Delta.x, Delta.y, thisTransform.position.z);
+            Vector2 position = Vector2.Lerp(startPos, endPos, i);
+            thisTransform.position = new Vector3(position.x, position.y, thisTransform.position.z);
             yield return null;
         }
         if (index == 1)
