@@ -131,7 +131,7 @@ public class TutorialTests : GameTest
         tutorial.DragToPickUP_Off();
         Wait(0.5f);
         Assert.Equal("M-LB", State);
-        tutorial.GotonaghaleOff();
+        tutorial.GoToNaghaleOff();
         Wait(3.6f);
         Assert.True(tutorial.WaitForGun);
         Assert.Equal("-HLB", State);

@@ -126,7 +126,7 @@ public class Tutorial : MonoBehaviour {
         }));
         popupOpenedCallback = new Callback(PopUpOpened);
         popupDoneCallback = new Callback(PopUpCompleted);
-        tapAndHoldCallback = new Callback(TapAndHoldcompleted);
+        tapAndHoldCallback = new Callback(TapAndHoldCompleted);
 
         GameObject identificationDevice;
         identificationDevice = GameObject.Find("IdentificationDevice");
@@ -2062,7 +2062,7 @@ public class Tutorial : MonoBehaviour {
         DisableDrag(false);
         DisableMovement(true);
     }
-    public void GotonaghaleOff() {
+    public void GoToNaghaleOff() {
         DisableMonolog(false);
         InvokeRepeating("ChangeSpeakerSprite", 3, IterativeTimeForAnimation);
         Invoke("SpeakerVoice", 3);
@@ -2307,7 +2307,7 @@ public class Tutorial : MonoBehaviour {
         HandHold.gameObject.SetActive(true);
 
     }
-    public void TapAndHoldcompleted() {
+    public void TapAndHoldCompleted() {
         DisableMonolog(false);
         InvokeRepeating("ChangeSpeakerSprite", 0, IterativeTimeForAnimation);
         SpeakerVoice();

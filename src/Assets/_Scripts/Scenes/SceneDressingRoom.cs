@@ -169,7 +169,7 @@ class SceneDressingRoom : SceneScript
 
 		Tutorial _tut = Identity.GetObject<Tutorial>("Tutorial");
 		if (_tut)
-			_tut.GotonaghaleOff();
+			_tut.GoToNaghaleOff();
 
 	}
 
