@@ -110,7 +110,7 @@ class SceneDressingRoom : SceneScript
 		MonoBehaviourSingleton<SoundSystem>.Instance.PlaySFX(GameController.Player.transform, "DressingRoom/poshidane shalvar", 0f);
 		Messenger.RemoveListener("PlayerSuitedUp", PlayerSuitedUpHandler);
 
-		_monitor.SetStat("Suit", StatScreen.READY);
+		_monitor.SetStat(StatScreen.STAT_SUIT, StatScreen.READY);
 		MonoBehaviourInstance<Inventory>.Instance.DeleteItem("Suit");
 
 		GameController.Player.ChangePlayerAnimationSet("HalfNaked");
@@ -141,7 +141,7 @@ class SceneDressingRoom : SceneScript
 
 	void PutOnCompleteHandler()
 	{
-		_monitor.SetStat("Pants", StatScreen.READY);
+		_monitor.SetStat(StatScreen.STAT_PANTS, StatScreen.READY);
 		MonoBehaviourSingleton<SoundSystem>.Instance.PlaySFX(Identity.GetObject<Transform>("RodTopClamp"), "DressingRoom/poshidane shalvar", 0f);
 	}
 
@@ -182,7 +182,7 @@ class SceneDressingRoom : SceneScript
 		MonoBehaviourInstance<Inventory>.Instance.AddItem("GunCapsule", string.Empty, string.Empty, "InvGunCapsul");
 		platform.RestoreNormalPositions();
 		
-		_monitor.SetStat("Gun", StatScreen.READY);
+		_monitor.SetStat(StatScreen.STAT_GUN, StatScreen.READY);
 
 		Destroy(GameController.Player.Movement.GetWaypoint("2").Blocker);
 		GameController.Player.Movement.SetWaypointActive(true, "5", "6", "7", "8", "9");
