@@ -39,9 +39,9 @@ class ParkingDoorman : MonoBehaviour
 					desPos.z = -11;
 					MoveToRelative(12, -6, ()=>{ 
 						MoveToRelative(90, 1, ()=>{
-							var fPos = GameController.Player.Movement.GetWaypoint("1").transform.position;
-							fPos.z = -11;
-							chameleon.transform.position = fPos;
+							var fromPos = GameController.Player.Movement.GetWaypoint("1").transform.position;
+							fromPos.z = -11;
+							chameleon.transform.position = fromPos;
 							chameleon.PlayMove(true);
 							tweener.MoveTo(chameleon.transform, 3 , desPos).Complete(()=>{
 								chameleon.PlayIdleDog();
