@@ -360,7 +360,7 @@ class SceneMainHall : SceneScript
 		if(NextName != "Operator")
 		{
 			_operator.PlayTalkAnimationLoop = false;
-			_operator.PlayerAutoIdleClips();
+			_operator.PlayAutoIdleClips();
 		}
 	}
 

@@ -78,9 +78,9 @@ internal class BoothOperator : MonoBehaviourBase
         
         _animations = GetComponent<AnimationController>();
 
-        PlayerAutoIdleClips();
+        PlayAutoIdleClips();
         
-        Messenger.AddListener("EndOfDialogTree", PlayerAutoIdleClips);
+        Messenger.AddListener("EndOfDialogTree", PlayAutoIdleClips);
         Messenger.AddListener("EnterDialogTree", () => { });
     }
     
@@ -91,7 +91,7 @@ internal class BoothOperator : MonoBehaviourBase
             case State.BriefingTalk:
                 _currentState = State.AdditionalHelp;
                 GameController.Player.PlayDialog(0, transform, false, () => {
-                    PlayerAutoIdleClips();
+                    PlayAutoIdleClips();
                     GameController.Player.PlayDialog(1, transform, false, () => {
                         TalkCompleteHandler(()=> {
                             if (BriefingDialogComplete != null)
@@ -158,7 +158,7 @@ internal class BoothOperator : MonoBehaviourBase
     
     private void TalkCompleteHandler(Action callback)
     {
-        PlayerAutoIdleClips();
+        PlayAutoIdleClips();
         
         if (callback != null)
         {
@@ -166,7 +166,7 @@ internal class BoothOperator : MonoBehaviourBase
         }
     }
     
-    public void PlayerAutoIdleClips()
+    public void PlayAutoIdleClips()
     {
         if (isTalk)
         {
@@ -175,12 +175,12 @@ internal class BoothOperator : MonoBehaviourBase
         
         if (_firstIdlePlayCount == 0)
         {
-            _animations.PlayClip(_idleClips[UnityEngine.Random.Range(0, _idleClips.Length)], false).Complete(() => PlayerAutoIdleClips());
+            _animations.PlayClip(_idleClips[UnityEngine.Random.Range(0, _idleClips.Length)], false).Complete(() => PlayAutoIdleClips());
             _firstIdlePlayCount = UnityEngine.Random.Range(3, 6);
         }
         else
         {
-            _animations.PlayClip(_mainIdle, false).Complete(() => PlayerAutoIdleClips());
+            _animations.PlayClip(_mainIdle, false).Complete(() => PlayAutoIdleClips());
             _firstIdlePlayCount--;
         }
     }
