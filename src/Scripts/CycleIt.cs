@@ -28,7 +28,7 @@ public class CycleIt : MonoBehaviour {
 	private float lastAngle;
 	private float rightClampAngle;
 	private float leftClampAngle;
-	private float lastSkipedAngle;
+	private float lastSkippedAngle;
 	private float maxAngles;
 	private bool updateOnMouseDownOnce;
 	// Use this for initialization
@@ -77,10 +77,10 @@ public class CycleIt : MonoBehaviour {
 					OnMouseDown();
 				}
 				float angle =defaultRotationZ + 180+Mathf.Sign(transform.position.y-mousePositionInWorld.y) * Vector2.Angle(mousePositionInWorld - transform.position,(-Vector2.right));
-				if(Mathf.Abs(angle -lastSkipedAngle)>= skipAngle)
+				if(Mathf.Abs(angle -lastSkippedAngle)>= skipAngle)
 				{
 					transform.eulerAngles = new Vector3(0,0, angle);
-					lastSkipedAngle = angle;
+					lastSkippedAngle = angle;
 					if(Mathf.Abs(lastAngle- transform.rotation.eulerAngles.z)>0.2f)
 					{
 
@@ -132,7 +132,7 @@ public class CycleIt : MonoBehaviour {
 		}
 		defaultRotationZ = transform.rotation.eulerAngles.z - (180+Mathf.Sign(transform.position.y-mousePositionInWorld.y) * Vector2.Angle(mousePositionInWorld - transform.position,(-Vector2.right)));
 
-		lastSkipedAngle = defaultRotationZ + 180+Mathf.Sign(transform.position.y-mousePositionInWorld.y) * Vector2.Angle(mousePositionInWorld - transform.position,(-Vector2.right));
+		lastSkippedAngle = defaultRotationZ + 180+Mathf.Sign(transform.position.y-mousePositionInWorld.y) * Vector2.Angle(mousePositionInWorld - transform.position,(-Vector2.right));
 
 		lastAngle = transform.rotation.eulerAngles.z;
 	}

@@ -9,18 +9,18 @@ public class JarHead : MonoBehaviour {
 
 	float defaultMaxRounds,currentMax;
 
-	Transform presureMeter;
+	Transform pressureMeter;
 	ParticleSystem waterParticle;
 	
 	
 	void Start() {
 		defaultMaxRounds = currentMax = transform.GetComponent<CycleIt>().rounds*360-transform.GetComponent<CycleIt>().remainFromRight;
-		presureMeter=transform.parent.parent.FindChild ("PresureMeter/Aghrabe");
+		pressureMeter=transform.parent.parent.FindChild ("PresureMeter/Aghrabe");
 		waterParticle=transform.parent.parent.FindChild ("WaterParticle").GetComponent<ParticleSystem>();
 	}	
 	void Update() {
 		if (isMouseDown) {
-			presureMeter.eulerAngles=new Vector3(0,0,transform.GetComponent<CycleIt>().RemainRounds/currentMax*320+39);
+			pressureMeter.eulerAngles=new Vector3(0,0,transform.GetComponent<CycleIt>().RemainRounds/currentMax*320+39);
 
 
 			waterParticle.emissionRate=((1-(transform.GetComponent<CycleIt>().RemainRounds/currentMax))*(300))+0.400f;
@@ -29,8 +29,8 @@ public class JarHead : MonoBehaviour {
 
 
 			if(!isWave1Done){
-				if(presureMeter.eulerAngles.z<315){
-					if(presureMeter.eulerAngles.z>305){
+				if(pressureMeter.eulerAngles.z<315){
+					if(pressureMeter.eulerAngles.z>305){
 						
 						isWave1Done=true;
 						float remainBefore=transform.GetComponent<CycleIt>().RemainRounds;
@@ -43,8 +43,8 @@ public class JarHead : MonoBehaviour {
 			}
 			
 			if(!isWave2Done){
-				if(presureMeter.eulerAngles.z<225){
-					if(presureMeter.eulerAngles.z>215){
+				if(pressureMeter.eulerAngles.z<225){
+					if(pressureMeter.eulerAngles.z>215){
 						isWave2Done=true;
 						float remainBefore=transform.GetComponent<CycleIt>().RemainRounds;
 						
@@ -55,8 +55,8 @@ public class JarHead : MonoBehaviour {
 			}
 			
 			if(!isWave3Done){
-				if(presureMeter.eulerAngles.z<135){
-					if(presureMeter.eulerAngles.z>125){
+				if(pressureMeter.eulerAngles.z<135){
+					if(pressureMeter.eulerAngles.z>125){
 						isWave3Done=true;
 						float remainBefore=transform.GetComponent<CycleIt>().RemainRounds;
 						
@@ -84,8 +84,8 @@ public class JarHead : MonoBehaviour {
 
 			iTween.RotateAdd (gameObject, new Vector3(0,0,-(transform.GetComponent<CycleIt>().rounds*360-transform.GetComponent<CycleIt>().remainFromRight-transform.GetComponent<CycleIt>().RemainRounds)),/*time*/2);
 
-			if (presureMeter.rotation.eulerAngles.z < 359.9f && presureMeter.rotation.eulerAngles.z > 0.1f) {
-				iTween.RotateAdd (presureMeter.gameObject, -presureMeter.rotation.eulerAngles + 360 * Vector3.forward, /*time*/2);
+			if (pressureMeter.rotation.eulerAngles.z < 359.9f && pressureMeter.rotation.eulerAngles.z > 0.1f) {
+				iTween.RotateAdd (pressureMeter.gameObject, -pressureMeter.rotation.eulerAngles + 360 * Vector3.forward, /*time*/2);
 			}
 
 			iTween.ValueTo (gameObject, iTween.Hash ("time", 2, "onupdate", "EmitterUpdate", "from", waterParticle.emissionRate, "to", 0.400f));
@@ -102,7 +102,7 @@ public class JarHead : MonoBehaviour {
 
 	void OnMouseDown() {
 		iTween.Stop (gameObject);
-		iTween.Stop (presureMeter.gameObject);
+		iTween.Stop (pressureMeter.gameObject);
 		iTween.Stop (waterParticle.gameObject);
 
 		transform.GetComponent<CycleIt>().Restart2Default();

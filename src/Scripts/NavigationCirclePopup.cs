@@ -41,13 +41,13 @@ public class NavigationCirclePopup : MonoBehaviour {
 		delta = (mousePositionInWorld - lastTouch)/ Mathf.Abs (timeMousePositionInWorld - timeLastTouch) ;
 		delta=Mathf.Clamp(delta,-2000,2000);
 		if (float.IsNaN(delta) || Mathf.Abs(delta) < 100) {
-			Rotate2Deafaults ();
+			Rotate2Defaults ();
 			return;
 		}
 		iTween.RotateAdd (transform.GetChild (0).gameObject, iTween.Hash ("islocal", true,
 		                                                                  "time", Mathf.Abs (timeMousePositionInWorld - timeLastTouch) * 100f,
 		                                                                  "x", delta,
-		                                                                  "oncomplete", "Rotate2Deafaults",
+		                                                                  "oncomplete", "Rotate2Defaults",
 		                                                                  "oncompletetarget", gameObject,
 		                                                                  "onupdate", "PlayRotateSound",
 		                                                                  "onupdatetarget", gameObject));
@@ -57,7 +57,7 @@ public class NavigationCirclePopup : MonoBehaviour {
 		transform.parent.parent.GetComponent<PopupSoundManager>().PlaySoundRapidly("Rotate", .6f);
 	}
 
-	void Rotate2Deafaults() {
+	void Rotate2Defaults() {
 		float angle = Vector3.Angle (transform.GetChild (0).FindChild ("Value/" + key.ToString ()).position - transform.GetChild(0).position,
 		                             new Vector3 (transform.GetChild (0).FindChild ("Value/" + key.ToString ()).position.x, transform.parent.FindChild ("Shakhes").position.y, transform.parent.FindChild ("Shakhes").position.z) - transform.GetChild(0).position);
 		if (transform.GetChild (0).FindChild ("Value/" + key.ToString ()).position.y > transform.parent.FindChild ("Shakhes").position.y) {

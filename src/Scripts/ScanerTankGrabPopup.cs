@@ -4,8 +4,8 @@ using UnityEngine;
 public class ScanerTankGrabPopup : MonoBehaviour
 {
     private bool canGrab;
-    private bool isGrabed;
-    private bool isScanerHited;
+    private bool isGrabbed;
+    private bool isScanerHit;
     private tk2dSprite EndSprite;
     private Transform controller;
 
@@ -22,16 +22,16 @@ public class ScanerTankGrabPopup : MonoBehaviour
 
     private void Update()
     {
-        if (isGrabed && canGrab)
+        if (isGrabbed && canGrab)
         {
             canGrab = false;
-            isGrabed = false;
+            isGrabbed = false;
             EndSprite.SetSprite("RopeHeadOpen");
             transform.GetChild(0).rigidbody.isKinematic = false;
             transform.GetChild(0).collider.isTrigger = false;
             transform.GetChild(0).parent = transform.parent.FindChild("Scaners");
         }
-        else if (canGrab && !isScanerHited)
+        else if (canGrab && !isScanerHit)
         {
             canGrab = false;
             StartCoroutine(OpenCloseHook());
@@ -49,11 +49,11 @@ public class ScanerTankGrabPopup : MonoBehaviour
     private void OnTriggerStay(Collider col)
     {
         if (canGrab
-            && !isGrabed
+            && !isGrabbed
             && col.name.Contains("Scaner"))
         {
             canGrab = false;
-            isGrabed = true;
+            isGrabbed = true;
 
             EndSprite.SetSprite("RopeHeadClose");
             col.transform.position = transform.position;
@@ -66,7 +66,7 @@ public class ScanerTankGrabPopup : MonoBehaviour
         if (col.name.Contains("Scaner")
         && col.transform.parent != transform)
         {
-            isScanerHited = true;
+            isScanerHit = true;
             controller.FindChild("RedButton").SendMessage("DontMoveDown");
 
             if (transform.position.x > col.transform.position.x)
@@ -83,7 +83,7 @@ public class ScanerTankGrabPopup : MonoBehaviour
     {
         if (col.name.Contains("Scaner"))
         {
-            isScanerHited = false;
+            isScanerHit = false;
             controller.FindChild("RedButton").SendMessage("CanMoveDown");
         }
     }

@@ -8,7 +8,7 @@ public class WackaMolePopup : MonoBehaviour {
 	private int wave = 1;
 	private int hitCount;
 	float time = 1f;
-	private bool isHited;
+	private bool isHit;
 	private bool isPausedByWave;
 	private bool isPausedByHit;
 	private GameObject wavesAtStart;
@@ -91,7 +91,7 @@ public class WackaMolePopup : MonoBehaviour {
 		Destroy( wavesTransform.FindChild( (wave-1).ToString() ).gameObject );
 	}
 	
-	IEnumerator RunHitedAnim() {
+	IEnumerator RunHitAnim() {
 		isPausedByHit = true;
 		if(hitCount > 2) {
 			transform.GetChild(0).GetComponent<SkeletonAnimation>().state.SetAnimation(1, "damage_hard", false);
@@ -110,15 +110,15 @@ public class WackaMolePopup : MonoBehaviour {
 	}
 	
 	void OnMouseDown() {
-		isHited = true;
+		isHit = true;
 		GetComponent<BoxCollider>().enabled = false;
 	}
 	// Update is called once per frame
 	void Update () {
-		if( isHited ) {
-			isHited = false;
+		if( isHit ) {
+			isHit = false;
 			hitCount++;
-			StartCoroutine( RunHitedAnim() );
+			StartCoroutine( RunHitAnim() );
 			if( hitCount > 2 ) {
 				hitCount = 0;
 				wave++;
