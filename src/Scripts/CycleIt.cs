@@ -5,7 +5,7 @@ public class CycleIt : MonoBehaviour {
 	public float remainFromRight;
 	public float skipAngle;
 	public float rounds = 5;
-	public float RemainRounds
+	public float RemainAngles
 	{
 		get
 		{
@@ -14,9 +14,9 @@ public class CycleIt : MonoBehaviour {
 		}
 		set
 		{
-			float temp = remainAngles;
+			float remainBefore = remainAngles;
 			remainAngles = value;
-			maxAngles *=remainAngles/temp;
+			maxAngles *=remainAngles/remainBefore;
 		}
 	}
 	public bool isCycleRight2Done;

@@ -7,25 +7,25 @@ public class JarHead : MonoBehaviour {
 	bool isWave1Done = false,isWave2Done = false, isWave3Done = false;
 
 
-	float defaultMaxRounds,currentMax;
+	float defaultMaxAngles,currentMax;
 
 	Transform pressureMeter;
 	ParticleSystem waterParticle;
 	
 	
 	void Start() {
-		defaultMaxRounds = currentMax = transform.GetComponent<CycleIt>().rounds*360-transform.GetComponent<CycleIt>().remainFromRight;
+		defaultMaxAngles = currentMax = transform.GetComponent<CycleIt>().rounds*360-transform.GetComponent<CycleIt>().remainFromRight;
 		pressureMeter=transform.parent.parent.FindChild ("PresureMeter/Aghrabe");
 		waterParticle=transform.parent.parent.FindChild ("WaterParticle").GetComponent<ParticleSystem>();
 	}	
 	void Update() {
 		if (isMouseDown) {
-			pressureMeter.eulerAngles=new Vector3(0,0,transform.GetComponent<CycleIt>().RemainRounds/currentMax*320+39);
+			pressureMeter.eulerAngles=new Vector3(0,0,transform.GetComponent<CycleIt>().RemainAngles/currentMax*320+39);
 
 
-			waterParticle.emissionRate=((1-(transform.GetComponent<CycleIt>().RemainRounds/currentMax))*(300))+0.400f;
+			waterParticle.emissionRate=((1-(transform.GetComponent<CycleIt>().RemainAngles/currentMax))*(300))+0.400f;
 
-			waterParticle.transform.localScale=new Vector3(1,1,((1-(transform.GetComponent<CycleIt>().RemainRounds/currentMax))*(30f)));
+			waterParticle.transform.localScale=new Vector3(1,1,((1-(transform.GetComponent<CycleIt>().RemainAngles/currentMax))*(30f)));
 
 
 			if(!isWave1Done){
@@ -33,11 +33,11 @@ public class JarHead : MonoBehaviour {
 					if(pressureMeter.eulerAngles.z>305){
 						
 						isWave1Done=true;
-						float remainBefore=transform.GetComponent<CycleIt>().RemainRounds;
+						float remainBefore=transform.GetComponent<CycleIt>().RemainAngles;
 						
-						transform.GetComponent<CycleIt>().RemainRounds=transform.GetComponent<CycleIt>().RemainRounds+720;
+						transform.GetComponent<CycleIt>().RemainAngles=transform.GetComponent<CycleIt>().RemainAngles+720;
 						
-						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/remainBefore;
+						currentMax*=transform.GetComponent<CycleIt>().RemainAngles/remainBefore;
 					}
 				}
 			}
@@ -46,10 +46,10 @@ public class JarHead : MonoBehaviour {
 				if(pressureMeter.eulerAngles.z<225){
 					if(pressureMeter.eulerAngles.z>215){
 						isWave2Done=true;
-						float remainBefore=transform.GetComponent<CycleIt>().RemainRounds;
+						float remainBefore=transform.GetComponent<CycleIt>().RemainAngles;
 						
-						transform.GetComponent<CycleIt>().RemainRounds=transform.GetComponent<CycleIt>().RemainRounds+1440;
-						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/remainBefore;
+						transform.GetComponent<CycleIt>().RemainAngles=transform.GetComponent<CycleIt>().RemainAngles+1440;
+						currentMax*=transform.GetComponent<CycleIt>().RemainAngles/remainBefore;
 					}
 				}
 			}
@@ -58,10 +58,10 @@ public class JarHead : MonoBehaviour {
 				if(pressureMeter.eulerAngles.z<135){
 					if(pressureMeter.eulerAngles.z>125){
 						isWave3Done=true;
-						float remainBefore=transform.GetComponent<CycleIt>().RemainRounds;
+						float remainBefore=transform.GetComponent<CycleIt>().RemainAngles;
 						
-						transform.GetComponent<CycleIt>().RemainRounds=transform.GetComponent<CycleIt>().RemainRounds+1800;
-						currentMax*=transform.GetComponent<CycleIt>().RemainRounds/remainBefore;
+						transform.GetComponent<CycleIt>().RemainAngles=transform.GetComponent<CycleIt>().RemainAngles+1800;
+						currentMax*=transform.GetComponent<CycleIt>().RemainAngles/remainBefore;
 					}
 				}
 			}
@@ -82,7 +82,7 @@ public class JarHead : MonoBehaviour {
 			isWave2Done = false;
 			isWave3Done = false;
 
-			iTween.RotateAdd (gameObject, new Vector3(0,0,-(transform.GetComponent<CycleIt>().rounds*360-transform.GetComponent<CycleIt>().remainFromRight-transform.GetComponent<CycleIt>().RemainRounds)),/*time*/2);
+			iTween.RotateAdd (gameObject, new Vector3(0,0,-(transform.GetComponent<CycleIt>().rounds*360-transform.GetComponent<CycleIt>().remainFromRight-transform.GetComponent<CycleIt>().RemainAngles)),/*time*/2);
 
 			if (pressureMeter.rotation.eulerAngles.z < 359.9f && pressureMeter.rotation.eulerAngles.z > 0.1f) {
 				iTween.RotateAdd (pressureMeter.gameObject, -pressureMeter.rotation.eulerAngles + 360 * Vector3.forward, /*time*/2);
@@ -91,7 +91,7 @@ public class JarHead : MonoBehaviour {
 			iTween.ValueTo (gameObject, iTween.Hash ("time", 2, "onupdate", "EmitterUpdate", "from", waterParticle.emissionRate, "to", 0.400f));
 			iTween.ScaleTo (waterParticle.gameObject, new Vector3 (1, 1, 1), /*time*/2);
 
-			transform.GetComponent<CycleIt> ().RemainRounds = currentMax = defaultMaxRounds;
+			transform.GetComponent<CycleIt> ().RemainAngles = currentMax = defaultMaxAngles;
 
 		}
 	}
