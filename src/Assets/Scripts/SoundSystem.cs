@@ -88,19 +88,19 @@ internal class SoundSystem : MonoBehaviourSingleton<SoundSystem>
         }
 
         //Check for non-numberic name music
-        var m = ResourcesManager.LoadAudio("Musics/" + Application.loadedLevelName);
+        var musicClip = ResourcesManager.LoadAudio("Musics/" + Application.loadedLevelName);
 
-        if (m == null)
+        if (musicClip == null)
         {
             //If it haven't 1 appended to it's name ex: SceneCage1
-            m = ResourcesManager.LoadAudio("Musics/" + Application.loadedLevelName + musicIndex);
+            musicClip = ResourcesManager.LoadAudio("Musics/" + Application.loadedLevelName + musicIndex);
         }
 
         // Due to have music, create an AudioSource for it and play
-        if (m != null)
+        if (musicClip != null)
         {
             music = gameObject.AddComponent<AudioSource>();
-            music.clip = m;
+            music.clip = musicClip;
             music.loop = true;
             music.playOnAwake = false;
         }
@@ -159,10 +159,10 @@ internal class SoundSystem : MonoBehaviourSingleton<SoundSystem>
             return;
         }
 
-        var a = ResourcesManager.LoadAudio("SFX/" + NamedPath);
+        var clip = ResourcesManager.LoadAudio("SFX/" + NamedPath);
         var player = Holder.gameObject.AddComponent<SFXPlayer>();
 
-        player.Initialize(a, LoopTime);
+        player.Initialize(clip, LoopTime);
         players.Add(player);
     }
 

@@ -135,15 +135,15 @@ internal class TapAndHoldSystem : MonoBehaviourInstance<TapAndHoldSystem>
 
 	public void RegisterObject(GameObject Object, Vector2 Position)
 	{
-		var p = ResourcesManager.CreateFromPrefab(Prefab_Name);
-		p.name = Prefab_Name;
-		var ot = Object.transform;
-		var pt = p.transform;
+		var star = ResourcesManager.CreateFromPrefab(Prefab_Name);
+		star.name = Prefab_Name;
+		var objectTransform = Object.transform;
+		var starTransform = star.transform;
 
-		pt.parent = ot;
-		pt.position = new Vector3(Position.x, Position.y, MonoBehaviourInstance<CameraController>.Instance.transform.position.z + 3);
+		starTransform.parent = objectTransform;
+		starTransform.position = new Vector3(Position.x, Position.y, MonoBehaviourInstance<CameraController>.Instance.transform.position.z + 3);
 
-		objects.Add(p.GetComponent<SpriteRenderer>());
+		objects.Add(star.GetComponent<SpriteRenderer>());
 	}
 
 	public void RegisterObject(GameObject Object)
@@ -179,11 +179,11 @@ internal class TapAndHoldSystem : MonoBehaviourInstance<TapAndHoldSystem>
 
 	public void UnregisterObject(GameObject Object)
 	{
-		var e = Object.transform.Find(Prefab_Name).GetComponent<SpriteRenderer>();
+		var starRenderer = Object.transform.Find(Prefab_Name).GetComponent<SpriteRenderer>();
 
-		if (e != null)
+		if (starRenderer != null)
 		{
-			objects.Remove(e);
+			objects.Remove(starRenderer);
 		}
 	}
 

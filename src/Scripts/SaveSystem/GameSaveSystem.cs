@@ -55,11 +55,11 @@ class GameSaveSystem:SaveSystem
 			InventoryItem[] list = Inventory.Instance.Items;
 			for (int i = 0; i < list.Length; i++)
 			{
-				InventoryItem k = list[i];
-				SetString(Key_Prefix + i, k.key);
-				SetString(CombineItemID_Prefix + i, k.combinableItemKey);
-				SetString(CombinePopup_Prefix + i, k.combinePopupName);
-				SetString(MonologeCode_Prefix + i, k.monologeCode);
+				InventoryItem item = list[i];
+				SetString(Key_Prefix + i, item.key);
+				SetString(CombineItemID_Prefix + i, item.combinableItemKey);
+				SetString(CombinePopup_Prefix + i, item.combinePopupName);
+				SetString(MonologeCode_Prefix + i, item.monologeCode);
 			}
 			
 			SetString(HintCode_Key + Application.loadedLevelName, HintSystem.Instance.CurrentCode);

@@ -138,9 +138,9 @@ internal class SceneRoof : SceneScript
         {
             tweener.MoveTo(Sender.transform, 0.1f, new Vector3(Sender.position.x - 1, Sender.position.y - 2.7f, Sender.position.z)).Complete(() =>
             {
-                var c = Identity.GetObject<MonolougeItem>("Capsule");
-                c.TapKey = "Surakh";
-                c.InteractKeys = new string[] { "UseSurakh", "Act1Surakh" };
+                var capsule = Identity.GetObject<MonolougeItem>("Capsule");
+                capsule.TapKey = "Surakh";
+                capsule.InteractKeys = new string[] { "UseSurakh", "Act1Surakh" };
             });
 
             holeSpawn = true;

@@ -15,7 +15,7 @@ internal class SceneScript : MonoBehaviourBase
     public static void CommonToDo()
     {
         //Init console first
-        var c = MonoBehaviourSingleton<Console>.Instance;
+        var console = MonoBehaviourSingleton<Console>.Instance;
 
         SettingsSaveSystem.Instance.Load();
         GameSaveSystem.Instance.Load();
