@@ -156,7 +156,7 @@ public class Credit : MonoBehaviourBase
         SpriteRenderer spriteRenderer = skipButton.AddComponent<SpriteRenderer>();
         spriteRenderer.sprite = ResourcesManager.LoadSprite("Comic/skip_button");
         //---- collider
-        BoxCollider collider = skipButton.AddComponent<BoxCollider>();
+        skipButton.AddComponent<BoxCollider>();
         skipButton.transform.localScale = new Vector3(4f, 4f, 1f);
         //---- position the button
         float xPos = 1220f * Screen.width / 1280f;

@@ -40,8 +40,8 @@ public class SplashScreen : MonoBehaviour
                 int from = 0;
                 for (int i = 1; i < builder.Length; i++)
                 {
-                    float charWidth = style.CalcSize(new GUIContent(builder.ToString(from, i - from))).x;
-                    if (builder[i] == ' ' && Screen.width / 2 - charWidth / 2 <= 10)
+                    float lineWidth = style.CalcSize(new GUIContent(builder.ToString(from, i - from))).x;
+                    if (builder[i] == ' ' && Screen.width / 2 - lineWidth / 2 <= 10)
                     {
                         builder.Insert(i, "\r\n");
                         i++;
@@ -63,7 +63,7 @@ public class SplashScreen : MonoBehaviour
                     SpriteRenderer spriteRenderer = skipButton.AddComponent<SpriteRenderer>();
                     spriteRenderer.sprite = ResourcesManager.LoadSprite("Comic/skip_button");
                     //---- collider
-                    BoxCollider collider = skipButton.AddComponent<BoxCollider>();
+                    skipButton.AddComponent<BoxCollider>();
                     skipButton.transform.localScale = new Vector3(4f, 4f, 1f);
                     //---- position the button
                     float xPos = 1220f * Screen.width / 1280f;
