@@ -141,10 +141,10 @@ internal abstract class ComicPlayer : MonoBehaviourBase
             float ButtonXOffset = 1220f * Screen.width / 1280f;
             float ButtonYOffset = 70 * Screen.height / 768f;
 
-            Vector3 v = CameraController.Camera.ScreenToWorldPoint(new Vector2(ButtonXOffset, ButtonYOffset));
-            v.z = CameraController.Instance.transform.position.z + 0.5f;
+            Vector3 buttonPos = CameraController.Camera.ScreenToWorldPoint(new Vector2(ButtonXOffset, ButtonYOffset));
+            buttonPos.z = CameraController.Instance.transform.position.z + 0.5f;
 
-            skipButton.transform.position = v;
+            skipButton.transform.position = buttonPos;
         }
         else
         {
@@ -162,10 +162,10 @@ internal abstract class ComicPlayer : MonoBehaviourBase
                 float ButtonXOffset = 1220f * Screen.width / 1280f;
                 float ButtonYOffset = 70 * Screen.height / 768f;
 
-                Vector3 v = camera.ScreenToWorldPoint(new Vector2(ButtonXOffset, ButtonYOffset));
-                v.z = Parent.transform.position.z + 0.5f;
+                Vector3 buttonPos = camera.ScreenToWorldPoint(new Vector2(ButtonXOffset, ButtonYOffset));
+                buttonPos.z = Parent.transform.position.z + 0.5f;
 
-                skipButton.transform.position = v;
+                skipButton.transform.position = buttonPos;
             }
         }
 
